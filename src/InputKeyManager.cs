@@ -1,0 +1,9 @@
+/*
+ * Declares InputKeyManager as a Singleton subclass with no members.
+ */
+using UnityEngine;
+using FenteDor;
+
+public class InputKeyManager : Singleton<InputKeyManager>
+{
+}

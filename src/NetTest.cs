@@ -1,0 +1,8 @@
+/*
+ * An empty MonoBehaviour that can be attached to scene objects as a component.
+ */
+using UnityEngine;
+
+public class NetTest : MonoBehaviour
+{
+}

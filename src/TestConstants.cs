@@ -1,0 +1,9 @@
+/*
+ * Empty class with no members.
+ */
+using UnityEngine;
+
+public class TestConstants
+{
+
+}
