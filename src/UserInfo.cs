@@ -63,14 +63,14 @@ public class UserInfo: Singleton<UserInfo>
 	}
 
 	/// <summary>
-	/// Player1 keeps the bare uid; any other slot gets "#" and its enum number added, e.g. uid
+	/// P1 keeps the bare uid; any other slot gets "#" and its enum number added, e.g. uid
 	/// "abc" with a slot numbered 2 gives "abc#2". Adding the same slot again returns the same ID
 	/// and leaves the map unchanged.
 	/// </summary>
 	public string addLocalPlayer(PlayerContorlType type) {
 		//创建id
 		string id = Singleton<UserInfo>.Instance.uid;
-		if (type != PlayerContorlType.Player1) {
+		if (type != PlayerContorlType.P1) {
 			id = id + "#" + (int)type;
 		}
 

@@ -249,7 +249,6 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)] public class TooltipAttributeAttribute : Attribute { public TooltipAttributeAttribute(string t) { } }
     public class SerializeField : Attribute { }
     public class HideInInspector : Attribute { }
     public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
