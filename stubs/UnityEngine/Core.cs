@@ -87,6 +87,18 @@ namespace UnityEngine
     {
         public Vector2 position;
         public int fingerId;
+        public TouchPhase phase;
+        public TouchType type;
+    }
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchType { Direct, Indirect, Stylus }
+
+    public enum OperatingSystemFamily { Other, MacOSX, Windows, Linux }
+    public static class SystemInfo
+    {
+        public static OperatingSystemFamily operatingSystemFamily =>
+            OperatingSystem.IsWindows() ? OperatingSystemFamily.Windows : OperatingSystem.IsMacOS() ? OperatingSystemFamily.MacOSX
+            : OperatingSystem.IsLinux() ? OperatingSystemFamily.Linux : OperatingSystemFamily.Other;
     }
 
     /// <summary>Keys, axes and the mouse are set by the example or a test with the Set* calls.</summary>
@@ -100,7 +112,9 @@ namespace UnityEngine
         public static Touch GetTouch(int i) => default;
         public static bool anyKey => sHeld.Count > 0;
         public static bool anyKeyDown => sDown.Count > 0;
-        public static string[] GetJoystickNames() => new string[0];
+        static string[] sJoysticks = new string[0];
+        public static string[] GetJoystickNames() => (string[])sJoysticks.Clone();
+        public static void SetJoystickNames(params string[] names) => sJoysticks = names ?? new string[0];
 
         public static void SetKey(KeyCode key, bool held)
         {
@@ -258,9 +272,9 @@ namespace UnityEngine
     public class MultilineAttribute : Attribute { }
     public class ContextMenu : Attribute { public ContextMenu(string n) { } }
     public class ExecuteInEditMode : Attribute { }
+    public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     public class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } public RequireComponent(Type a, Type b) { } }
-    public class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
     public class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } public string menuName { get; set; } public int order { get; set; } }
     public class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
 }

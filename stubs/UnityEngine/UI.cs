@@ -6,7 +6,12 @@ using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
-    public class UIBehaviour : MonoBehaviour { }
+    public class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void Awake() { }
+        protected virtual void OnEnable() { }
+        protected virtual void OnDisable() { }
+    }
 
     public class BaseEventData
     {
@@ -42,6 +47,7 @@ namespace UnityEngine.EventSystems
         public RaycastResult pointerCurrentRaycast;
         public RaycastResult pointerPressRaycast;
         public int clickCount;
+        public Vector2 scrollDelta;
     }
 
     public interface IEventSystemHandler { }
@@ -55,6 +61,11 @@ namespace UnityEngine.EventSystems
     public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
     public interface ICancelHandler : IEventSystemHandler { void OnCancel(BaseEventData eventData); }
     public interface IMoveHandler : IEventSystemHandler { void OnMove(AxisEventData eventData); }
+    public interface IUpdateSelectedHandler : IEventSystemHandler { void OnUpdateSelected(BaseEventData eventData); }
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
 
     public static class ExecuteEvents
     {
@@ -65,6 +76,11 @@ namespace UnityEngine.EventSystems
         public static EventFunction<ISelectHandler> selectHandler = (h, e) => h.OnSelect(e);
         public static EventFunction<IDeselectHandler> deselectHandler = (h, e) => h.OnDeselect(e);
         public static EventFunction<IPointerClickHandler> pointerClickHandler = (h, e) => h.OnPointerClick((PointerEventData)e);
+        public static EventFunction<IPointerDownHandler> pointerDownHandler = (h, e) => h.OnPointerDown((PointerEventData)e);
+        public static EventFunction<IPointerUpHandler> pointerUpHandler = (h, e) => h.OnPointerUp((PointerEventData)e);
+        public static EventFunction<IPointerEnterHandler> pointerEnterHandler = (h, e) => h.OnPointerEnter((PointerEventData)e);
+        public static EventFunction<IPointerExitHandler> pointerExitHandler = (h, e) => h.OnPointerExit((PointerEventData)e);
+        public static EventFunction<IUpdateSelectedHandler> updateSelectedHandler = (h, e) => h.OnUpdateSelected(e);
 
         // Calls the function on every enabled component of target that implements T.
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
@@ -88,8 +104,17 @@ namespace UnityEngine.EventSystems
         public bool sendNavigationEvents = true;
         public bool alreadySelecting { get; private set; }
 
-        void OnEnable() { if (current == null) current = this; }
-        void OnDisable() { if (current == this) current = null; }
+        public bool isFocused => true;
+
+        protected override void OnEnable() { if (current == null) current = this; }
+        protected override void OnDisable() { if (current == this) current = null; }
+
+        // Each frame the input module on this object turns input into UI events.
+        void Update()
+        {
+            var module = GetComponent<BaseInputModule>();
+            if (current == this && module != null && module.enabled) module.Process();
+        }
 
         // Deselects the old object and selects the new one through their handlers, as Unity does.
         public void SetSelectedGameObject(GameObject selected)
@@ -105,18 +130,115 @@ namespace UnityEngine.EventSystems
         public void SetSelectedGameObject(GameObject selected, BaseEventData data) => SetSelectedGameObject(selected);
 
         public bool IsPointerOverGameObject() => false;
+
+        // Nothing is drawn, so a UI raycast hits nothing.
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) => raycastResults.Clear();
     }
 
-    public class BaseInputModule : UIBehaviour { }
-    public class StandaloneInputModule : BaseInputModule
+    // The module's view of input, read through the Unity stand-in's Input.
+    public class BaseInput : UIBehaviour
+    {
+        public virtual bool mousePresent => true;
+        public virtual int touchCount => Input.touchCount;
+        public virtual Touch GetTouch(int index) => Input.GetTouch(index);
+        public virtual float GetAxisRaw(string axisName) => Input.GetAxisRaw(axisName);
+        public virtual bool GetButtonDown(string buttonName) => Input.GetButtonDown(buttonName);
+    }
+
+    public abstract class BaseInputModule : UIBehaviour
+    {
+        BaseInput mInput;
+        protected EventSystem eventSystem => GetComponent<EventSystem>();
+        public BaseInput input => mInput ??= GetComponent<BaseInput>() ?? gameObject.AddComponent<BaseInput>();
+        public abstract void Process();
+
+        protected virtual BaseEventData GetBaseEventData() => new BaseEventData(eventSystem);
+
+        // Turns an axis reading into a move direction; shorter than deadZone gives None.
+        protected virtual AxisEventData GetAxisEventData(float x, float y, float deadZone)
+        {
+            var data = new AxisEventData(eventSystem) { moveVector = new Vector2(x, y), moveDir = MoveDirection.None };
+            if (new Vector2(x, y).sqrMagnitude < deadZone * deadZone) return data;
+            if (Mathf.Abs(x) > Mathf.Abs(y)) data.moveDir = x > 0 ? MoveDirection.Right : MoveDirection.Left;
+            else data.moveDir = y > 0 ? MoveDirection.Up : MoveDirection.Down;
+            return data;
+        }
+    }
+
+    public abstract class PointerInputModule : BaseInputModule
+    {
+        readonly Dictionary<int, PointerEventData> mPointers = new Dictionary<int, PointerEventData>();
+
+        // Finds or makes the pointer data for the touch's finger and reports press and release.
+        protected PointerEventData GetTouchPointerEventData(Touch input, out bool pressed, out bool released)
+        {
+            if (!mPointers.TryGetValue(input.fingerId, out PointerEventData data))
+                mPointers[input.fingerId] = data = new PointerEventData(eventSystem) { position = input.position };
+            pressed = input.phase == TouchPhase.Began;
+            released = input.phase == TouchPhase.Canceled || input.phase == TouchPhase.Ended;
+            data.delta = input.position - data.position;
+            data.position = input.position;
+            return data;
+        }
+        protected void RemovePointerData(PointerEventData data)
+        {
+            foreach (var kv in mPointers) if (kv.Value == data) { mPointers.Remove(kv.Key); break; }
+        }
+        protected virtual void ProcessMove(PointerEventData pointerEvent) { }
+        protected virtual void ProcessDrag(PointerEventData pointerEvent) { }
+    }
+
+    public class StandaloneInputModule : PointerInputModule
     {
         public string horizontalAxis = "Horizontal";
         public string verticalAxis = "Vertical";
         public string submitButton = "Submit";
         public string cancelButton = "Cancel";
+        public float inputActionsPerSecond = 10;
+        public float repeatDelay = 0.5f;
+
+        public override void Process()
+        {
+            if (!SendUpdateEventToSelectedObject() && eventSystem.sendNavigationEvents && eventSystem.currentSelectedGameObject != null)
+            {
+                var data = GetBaseEventData();
+                if (input.GetButtonDown(submitButton)) ExecuteEvents.Execute(eventSystem.currentSelectedGameObject, data, ExecuteEvents.submitHandler);
+                if (input.GetButtonDown(cancelButton)) ExecuteEvents.Execute(eventSystem.currentSelectedGameObject, data, ExecuteEvents.cancelHandler);
+            }
+            ProcessMouseEvent();
+        }
+
+        protected bool SendUpdateEventToSelectedObject()
+        {
+            if (eventSystem.currentSelectedGameObject == null) return false;
+            var data = GetBaseEventData();
+            ExecuteEvents.Execute(eventSystem.currentSelectedGameObject, data, ExecuteEvents.updateSelectedHandler);
+            return data.used;
+        }
+
+        // A touch press or release reaches the pointer handlers of the object it was pressed on.
+        protected void ProcessTouchPress(PointerEventData pointerEvent, bool pressed, bool released)
+        {
+            if (pressed)
+            {
+                pointerEvent.pointerPress = pointerEvent.pointerCurrentRaycast.gameObject;
+                ExecuteEvents.Execute(pointerEvent.pointerPress, pointerEvent, ExecuteEvents.pointerDownHandler);
+            }
+            if (released && pointerEvent.pointerPress != null)
+            {
+                ExecuteEvents.Execute(pointerEvent.pointerPress, pointerEvent, ExecuteEvents.pointerUpHandler);
+                ExecuteEvents.Execute(pointerEvent.pointerPress, pointerEvent, ExecuteEvents.pointerClickHandler);
+                pointerEvent.pointerPress = null;
+            }
+        }
+
+        // No UI is drawn for the mouse to hit, so mouse events reach nothing.
+        protected void ProcessMouseEvent() { }
     }
 
-    public class EventTrigger : MonoBehaviour
+    // Runs the entries set for each event type; subclasses override the On* methods.
+    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler,
+        IPointerClickHandler, ISelectHandler, IDeselectHandler, ISubmitHandler
     {
         public class TriggerEvent : UnityEvent<BaseEventData> { }
         public class Entry
@@ -125,6 +247,19 @@ namespace UnityEngine.EventSystems
             public TriggerEvent callback = new TriggerEvent();
         }
         public List<Entry> triggers = new List<Entry>();
+
+        void Execute(EventTriggerType id, BaseEventData eventData)
+        {
+            foreach (Entry e in triggers) if (e.eventID == id) e.callback.Invoke(eventData);
+        }
+        public virtual void OnPointerEnter(PointerEventData eventData) => Execute(EventTriggerType.PointerEnter, eventData);
+        public virtual void OnPointerExit(PointerEventData eventData) => Execute(EventTriggerType.PointerExit, eventData);
+        public virtual void OnPointerDown(PointerEventData eventData) => Execute(EventTriggerType.PointerDown, eventData);
+        public virtual void OnPointerUp(PointerEventData eventData) => Execute(EventTriggerType.PointerUp, eventData);
+        public virtual void OnPointerClick(PointerEventData eventData) => Execute(EventTriggerType.PointerClick, eventData);
+        public virtual void OnSelect(BaseEventData eventData) => Execute(EventTriggerType.Select, eventData);
+        public virtual void OnDeselect(BaseEventData eventData) => Execute(EventTriggerType.Deselect, eventData);
+        public virtual void OnSubmit(BaseEventData eventData) => Execute(EventTriggerType.Submit, eventData);
     }
 
     public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, UpdateSelected, Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel }
@@ -233,7 +368,7 @@ namespace UnityEngine.UI
         public float size;
     }
 
-    public class ScrollRect : UIBehaviour
+    public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
     {
         public class ScrollRectEvent : UnityEvent<Vector2> { }
         public RectTransform content;
@@ -246,6 +381,29 @@ namespace UnityEngine.UI
         public Scrollbar verticalScrollbar;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         public void StopMovement() { }
+
+        Vector2 mDragStart, mContentStart;
+        public virtual void OnBeginDrag(PointerEventData eventData)
+        {
+            if (content == null) return;
+            mDragStart = eventData.position;
+            mContentStart = content.anchoredPosition;
+        }
+        // Moves the content with the pointer along the allowed axes.
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            if (content == null) return;
+            Vector2 d = eventData.position - mDragStart;
+            content.anchoredPosition = mContentStart + new Vector2(horizontal ? d.x : 0, vertical ? d.y : 0);
+            onValueChanged.Invoke(normalizedPosition);
+        }
+        public virtual void OnEndDrag(PointerEventData eventData) { }
+        public virtual void OnScroll(PointerEventData data)
+        {
+            if (content == null) return;
+            content.anchoredPosition += new Vector2(0, vertical ? -data.scrollDelta.y : 0);
+            onValueChanged.Invoke(normalizedPosition);
+        }
     }
 
     public class InputField : Selectable
@@ -260,22 +418,6 @@ namespace UnityEngine.UI
         public string text { get => mText; set { mText = value ?? string.Empty; onValueChanged.Invoke(mText); } }
         public void ActivateInputField() { isFocused = true; }
         public void DeactivateInputField() { isFocused = false; }
-    }
-
-    public class Canvas : Behaviour
-    {
-        public int sortingOrder;
-        public bool overrideSorting;
-        public RenderMode renderMode;
-        public Camera worldCamera;
-        public float scaleFactor = 1f;
-    }
-
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public class ContentSizeFitter : UIBehaviour
@@ -296,6 +438,23 @@ namespace UnityEngine.UI
 namespace UnityEngine
 {
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+
+    public class Canvas : Behaviour
+    {
+        public int sortingOrder;
+        public bool overrideSorting;
+        public RenderMode renderMode;
+        public Camera worldCamera;
+        public float scaleFactor = 1f;
+    }
+
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha = 1f;
+        public bool interactable = true;
+        public bool blocksRaycasts = true;
+    }
+
 
     public static class RectTransformUtility
     {
