@@ -8,6 +8,8 @@ namespace Together
         public static void Initialize(string appId) { }
         public static void PreloadAd() { }
         public static void SetBannerConfig(string scene, string type, float x, float y, float width, float height, int interval) { }
+        public static void ShowBanner(string scene) { }
+        public static void CloseBanner(string scene) { }
     }
 }
 

@@ -5,6 +5,16 @@
 namespace Steamworks
 {
     public static class SteamAPI { }
+    public struct CSteamID
+    {
+        public ulong m_SteamID;
+        public CSteamID(ulong id) { m_SteamID = id; }
+    }
+    // No Steam community here: a user's persona name is their ID as text.
+    public static class SteamFriends
+    {
+        public static string GetFriendPersonaName(CSteamID id) => id.m_SteamID.ToString();
+    }
 }
 
 namespace SteamPlatform
