@@ -16,6 +16,7 @@ using System;
 using FenteDor.UI;
 using FenteDor.Net;
 using FenteDor.Unit.Props;
+using FenteDor.Unit;
 
 namespace FenteDor
 {

@@ -1,0 +1,11 @@
+/*
+ * Facing of a unit or prop.
+ */
+namespace FenteDor.Unit
+{
+    public enum Direction
+    {
+        Left,
+        Right,
+    }
+}
