@@ -176,12 +176,3 @@ public class SettingData : Singleton<SettingData>
         JsonManager.Instance.SaveJasonWithPre(mGameSettingList);
     }
 }
-
-
-//后面是自己加的类
-#region 后面是自己添加的类 
-public class KeyString
-{
-    public Dictionary<string, string> mStringKey;
-}
-#endregion
