@@ -1,0 +1,7 @@
+/*
+ * Namespaces the scripts name in a using directive but take no type from.
+ */
+namespace MetaCore.Net { }
+namespace Foundation.Tasks { }
+namespace LobbyProto { }
+namespace FenteDor.ConfigTable { }
