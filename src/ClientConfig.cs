@@ -34,7 +34,7 @@ public class ClientConfig : Singleton<ClientConfig>
     public void initialise()
     {
         config = new Config();
-        config.ServerIP = "game.server.example";
+        config.ServerIP = "127.0.0.1";
         config.Port = 3552;
         config.MasterPort = 14344;
         config.LidgrenID = 0;
