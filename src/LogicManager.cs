@@ -125,9 +125,9 @@ public class LogicManager : Singleton<LogicManager>
         mCurrentType = type;
         //fade out
         float fadeInTime = MonoSingleton<FadePanel>.Instance.fadeIn(
-            type == LogicType.LT_HALL ? FadePanel.Type.T_HALL : FadePanel.Type.T_COMMON, true);
-        // The wait lasts as long as the fade reports. Switching to the hall uses the T_HALL fade
-        // and every other switch uses T_COMMON.
+            type == LogicType.LT_HALL ? FadePanel.Type.White : FadePanel.Type.Black, true);
+        // The wait lasts as long as the fade reports. Switching to the hall uses the White fade
+        // and every other switch uses Black, the default.
         yield return new WaitForSeconds(fadeInTime);
 
         // mCurrentLogic is null on the first switch, so there is nothing to end.

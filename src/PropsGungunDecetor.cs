@@ -23,7 +23,7 @@ public class PropsGungunDecetor : MonoBehaviour
 
     private void OnTriggerStay2D(Collider2D collision)
     {
-        if (mPropsGungun.mState == PropsGungun.State.normal || mUnitMoveCommon.IsBeCatch)
+        if (mPropsGungun.mState == PropsGungun.PropsGungunState.Lock || mUnitMoveCommon.IsBeCatch)
         {
             return;
         }

@@ -515,7 +515,7 @@ namespace FenteDor
         public string p;
         public bool isLock;
         public int handleIndex;
-        public PlayerHandleEvent(string eventName, object ev, string p, bool isLock, int handleIndex) : base(eventName, ev)
+        public PlayerHandleEvent(string eventName, object ev, string p, bool isLock, int handleIndex = 0) : base(eventName, ev)
         {
             this.p = p;
             this.isLock = isLock;

@@ -47,7 +47,7 @@ namespace FenteDor.Lobby
         /// </summary>
         protected override void onTrigger(string uid, bool cancel = false)
         {
-            EventDispatcher.Instance.DispatchEvent<GateChoiceEvent>(
+            EventDispatcher.Instance.DispatchEvent(
                 new GateChoiceEvent(EventNames.GateChoiceEvent, uid, (int)mRoomType, mUnitControl.identify, cancel));
         }
 

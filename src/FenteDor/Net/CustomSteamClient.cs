@@ -1210,7 +1210,7 @@ namespace FenteDor.Net
             return mCurrentSeed;
         }
 
-        public void uploadSyncInput(string uid, int dir, bool jump, bool pick, int upDown, bool pickUp)
+        public void uploadSyncInput(string uid, int dir, bool jump, bool pick, int upDown, bool pickUp = false)
         {
             InputSyncData inputInfo = new InputSyncData();
             inputInfo.Uid = ulong.Parse(Utility.getSessionID(uid));

@@ -198,7 +198,7 @@ namespace FenteDor.Net
         public void addMsgProcessFunc(string type, MsgProcess func)
         {
             string str = "OPCode_" + type.Split('.')[1];
-            OPCode opCode = (OPCode)Enum.Parse(typeof(OPCode), str);
+            OPCode opCode = (OPCode)System.Enum.Parse(typeof(OPCode), str);
             if (mMsgProcessDic.ContainsKey(opCode))
             {
                 Debug.LogWarning("Process func with MsgType:" + type + " is already exist!");

@@ -185,7 +185,7 @@ namespace FenteDor.Unit
         }
 
         /// <summary> 被扔出去 </summary>
-        public virtual void BeThrow(bool right)
+        public virtual void BeThrow(bool right = false)
         {
             // The throw flag is set first, then the unit is pushed out of walls and Stuck records
             // the result.
@@ -296,7 +296,7 @@ namespace FenteDor.Unit
             return mCollider2D;
         }
 
-        public void setCollider2DDir(int x, int y)
+        public void setCollider2DDir(int x, int y = 1)
         {
             // Sets the signs that DetentStuck and DetentStuckScale apply to the collider offset,
             // usually to mirror it.
