@@ -147,6 +147,7 @@ namespace DG.Tweening
         public static Tweener DOColor(this SpriteRenderer r, Color end, float d) => To(d, () => r.color, c => r.color = c, end);
         public static Tweener DOColor(this Graphic g, Color end, float d) => To(d, () => g.color, c => g.color = c, end);
         public static Tweener DOFade(this Graphic g, float end, float d) => To(d, () => g.color, c => g.color = c, new Color(g.color.r, g.color.g, g.color.b, end));
+        public static Tweener DOFade(this SpriteRenderer r, float end, float d) => To(d, () => r.color, c => r.color = c, new Color(r.color.r, r.color.g, r.color.b, end));
         public static Tweener DOFade(this CanvasGroup g, float end, float d)
         {
             float from = g.alpha;

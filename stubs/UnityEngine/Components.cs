@@ -41,6 +41,7 @@ namespace UnityEngine
         public void SetFloat(string n, float v) => mFloats[n] = v;
         public float GetFloat(string n) => mFloats.TryGetValue(n, out float v) ? v : 0f;
         public void SetColor(string n, Color c) => color = c;
+        public void SetInt(string n, int v) => mFloats[n] = v;
     }
     public class Shader : Object { public static Shader Find(string n) => new Shader { name = n }; }
 
@@ -76,6 +77,7 @@ namespace UnityEngine
         public void SetPosition(int i, Vector3 p) { if (i >= mPositions.Length) positionCount = i + 1; mPositions[i] = p; }
         public Vector3 GetPosition(int i) => mPositions[i];
         public void SetPositions(Vector3[] ps) => mPositions = (Vector3[])ps.Clone();
+        public void SetVertexCount(int count) => positionCount = count;
     }
     public class TextMesh : Component
     {
@@ -198,6 +200,16 @@ namespace UnityEngine
         public Bounds bounds => new Bounds(Center, Extents * 2f);
         public bool OverlapPoint(Vector2 p) => Physics2D.Inside(this, p, Vector2.zero);
         public bool IsTouching(Collider2D other) => Physics2D.Overlap(this, other);
+        /// <summary>Fills results with the colliders whose boxes overlap this one's and pass the filter; returns how many.</summary>
+        public int OverlapCollider(ContactFilter2D filter, Collider2D[] results) => Physics2D.Fill(Physics2D.Filtered(filter).Where(c => c != this && Physics2D.Overlap(this, c)), results);
+    }
+    /// <summary>Which colliders a query takes: by layer when a mask is set, and triggers only if useTriggers.</summary>
+    public struct ContactFilter2D
+    {
+        public bool useTriggers;
+        public bool useLayerMask;
+        public LayerMask layerMask;
+        public void SetLayerMask(LayerMask mask) { layerMask = mask; useLayerMask = true; }
     }
     public class BoxCollider2D : Collider2D
     {
@@ -333,6 +345,19 @@ namespace UnityEngine
         public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 dir, float distance, int mask) => Cast(origin, new Vector2(radius, radius), dir, distance, mask).ToArray();
         public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 dir, float distance) => CircleCastAll(origin, radius, dir, distance, DefaultRaycastLayers);
         public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 dir) => CircleCastAll(origin, radius, dir, Mathf.Infinity, DefaultRaycastLayers);
+        public static int Raycast(Vector2 origin, Vector2 dir, ContactFilter2D filter, RaycastHit2D[] results, float distance)
+        {
+            List<RaycastHit2D> hits = Cast(origin, Vector2.zero, dir, distance, filter.useLayerMask ? filter.layerMask : AllLayers);
+            return Fill(hits.Where(h => filter.useTriggers || !h.collider.isTrigger), results);
+        }
+        internal static IEnumerable<Collider2D> Filtered(ContactFilter2D filter) =>
+            Colliders(filter.useLayerMask ? filter.layerMask : AllLayers).Where(c => filter.useTriggers || !c.isTrigger);
+        internal static int Fill<T>(IEnumerable<T> found, T[] results)
+        {
+            int n = 0;
+            foreach (T t in found) { if (n == results.Length) break; results[n++] = t; }
+            return n;
+        }
         public static Collider2D OverlapCircle(Vector2 p, float r, int mask = DefaultRaycastLayers) => OverlapCircleAll(p, r, mask).FirstOrDefault();
         public static Collider2D[] OverlapCircleAll(Vector2 p, float r, int mask = DefaultRaycastLayers) => Colliders(mask).Where(c => Inside(c, p, new Vector2(r, r))).ToArray();
         public static Collider2D OverlapPoint(Vector2 p, int mask = DefaultRaycastLayers) => Colliders(mask).FirstOrDefault(c => Inside(c, p, Vector2.zero));
@@ -415,7 +440,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Audio
 {
-    public class AudioMixerGroup : Object { }
+    public class AudioMixerGroup : Object { public AudioMixer audioMixer { get; } = new AudioMixer(); }
     public class AudioMixer : Object
     {
         readonly Dictionary<string, float> mValues = new Dictionary<string, float>();

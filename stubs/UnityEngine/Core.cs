@@ -1,5 +1,6 @@
 // Stand-in for Unity's static services: Time, Application, Screen, Input, Debug, PlayerPrefs,
-// Resources, Cursor, Random, and the inspector attributes the scripts carry.
+// Resources, Cursor, Random, GUI, SystemInfo, the inspector attributes the scripts carry, and
+// Android's Java bridge (which does nothing here).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -99,6 +100,19 @@ namespace UnityEngine
         public static OperatingSystemFamily operatingSystemFamily =>
             OperatingSystem.IsWindows() ? OperatingSystemFamily.Windows : OperatingSystem.IsMacOS() ? OperatingSystemFamily.MacOSX
             : OperatingSystem.IsLinux() ? OperatingSystemFamily.Linux : OperatingSystemFamily.Other;
+        public static string operatingSystem => System.Runtime.InteropServices.RuntimeInformation.OSDescription;
+        public static string deviceName => Environment.MachineName;
+        /// <summary>A hash of the machine and user names: the same on each run on one machine.</summary>
+        public static string deviceUniqueIdentifier => Convert.ToHexString(System.Security.Cryptography.SHA1.HashData(
+            System.Text.Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName))).ToLowerInvariant();
+    }
+
+    /// <summary>Immediate-mode GUI: nothing is drawn, no button is ever clicked, text is left as given.</summary>
+    public static class GUI
+    {
+        public static void Label(Rect position, string text) { }
+        public static bool Button(Rect position, string text) => false;
+        public static string TextArea(Rect position, string text) => text;
     }
 
     /// <summary>Keys, axes and the mouse are set by the example or a test with the Set* calls.</summary>
@@ -277,4 +291,17 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } public RequireComponent(Type a, Type b) { } }
     public class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } public string menuName { get; set; } public int order { get; set; } }
     public class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
+
+    /// <summary>There is no Android here: calls do nothing and reads give the default.</summary>
+    public class AndroidJavaObject : IDisposable
+    {
+        public AndroidJavaObject(string className, params object[] args) { }
+        public T GetStatic<T>(string fieldName) => default(T);
+        public void CallStatic(string methodName, params object[] args) { }
+        public void Dispose() { }
+    }
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
 }

@@ -183,9 +183,14 @@ namespace UnityEngine
     {
         Transform mParent;
         internal readonly List<Transform> children = new List<Transform>();
-        public Vector3 localPosition { get; set; }
-        public Quaternion localRotation { get; set; } = Quaternion.identity;
-        public Vector3 localScale { get; set; } = Vector3.one;
+        Vector3 mLocalPosition;
+        Quaternion mLocalRotation = Quaternion.identity;
+        Vector3 mLocalScale = Vector3.one;
+        public Vector3 localPosition { get => mLocalPosition; set { mLocalPosition = value; hasChanged = true; } }
+        public Quaternion localRotation { get => mLocalRotation; set { mLocalRotation = value; hasChanged = true; } }
+        public Vector3 localScale { get => mLocalScale; set { mLocalScale = value; hasChanged = true; } }
+        /// <summary>Set whenever this transform's local position, rotation or scale is set; cleared only by the scripts.</summary>
+        public bool hasChanged { get; set; } = true;
 
         public Transform parent { get => mParent; set => SetParent(value, true); }
         public Transform root => mParent == null ? this : mParent.root;
