@@ -228,7 +228,18 @@ namespace UnityEngine
         public static Object Load(string path, Type type)
         {
             if (sLoaded.TryGetValue((path, type), out Object o) && o != null) return o;
-            return sLoaded[(path, type)] = Placeholder(Path.GetFileName(path), type);
+            return sLoaded[(path, type)] = TextFile(path, type) ?? Placeholder(Path.GetFileName(path), type);
+        }
+
+        /// <summary>A TextAsset is read from the project's Resources/ folder (path plus .json, .txt or .bytes).</summary>
+        static Object TextFile(string path, Type type)
+        {
+            if (type != typeof(TextAsset)) return null;
+            string folder = Path.Combine(Path.GetDirectoryName(Application.streamingAssetsPath), "Resources");
+            foreach (string ext in new[] { ".json", ".txt", ".bytes" })
+                if (File.Exists(Path.Combine(folder, path + ext)))
+                    return new TextAsset(File.ReadAllText(Path.Combine(folder, path + ext))) { name = Path.GetFileName(path) };
+            return null;
         }
         public static T[] LoadAll<T>(string path) where T : Object => new T[0];
         public static Object[] LoadAll(string path) => new Object[0];
