@@ -1,5 +1,5 @@
-// The start: does what Unity and the first scene would do. It creates the root GameObject Main
-// with its child UIManager, adds the Main script, and runs the stand-in's frame loop until the
+// The start: does what Unity and the first scene would do. It builds the first scene (the root
+// GameObject Main with its child UIManager and the objects beside it, see FirstScene), and runs the stand-in's frame loop until the
 // game quits or the frame count given as --frames N runs out. Other arguments reach the game
 // through Environment.GetCommandLineArgs, as a player's command line does.
 using System;
@@ -13,13 +13,7 @@ public static class Program
         int at = Array.IndexOf(args, "--frames");
         if (at >= 0 && at + 1 < args.Length) int.TryParse(args[at + 1], out frames);
 
-        var root = new GameObject("Main");
-        var ui = new GameObject("UIManager");
-        ui.transform.SetParent(root.transform);
-        Type uiManager = Type.GetType("FenteDor.UI.UIManager, FenteDor");
-        if (uiManager != null) ui.AddComponent(uiManager);
-        Type main = Type.GetType("Main, FenteDor");
-        if (main != null) root.AddComponent(main);
+        FirstScene.Build();
 
         int ran = Engine.Run(frames);
         Console.WriteLine($"Ran {ran} frames.");

@@ -68,6 +68,9 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> sMethods = new Dictionary<(Type, string), MethodInfo>();
         internal static bool sQuitRequested;
 
+        // Unity's runtime carries the Windows code pages (e.g. 1252) that spreadsheet readers ask for.
+        static Engine() => System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+
         /// <summary>Runs frames until Application.Quit or until maxFrames have run (0: no limit).</summary>
         public static int Run(int maxFrames)
         {

@@ -95,6 +95,18 @@ namespace UnityEngine
 
         public Component AddComponent(Type t)
         {
+            if (t == typeof(RectTransform) && !(transform is RectTransform))
+            {
+                // As in Unity, a RectTransform takes the place of the plain Transform.
+                Transform old = transform, parent = old.parent;
+                transform = new RectTransform();
+                transform.Attach(this);
+                mComponents[mComponents.IndexOf(old)] = transform;
+                old.SetParent(null, false);
+                transform.SetParent(parent, false);
+                foreach (Transform child in old.children.ToList()) child.SetParent(transform, false);
+                return transform;
+            }
             var c = (Component)Activator.CreateInstance(t);
             c.Attach(this);
             mComponents.Add(c);

@@ -16,5 +16,14 @@ namespace FenteDor.Tests
             Assert.Equal("level_test", SceneManager.GetActiveScene().name);
             Assert.True(manager != null);
         }
+
+        [Fact]
+        public void MainStartReachesTheVersionCheck()
+        {
+            Engine.Reset();
+            FirstScene.Build();
+            for (int i = 0; i < 600 && LogicManager.Instance.getCurrent() == null; i++) Engine.Step();
+            Assert.IsType<LogicLoading>(LogicManager.Instance.getCurrent());
+        }
     }
 }
