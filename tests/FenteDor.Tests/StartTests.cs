@@ -25,5 +25,16 @@ namespace FenteDor.Tests
             for (int i = 0; i < 600 && LogicManager.Instance.getCurrent() == null; i++) Engine.Step();
             Assert.IsType<LogicLoading>(LogicManager.Instance.getCurrent());
         }
+
+        [Fact]
+        public void LogManagerWritesDebugLinesToItsFileOnClose()
+        {
+            string path = System.IO.Path.Combine(Application.persistentDataPath, "log.txt");
+            System.IO.File.Delete(path);
+            LogManager.Instance.initialise();
+            Debug.Log("start sequence line");
+            LogManager.Instance.close();
+            Assert.Contains("[Log] start sequence line", System.IO.File.ReadAllText(path));
+        }
     }
 }
