@@ -15,7 +15,14 @@ public static class Program
 
         FirstScene.Build();
 
-        int ran = Engine.Run(frames);
+        // Prints each logic state the game enters, as a run's log of the flow.
+        LogicManager.LogicType state = LogicManager.LogicType.LT_MAX;
+        int ran = Engine.Run(frames, () =>
+        {
+            if (LogicManager.Instance.getCurrent() == null || LogicManager.Instance.getCurrentType() == state) return;
+            state = LogicManager.Instance.getCurrentType();
+            Console.WriteLine("[Logic] entered " + state);
+        });
         Console.WriteLine($"Ran {ran} frames.");
         return 0;
     }

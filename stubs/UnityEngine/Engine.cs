@@ -71,14 +71,15 @@ namespace UnityEngine
         // Unity's runtime carries the Windows code pages (e.g. 1252) that spreadsheet readers ask for.
         static Engine() => System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
 
-        /// <summary>Runs frames until Application.Quit or until maxFrames have run (0: no limit).</summary>
-        public static int Run(int maxFrames)
+        /// <summary>Runs frames until Application.Quit or until maxFrames have run (0: no limit); afterFrame is called after each.</summary>
+        public static int Run(int maxFrames, Action afterFrame = null)
         {
             int frames = 0;
             while (!sQuitRequested && (maxFrames <= 0 || frames < maxFrames))
             {
                 Step();
                 frames++;
+                afterFrame?.Invoke();
             }
             Quit();
             return frames;
