@@ -1,6 +1,7 @@
 // Stand-in for the game's first scene, which is not shipped: it builds the objects that the
 // scripts find by name or type at the start (Main with its UIManager and panels, AudioManager,
-// FadePanel, ScreenResolution, EventSystem) and fills their inspector fields, as loading the scene would.
+// FadePanel, ScreenResolution, EventSystem) and fills their inspector fields, as loading the
+// scene would.
 using System.Reflection;
 using FenteDor.UI;
 using UnityEngine;
@@ -33,13 +34,14 @@ public static class FirstScene
                                          "UIComomPanel", "UILoadingPanel", "ChatInput" })
             Panel(panel, ui);
         GameObject loading = Panel("UILoading", ui);
-        Node("Text", Node("Handle Slide Area", Node("Slider", loading))).AddComponent<Text>();
-        loading.transform.Find("Slider").gameObject.AddComponent<Slider>();
+        GameObject slider = Node("Slider", loading);
+        Node("Text", Node("Handle Slide Area", slider)).AddComponent<Text>();
+        slider.AddComponent<Slider>();
         Node("InfoText", loading).AddComponent<Text>();
         loading.AddComponent<UILoading>();
         GameObject banner = Node("ADBGImage", ui);
         UIManager uiManager = ui.AddComponent<UIManager>();
-        uiManager.ADBGImage = banner.AddComponent<RectTransform>() as RectTransform;
+        uiManager.ADBGImage = banner.AddComponent<RectTransform>();
         root.AddComponent<Main>();
         return root;
     }

@@ -1,7 +1,8 @@
 // The start: does what Unity and the first scene would do. It builds the first scene (the root
-// GameObject Main with its child UIManager and the objects beside it, see FirstScene), and runs the stand-in's frame loop until the
-// game quits or the frame count given as --frames N runs out. Other arguments reach the game
-// through Environment.GetCommandLineArgs, as a player's command line does.
+// GameObject Main with its child UIManager and the objects beside it, see FirstScene), and runs
+// the stand-in's frame loop until the game quits or the frame count given as --frames N runs out.
+// Other arguments reach the game through Environment.GetCommandLineArgs, as a player's command
+// line does.
 using System;
 using UnityEngine;
 

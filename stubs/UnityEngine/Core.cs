@@ -237,8 +237,10 @@ namespace UnityEngine
             if (type != typeof(TextAsset)) return null;
             string folder = Path.Combine(Path.GetDirectoryName(Application.streamingAssetsPath), "Resources");
             foreach (string ext in new[] { ".json", ".txt", ".bytes" })
-                if (File.Exists(Path.Combine(folder, path + ext)))
-                    return new TextAsset(File.ReadAllText(Path.Combine(folder, path + ext))) { name = Path.GetFileName(path) };
+            {
+                string file = Path.Combine(folder, path + ext);
+                if (File.Exists(file)) return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
+            }
             return null;
         }
         public static T[] LoadAll<T>(string path) where T : Object => new T[0];
