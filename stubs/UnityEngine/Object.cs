@@ -97,13 +97,16 @@ namespace UnityEngine
         {
             if (t == typeof(RectTransform) && !(transform is RectTransform))
             {
-                // As in Unity, a RectTransform takes the place of the plain Transform.
+                // As in Unity, a RectTransform takes the place of the plain Transform, keeping its
+                // local pose, its place among its siblings and its children.
                 Transform old = transform, parent = old.parent;
-                transform = new RectTransform();
+                int sibling = old.GetSiblingIndex();
+                transform = new RectTransform { localPosition = old.localPosition, localRotation = old.localRotation, localScale = old.localScale };
                 transform.Attach(this);
                 mComponents[mComponents.IndexOf(old)] = transform;
                 old.SetParent(null, false);
                 transform.SetParent(parent, false);
+                transform.SetSiblingIndex(sibling);
                 foreach (Transform child in old.children.ToList()) child.SetParent(transform, false);
                 return transform;
             }
