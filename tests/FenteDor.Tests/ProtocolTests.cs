@@ -1,5 +1,14 @@
+using System.Buffers.Binary;
+using System.Net;
+using System.Net.Sockets;
 using FenteDor;
+using FenteDor.Net;
+using FenteDor.Unit.Character;
+using Google.Protobuf;
+using UnityEngine;
 using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace FenteDor.Tests
 {
@@ -14,6 +23,60 @@ namespace FenteDor.Tests
                     Assert.NotNull(type.ClrType);
                     foreach (var field in type.Fields.InFieldNumberOrder()) Assert.NotNull(field.Accessor);
                 }
+        }
+
+        // The test plays the room relay at the configured address: the host's MsgHandler connects to
+        // it, and a GameStart sent back in a SyncMsg is dispatched by its OPCode to the client logic.
+        [Fact]
+        public void AGameStartFromTheRelayReachesTheHostOfTwoPlayersWithItsFields()
+        {
+            Engine.Reset();
+            ClientConfig.Instance.initialise();
+            var listener = new TcpListener(IPAddress.Loopback, ClientConfig.Instance.config.Port);
+            listener.Start();
+            try
+            {
+                FirstScene.Build();
+                for (int i = 0; i < 600 && LogicManager.Instance.getCurrent() == null; i++) Engine.Step();
+                // The start's server check (made only by the first start in this process) connects
+                // first; its connection is let go, and the relay counts as online from here.
+                for (int i = 0; i < 5; i++)
+                {
+                    Engine.Step();
+                    System.Threading.Thread.Sleep(10);
+                }
+                while (listener.Pending()) listener.AcceptTcpClient().Dispose();
+                CustomSteamClient.Instance.setRoomServerState(true);
+
+                CustomSteamClient.Instance.createDefaultLobby();
+                CustomSteamClient.Instance.addLocalPlayerInLobby(PlayerContorlType.P2);
+                var accept = listener.AcceptTcpClientAsync();
+                for (int i = 0; i < 500 && !accept.IsCompleted; i++) Engine.Step();
+                Assert.True(accept.IsCompleted);
+                using TcpClient relay = accept.Result;
+
+                var start = new GameStart { SessionID = 3, Level = 7, RandomSeed = 42 };
+                var sync = new Rh.SyncMsg { Uid = 3, Data = { Utility.pack(OPCode.OPCode_GameStart, start) } };
+                byte[] body = new Pw.wrap { Data = { Utility.pack(OPCode.OPCode_SyncMsg, sync) } }.ToByteArray();
+                byte[] head = new byte[4];
+                BinaryPrimitives.WriteInt32BigEndian(head, body.Length);
+                relay.GetStream().Write(head);
+                relay.GetStream().Write(body);
+                for (int i = 0; i < 500 && CustomSteamClient.Instance.gameState != GameState.GS_Game; i++)
+                {
+                    Engine.Step();
+                    System.Threading.Thread.Sleep(10);
+                }
+
+                Assert.Equal(GameState.GS_Game, CustomSteamClient.Instance.gameState);
+                Assert.Equal(7, CustomSteamClient.Instance.getLevelID());
+                Assert.Equal(42, CustomSteamClient.Instance.getRandomSeed());
+                Assert.Equal(2, CustomSteamClient.Instance.getCurrentMembers().Count);
+            }
+            finally
+            {
+                listener.Stop();
+            }
         }
     }
 }
