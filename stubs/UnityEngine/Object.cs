@@ -110,7 +110,7 @@ namespace UnityEngine
                 foreach (Transform child in old.children.ToList()) child.SetParent(transform, false);
                 return transform;
             }
-            var c = (Component)Activator.CreateInstance(t);
+            var c = (Component)Activator.CreateInstance(t, true);
             c.Attach(this);
             mComponents.Add(c);
             Engine.ComponentAdded(c);

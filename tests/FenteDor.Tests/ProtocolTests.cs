@@ -30,28 +30,22 @@ namespace FenteDor.Tests
         [Fact]
         public void AGameStartFromTheRelayReachesTheHostOfTwoPlayersWithItsFields()
         {
-            Engine.Reset();
+            Game.Start();
             ClientConfig.Instance.initialise();
             var listener = new TcpListener(IPAddress.Loopback, ClientConfig.Instance.config.Port);
             listener.Start();
             try
             {
-                FirstScene.Build();
-                for (int i = 0; i < 600 && LogicManager.Instance.getCurrent() == null; i++) Engine.Step();
-                // The start's server check (made only by the first start in this process) connects
-                // first; its connection is let go, and the relay counts as online from here.
-                for (int i = 0; i < 5; i++)
-                {
-                    Engine.Step();
-                    System.Threading.Thread.Sleep(10);
-                }
-                while (listener.Pending()) listener.AcceptTcpClient().Dispose();
-                CustomSteamClient.Instance.setRoomServerState(true);
+                // The start's server check connects first and finds the relay online.
+                var check = listener.AcceptTcpClientAsync();
+                Game.StepUntil(() => check.IsCompleted && LogicManager.Instance.getCurrent() != null);
+                Assert.True(check.IsCompleted);
+                check.Result.Dispose();
 
                 CustomSteamClient.Instance.createDefaultLobby();
                 CustomSteamClient.Instance.addLocalPlayerInLobby(PlayerContorlType.P2);
                 var accept = listener.AcceptTcpClientAsync();
-                for (int i = 0; i < 500 && !accept.IsCompleted; i++) Engine.Step();
+                Game.StepUntil(() => accept.IsCompleted);
                 Assert.True(accept.IsCompleted);
                 using TcpClient relay = accept.Result;
 
@@ -62,11 +56,7 @@ namespace FenteDor.Tests
                 BinaryPrimitives.WriteInt32BigEndian(head, body.Length);
                 relay.GetStream().Write(head);
                 relay.GetStream().Write(body);
-                for (int i = 0; i < 500 && CustomSteamClient.Instance.gameState != GameState.GS_Game; i++)
-                {
-                    Engine.Step();
-                    System.Threading.Thread.Sleep(10);
-                }
+                Game.StepUntil(() => CustomSteamClient.Instance.gameState == GameState.GS_Game);
 
                 Assert.Equal(GameState.GS_Game, CustomSteamClient.Instance.gameState);
                 Assert.Equal(7, CustomSteamClient.Instance.getLevelID());

@@ -20,9 +20,8 @@ namespace FenteDor.Tests
         [Fact]
         public void MainStartReachesTheVersionCheck()
         {
-            Engine.Reset();
-            FirstScene.Build();
-            for (int i = 0; i < 600 && LogicManager.Instance.getCurrent() == null; i++) Engine.Step();
+            Game.Start();
+            Game.StepUntil(() => LogicManager.Instance.getCurrent() != null);
             Assert.IsType<LogicLoading>(LogicManager.Instance.getCurrent());
         }
 
