@@ -1,5 +1,6 @@
 using FenteDor.UI;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -8,9 +9,10 @@ namespace FenteDor.Tests
     public class FlowTests
     {
         // From the start the failed version check leads to the login menu; its start button
-        // enters the hall, which opens a lobby of this player.
+        // enters the hall, which opens a lobby of this player; a round
+        // the host starts there loads the level.
         [Fact]
-        public void StartGoesThroughLoginToTheHall()
+        public void StartGoesThroughLoginAndTheHallToARound()
         {
             Game.Start();
             Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin);
@@ -21,6 +23,13 @@ namespace FenteDor.Tests
             Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicHall);
 
             Assert.IsType<LogicHall>(LogicManager.Instance.getCurrent());
+            Game.StepUntil(() => SceneManager.GetActiveScene().name == "Scene/Level_Lobby");
+
+            // The host starts a round, as the lobby's gates do: the level scene loads.
+            FenteDor.Net.CustomSteamClient.Instance.gameStart(2);
+            Game.StepUntil(() => SceneManager.GetActiveScene().name == "Scene/level_test");
+            Assert.Equal(GameState.GS_Game, FenteDor.Net.CustomSteamClient.Instance.gameState);
+            Assert.Equal(2, FenteDor.Net.CustomSteamClient.Instance.getLevelID());
         }
     }
 }
