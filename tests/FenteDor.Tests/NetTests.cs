@@ -1,4 +1,7 @@
+using System;
 using System.Buffers.Binary;
+using System.Diagnostics;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -72,6 +75,22 @@ namespace FenteDor.Tests
 
             Assert.True(failed);
             Assert.False(mission.isConnected());
+        }
+
+        // A player's command line `connect_lobby <address>` skips the version check and enters
+        // the hall, in a run of the start as its own process.
+        [Fact]
+        public void ConnectLobbyOnTheCommandLineEntersTheHall()
+        {
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true };
+            foreach (string arg in new[] { Path.Combine(AppContext.BaseDirectory, "example.dll"), "connect_lobby", "127.0.0.1", "--frames", "60" })
+                start.ArgumentList.Add(arg);
+            using Process run = Process.Start(start);
+            string output = run.StandardOutput.ReadToEnd();
+            run.WaitForExit();
+
+            Assert.Contains("[Logic] entered LT_HALL", output);
+            Assert.DoesNotContain("LT_VERSION_CHECK", output);
         }
     }
 }
