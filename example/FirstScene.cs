@@ -2,6 +2,7 @@
 // scripts find by name or type at the start (Main with its UIManager and panels, AudioManager,
 // FadePanel, ScreenResolution, EventSystem) and fills their inspector fields, as loading the
 // scene would.
+using System.Collections.Generic;
 using System.Reflection;
 using FenteDor.UI;
 using UnityEngine;
@@ -37,9 +38,9 @@ public static class FirstScene
         events.AddComponent<CustomInputModule>();
 
         GameObject ui = Node("UIManager", root);
-        foreach (string panel in new[] { "UIMatchPanel", "UISettlementPanel", "UISettingPanel",
-                                         "UIComomPanel", "UILoadingPanel", "ChatInput" })
+        foreach (string panel in new[] { "UIMatchPanel", "UISettingPanel", "UIComomPanel", "UILoadingPanel", "ChatInput" })
             Panel(panel, ui);
+        Settlement(Panel("UISettlementPanel", ui), root);
         GameObject login = Panel("UILogin", ui);
         foreach (string button in new[] { "StartButton", "SettingButton", "QuitButton" })
             Node(button, login).AddComponent<Button>();
@@ -62,6 +63,89 @@ public static class FirstScene
         touch.joystickButton = Node("Joystick", touch.gameObject);
         root.AddComponent<Main>();
         return root;
+    }
+
+    // The round's results screen: stage blocks, a row for the players' chairs, the bottom banner,
+    // and the chair prefab, kept under an inactive holder as an asset would be.
+    static void Settlement(GameObject panel, GameObject root)
+    {
+        GameObject prefabs = Node("Prefabs", root);
+        prefabs.SetActive(false);
+        GameObject chair = Rect("PlayerChair", prefabs);
+        GameObject seat = Rect("Chair", chair);
+        GameObject player = Rect("SettlementPlayer", seat);
+        GameObject figure = Rect("Player", player);
+        figure.AddComponent<Image>().material = new Material();
+        figure.AddComponent<Animator>();
+        Rect("UIBoomExplode", player);
+        Rect("WinnerBG", player).AddComponent<Image>();
+        GameObject chat = Rect("ChatUI", player);
+        GameObject content = Rect("Content", chat);
+        Rect("BG", content).AddComponent<Image>();
+        Rect("Text", content).AddComponent<Text>();
+        Rect("BottomImage", content);
+        Set(chat.AddComponent<UISettlementChatMsg>(), "mBGList", Blank<Sprite>(4));
+        SettlementPlayer figureScript = player.AddComponent<SettlementPlayer>();
+        Set(figureScript, "mThrowBoom", Boom("ThrowBoom", player));
+        Set(figureScript, "mDownBoom", Boom("DownBoom", player));
+        Set(figureScript, "mAnimatorControllerList", Blank<RuntimeAnimatorController>(2));
+        Set(figureScript, "mSpriteList", Blank<Sprite>(2));
+        UISettlementPlayerChair chairScript = chair.AddComponent<UISettlementPlayerChair>();
+        Set(chairScript, "mChair", seat.GetComponent<RectTransform>());
+        Set(chairScript, "mBottom", Rect("Bottom", chair).GetComponent<RectTransform>());
+        Set(chairScript, "mNickName", Rect("NickName", chair).AddComponent<Text>());
+        Set(chairScript, "mPlayer", figureScript);
+
+        var blocks = new List<RectTransform>();
+        for (int i = 0; i < 4; i++) blocks.Add(Rect("Stage" + i, panel).GetComponent<RectTransform>());
+        GameObject bottom = Rect("Bottom", panel);
+        bottom.AddComponent<Image>();
+        Rect("Image", bottom).AddComponent<Animator>();
+        GameObject texts = Rect("Text", bottom);
+        UISettlementBottom bottomScript = bottom.AddComponent<UISettlementBottom>();
+        foreach (string field in new[] { "mRoundText", "mTitleText", "mWinnerNameText", "mGameOverTitleText", "mGameOverWinnerNameText" })
+        {
+            GameObject text = Rect(field.Substring(1), texts);
+            text.AddComponent<Text>();
+            text.AddComponent<FrontStyle>();
+            Set(bottomScript, field, text.AddComponent<LocalizationText>());
+        }
+        Set(bottomScript, "mDefaultSprite", new Sprite());
+        UISettlement screen = panel.AddComponent<UISettlement>();
+        Set(screen, "mStageBlockList", blocks);
+        Set(screen, "mPlayerRoot", Rect("Players", panel).transform);
+        Set(screen, "PlayerPrefab", chair);
+        Set(screen, "mBottom", bottomScript);
+    }
+
+    static SettlementBoom Boom(string name, GameObject parent)
+    {
+        GameObject go = Rect(name, parent);
+        Rect("BGImage", go).AddComponent<Image>();
+        GameObject image = Rect("BoomImage", go);
+        image.AddComponent<Image>();
+        Rect("Image", image).AddComponent<Image>();
+        SettlementBoom boom = go.AddComponent<SettlementBoom>();
+        boom.SpriteList = Blank<Sprite>(4);
+        boom.BlinkSpriteList = Blank<Sprite>(3);
+        boom.BGSpriteList = Blank<Sprite>(3);
+        boom.PathList.Add(go.transform);
+        return boom;
+    }
+
+    // Blank placeholders for the art the scene would hold.
+    static List<T> Blank<T>(int count) where T : new()
+    {
+        var list = new List<T>();
+        for (int i = 0; i < count; i++) list.Add(new T());
+        return list;
+    }
+
+    static GameObject Rect(string name, GameObject parent)
+    {
+        GameObject go = Node(name, parent);
+        go.AddComponent<RectTransform>();
+        return go;
     }
 
     static GameObject Panel(string name, GameObject ui)

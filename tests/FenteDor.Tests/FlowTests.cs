@@ -10,9 +10,9 @@ namespace FenteDor.Tests
     {
         // From the start the failed version check leads to the login menu; its start button
         // enters the hall, which opens a lobby of this player; a round
-        // the host starts there loads the level.
+        // the host starts there loads the level, and its end shows the results.
         [Fact]
-        public void StartGoesThroughLoginAndTheHallToARound()
+        public void StartGoesThroughLoginAndTheHallToARoundAndItsResults()
         {
             Game.Start();
             Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin);
@@ -30,6 +30,14 @@ namespace FenteDor.Tests
             Game.StepUntil(() => SceneManager.GetActiveScene().name == "Scene/level_test");
             Assert.Equal(GameState.GS_Game, FenteDor.Net.CustomSteamClient.Instance.gameState);
             Assert.Equal(2, FenteDor.Net.CustomSteamClient.Instance.getLevelID());
+
+            // The round's end shows the results, then the lone host goes back to the lobby.
+            FenteDor.Net.CustomSteamClient.Instance.settlementEvent();
+            GameObject results = MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Settlement);
+            Assert.True(results.activeSelf);
+            Game.StepUntil(() => SceneManager.GetActiveScene().name == "Scene/Level_Lobby");
+            Assert.Equal(GameState.GS_Lobby, FenteDor.Net.CustomSteamClient.Instance.gameState);
+            Assert.False(results.activeSelf);
         }
     }
 }
