@@ -38,8 +38,12 @@ public static class FirstScene
         events.AddComponent<CustomInputModule>();
 
         GameObject ui = Node("UIManager", root);
-        foreach (string panel in new[] { "UIMatchPanel", "UISettingPanel", "UIComomPanel", "UILoadingPanel", "ChatInput" })
+        foreach (string panel in new[] { "UIMatchPanel", "UISettingPanel", "UIComomPanel", "UILoadingPanel" })
             Panel(panel, ui);
+        GameObject chatInput = Panel("ChatInput", ui);
+        UIChat chat = chatInput.AddComponent<UIChat>();
+        chat.inputField = Rect("InputField", chatInput).AddComponent<InputField>();
+        chat.inputField.onEndEdit.AddListener(text => chat.onEndEdit());
         Settlement(Panel("UISettlementPanel", ui), root);
         GameObject login = Panel("UILogin", ui);
         foreach (string button in new[] { "StartButton", "SettingButton", "QuitButton" })

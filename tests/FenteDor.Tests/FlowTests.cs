@@ -9,8 +9,9 @@ namespace FenteDor.Tests
     public class FlowTests
     {
         // From the start the failed version check leads to the login menu; its start button
-        // enters the hall, which opens a lobby of this player; a round
-        // the host starts there loads the level, and its end shows the results.
+        // enters the hall, which opens a lobby of this player; a round the host starts there
+        // loads the level, and its end shows the results, where a chat line shows in the
+        // player's bubble.
         [Fact]
         public void StartGoesThroughLoginAndTheHallToARoundAndItsResults()
         {
@@ -35,6 +36,15 @@ namespace FenteDor.Tests
             FenteDor.Net.CustomSteamClient.Instance.settlementEvent();
             GameObject results = MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Settlement);
             Assert.True(results.activeSelf);
+
+            // A line typed in the chat box shows in this player's bubble on the results screen.
+            MonoSingleton<UIManager>.Instance.open(UIManager.UIType.UI_Chat);
+            InputField field = MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Chat).GetComponent<UIChat>().inputField;
+            field.text = "gg";
+            field.onEndEdit.Invoke(field.text);
+            Text bubble = results.GetComponentInChildren<UISettlementChatMsg>().transform.Find("Content/Text").GetComponent<Text>();
+            Game.StepUntil(() => bubble.text.Contains("gg"));
+            Assert.Contains("gg", bubble.text);
             Game.StepUntil(() => SceneManager.GetActiveScene().name == "Scene/Level_Lobby");
             Assert.Equal(GameState.GS_Lobby, FenteDor.Net.CustomSteamClient.Instance.gameState);
             Assert.False(results.activeSelf);

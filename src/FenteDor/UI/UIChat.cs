@@ -110,6 +110,7 @@ namespace FenteDor.UI
                     }
                 }
                 Debug.Log("Send msg length:" + msg.Length);
+                Singleton<EventDispatcher>.Instance.DispatchEvent(string.Format(EventNames.PlayerChatMessageEvent, UserInfo.Instance.uid), msg);
                     
             }
             // Runs for empty text too, so ending an empty edit also closes the panel.
