@@ -49,5 +49,27 @@ namespace FenteDor.Tests
             Assert.Equal(GameState.GS_Lobby, FenteDor.Net.CustomSteamClient.Instance.gameState);
             Assert.False(results.activeSelf);
         }
+
+        // A bomb's countdown shows its digits from the number sprites ResourcesManager loads by
+        // path, and the question mark in place of a number.
+        [Fact]
+        public void ABombCountdownShowsItsDigitsFromTheLoadedNumberSprites()
+        {
+            Game.Start();
+            var number = new GameObject("Number");
+            SpriteRenderer tens = new GameObject("Tens").AddComponent<SpriteRenderer>();
+            SpriteRenderer ones = new GameObject("Ones").AddComponent<SpriteRenderer>();
+            tens.transform.SetParent(number.transform, false);
+            ones.transform.SetParent(number.transform, false);
+            BoomNumber countdown = number.AddComponent<BoomNumber>();
+            Engine.Step();
+
+            countdown.ShowNumber(47.2f);
+            Assert.StartsWith("4", tens.sprite.name);
+            Assert.StartsWith("8", ones.sprite.name);
+            countdown.ShowQuestion();
+            Assert.StartsWith("question", tens.sprite.name);
+            Assert.False(ones.gameObject.activeSelf);
+        }
     }
 }
