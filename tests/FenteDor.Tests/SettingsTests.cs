@@ -1,5 +1,6 @@
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace FenteDor.Tests
@@ -30,6 +31,32 @@ namespace FenteDor.Tests
             {
                 File.Delete(path);
             }
+        }
+
+        // A language switch redraws each localized text from the language table; a key the table
+        // lacks shows as itself.
+        [Fact]
+        public void ALanguageSwitchRedrawsTheLocalizedTexts()
+        {
+            Game.Start();
+            Game.StepUntil(() => LogicManager.Instance.getCurrent() != null && Localization.Instance.getLanguageList().Count > 0);
+            Text on = Localized("开启");
+            Text missing = Localized("no such key");
+
+            Localization.Instance.updateLanguage("English");
+            Engine.Step();
+
+            Assert.Equal("On", on.text);
+            Assert.Equal("no such key", missing.text);
+        }
+
+        static Text Localized(string key)
+        {
+            var go = new GameObject(key);
+            Text text = go.AddComponent<Text>();
+            text.text = key;
+            go.AddComponent<LocalizationText>();
+            return text;
         }
     }
 }
