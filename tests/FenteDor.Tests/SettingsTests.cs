@@ -50,6 +50,23 @@ namespace FenteDor.Tests
             Assert.Equal("no such key", missing.text);
         }
 
+        // The login menu plays its music, and a menu sound plays the clip loaded for its type.
+        [Fact]
+        public void SoundsPlayTheClipsOfTheirTypes()
+        {
+            Game.Start();
+            Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin);
+            AudioSource music = AudioManager.Instance.transform.Find("BGM").GetComponent<AudioSource>();
+            AudioSource menu = AudioManager.Instance.transform.Find("UIAudio").GetComponent<AudioSource>();
+
+            AudioManager.Instance.uiAudio(UIAudioType.snd_ok);
+
+            Assert.True(music.isPlaying);
+            Assert.Equal(BGMType.main.ToString(), music.clip.name);
+            Assert.True(menu.isPlaying);
+            Assert.Equal(UIAudioType.snd_ok.ToString(), menu.clip.name);
+        }
+
         static Text Localized(string key)
         {
             var go = new GameObject(key);
