@@ -67,6 +67,22 @@ namespace FenteDor.Tests
             Assert.Equal(UIAudioType.snd_ok.ToString(), menu.clip.name);
         }
 
+        // The pad's confirm button, read through InputNewManager, presses the login menu's
+        // selected start button.
+        [Fact]
+        public void APadButtonPressesTheSelectedMenuButton()
+        {
+            Game.Start();
+            Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin);
+
+            Input.SetKey(KeyCode.Joystick1Button0, true);
+            Engine.Step();
+            Input.SetKey(KeyCode.Joystick1Button0, false);
+            Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicHall);
+
+            Assert.IsType<LogicHall>(LogicManager.Instance.getCurrent());
+        }
+
         static Text Localized(string key)
         {
             var go = new GameObject(key);
