@@ -1,3 +1,4 @@
+using FenteDor.Net;
 using FenteDor.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -27,13 +28,13 @@ namespace FenteDor.Tests
             Game.StepUntil(() => SceneManager.GetActiveScene().name == "Scene/Level_Lobby");
 
             // The host starts a round, as the lobby's gates do: the level scene loads.
-            FenteDor.Net.CustomSteamClient.Instance.gameStart(2);
+            CustomSteamClient.Instance.gameStart(2);
             Game.StepUntil(() => SceneManager.GetActiveScene().name == "Scene/level_test");
-            Assert.Equal(GameState.GS_Game, FenteDor.Net.CustomSteamClient.Instance.gameState);
-            Assert.Equal(2, FenteDor.Net.CustomSteamClient.Instance.getLevelID());
+            Assert.Equal(GameState.GS_Game, CustomSteamClient.Instance.gameState);
+            Assert.Equal(2, CustomSteamClient.Instance.getLevelID());
 
             // The round's end shows the results, then the lone host goes back to the lobby.
-            FenteDor.Net.CustomSteamClient.Instance.settlementEvent();
+            CustomSteamClient.Instance.settlementEvent();
             GameObject results = MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Settlement);
             Assert.True(results.activeSelf);
 
@@ -46,7 +47,7 @@ namespace FenteDor.Tests
             Game.StepUntil(() => bubble.text.Contains("gg"));
             Assert.Contains("gg", bubble.text);
             Game.StepUntil(() => SceneManager.GetActiveScene().name == "Scene/Level_Lobby");
-            Assert.Equal(GameState.GS_Lobby, FenteDor.Net.CustomSteamClient.Instance.gameState);
+            Assert.Equal(GameState.GS_Lobby, CustomSteamClient.Instance.gameState);
             Assert.False(results.activeSelf);
         }
 

@@ -5,7 +5,6 @@ using FenteDor;
 using FenteDor.Net;
 using FenteDor.Unit.Character;
 using Google.Protobuf;
-using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
