@@ -1,7 +1,8 @@
 // Stand-in for the game's first scene, which is not shipped: it builds the objects that the
-// scripts find by name or type at the start (Main with its UIManager and panels, AudioManager,
-// FadePanel, ScreenResolution, EventSystem) and fills their inspector fields, as loading the
-// scene would.
+// scripts find by name or type (Main with its UIManager and panels — login menu, chat box, results
+// screen, loading screen —, AudioManager, FadePanel, ScreenResolution, EventSystem with its input
+// module, touch controls) and fills their inspector fields, as loading the scene would. Art is
+// blank placeholders.
 using System.Collections.Generic;
 using System.Reflection;
 using FenteDor.UI;
@@ -28,8 +29,7 @@ public static class FirstScene
         Set(audioManager, "mSoundMixer", new AudioMixerGroup());
         Set(audioManager, "mBGMMixer", new AudioMixerGroup());
 
-        GameObject fade = Node("FadePanel", root);
-        fade.AddComponent<RectTransform>();
+        GameObject fade = Rect("FadePanel", root);
         fade.AddComponent<Image>();
         fade.AddComponent<FadePanel>();
         Node("ScreenResolution", root).AddComponent<ScreenResolution>();
