@@ -8,13 +8,16 @@ namespace Rewired
 {
     public class Joystick
     {
-        readonly Dictionary<int, float> mMotors = new Dictionary<int, float>();
+        readonly Dictionary<int, (float level, float until)> mMotors = new Dictionary<int, (float, float)>();
         public string name { get; }
         public Joystick(string name) { this.name = name; }
 
-        // Sets one motor's level; the stand-in has no pad to rumble and keeps the level.
-        public void SetVibration(int motorIndex, float motorLevel, float duration) => mMotors[motorIndex] = motorLevel;
-        public float GetVibration(int motorIndex) => mMotors.TryGetValue(motorIndex, out float v) ? v : 0f;
+        // Sets one motor's level, which stops after a positive duration; the stand-in has no pad
+        // to rumble and keeps the level.
+        public void SetVibration(int motorIndex, float motorLevel, float duration) =>
+            mMotors[motorIndex] = (motorLevel, duration > 0 ? Time.unscaledTime + duration : float.MaxValue);
+        public float GetVibration(int motorIndex) =>
+            mMotors.TryGetValue(motorIndex, out var motor) && Time.unscaledTime < motor.until ? motor.level : 0f;
     }
 
     public class ControllerHelper

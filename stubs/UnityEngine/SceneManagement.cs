@@ -21,7 +21,8 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string name, LoadSceneMode mode)
         {
             if (mode == LoadSceneMode.Single) Engine.LoadScene();
-            sActive = name;
+            // A scene's name is its file name, without the folder it is loaded from.
+            sActive = System.IO.Path.GetFileName(name);
             Debug.Log("Scene loaded: " + name);
             sceneLoaded?.Invoke(GetActiveScene(), mode);
         }

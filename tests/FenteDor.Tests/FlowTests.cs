@@ -25,11 +25,11 @@ namespace FenteDor.Tests
             Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicHall);
 
             Assert.IsType<LogicHall>(LogicManager.Instance.getCurrent());
-            Game.StepUntil(() => SceneManager.GetActiveScene().name == "Scene/Level_Lobby");
+            Game.StepUntil(() => SceneManager.GetActiveScene().name == "Level_Lobby");
 
             // The host starts a round, as the lobby's gates do: the level scene loads.
             CustomSteamClient.Instance.gameStart(2);
-            Game.StepUntil(() => SceneManager.GetActiveScene().name == "Scene/level_test");
+            Game.StepUntil(() => SceneManager.GetActiveScene().name == "level_test");
             Assert.Equal(GameState.GS_Game, CustomSteamClient.Instance.gameState);
             Assert.Equal(2, CustomSteamClient.Instance.getLevelID());
 
@@ -46,7 +46,7 @@ namespace FenteDor.Tests
             Text bubble = results.GetComponentInChildren<UISettlementChatMsg>().transform.Find("Content/Text").GetComponent<Text>();
             Game.StepUntil(() => bubble.text.Contains("gg"));
             Assert.Contains("gg", bubble.text);
-            Game.StepUntil(() => SceneManager.GetActiveScene().name == "Scene/Level_Lobby");
+            Game.StepUntil(() => SceneManager.GetActiveScene().name == "Level_Lobby");
             Assert.Equal(GameState.GS_Lobby, CustomSteamClient.Instance.gameState);
             Assert.False(results.activeSelf);
         }

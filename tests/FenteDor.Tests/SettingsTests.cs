@@ -1,5 +1,6 @@
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -81,6 +82,37 @@ namespace FenteDor.Tests
             Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicHall);
 
             Assert.IsType<LogicHall>(LogicManager.Instance.getCurrent());
+        }
+
+        // A pad rumbles for a second in a round's level, and not once the game setting turns
+        // vibration off.
+        [Fact]
+        public void APadRumblesInALevelUnlessTheSettingTurnsItOff()
+        {
+            Game.Start();
+            Input.SetJoystickNames("Pad");
+            try
+            {
+                Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin);
+                Main.Instance.loadScene("Scene/level_test");
+                Game.StepUntil(() => SceneManager.GetActiveScene().name == "level_test");
+                Rewired.Joystick pad = Rewired.ReInput.controllers.GetJoysticks()[0];
+
+                new HandleVibration(0).SetVibration();
+                Engine.Step();
+                Assert.Equal(1f, pad.GetVibration(1));
+                Game.StepUntil(() => pad.GetVibration(1) == 0f);
+                Assert.Equal(0f, pad.GetVibration(1));
+
+                SettingData.Instance.GetSettingData("GameSetting").two = "关闭";
+                new HandleVibration(0).SetVibration();
+                Engine.Step();
+                Assert.Equal(0f, pad.GetVibration(1));
+            }
+            finally
+            {
+                Input.SetJoystickNames();
+            }
         }
 
         static Text Localized(string key)
