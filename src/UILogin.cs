@@ -33,7 +33,7 @@ public class UILogin : MonoBehaviour,KeyInputListener {
     public void onClick () {
         // A mouse click sends only this false PlayerLockHandle event for P1; the joystick path
         // follows it with a true one.
-        Singleton<EventDispatcher>.Instance.DispatchEvent(new PlayerHandleEvent(EventNames.PlayerLockHandle, string.Empty, "P1", false));
+        Singleton<EventDispatcher>.Instance.DispatchEvent(new PlayerHandleEvent(EventNames.PlayerLockHandle, string.Empty, "P1", false, 1));
         // The coroutine runs on Main's persistent object, so the delay continues even if this menu
         // is disabled meanwhile.
         Main.Instance.StartInnerCoroutine(this.delay());
@@ -139,7 +139,7 @@ public class UILogin : MonoBehaviour,KeyInputListener {
                 AudioManager.Instance.uiAudio(UIAudioType.snd_ok);
                 // After onClick's false event, this sends a true PlayerLockHandle event for P1, so
                 // a joystick start ends on true.
-                Singleton<EventDispatcher>.Instance.DispatchEvent(new PlayerHandleEvent(EventNames.PlayerLockHandle, string.Empty, "P1", true));
+                Singleton<EventDispatcher>.Instance.DispatchEvent(new PlayerHandleEvent(EventNames.PlayerLockHandle, string.Empty, "P1", true, 1));
             }
             if (EventSystem.current.currentSelectedGameObject == transform.GetChild(1).gameObject)
             {

@@ -49,14 +49,19 @@ namespace DG.Tweening
             }
         }
 
-        public void Kill(bool complete = false)
+    }
+
+    /// <summary>As in the library, these are extensions: on a null tween they do nothing.</summary>
+    public static class TweenExtensions
+    {
+        public static void Kill(this Tween t, bool complete = false)
         {
-            if (!active) return;
-            active = false;
-            if (complete) { mApply(1f); mOnComplete?.Invoke(); }
+            if (t == null || !t.active) return;
+            t.active = false;
+            if (complete) { t.mApply(1f); t.mOnComplete?.Invoke(); }
         }
 
-        public void Complete() => Kill(true);
+        public static void Complete(this Tween t) => t.Kill(true);
     }
 
     public class Tweener : Tween { }

@@ -253,6 +253,7 @@ namespace UnityEngine
             {
                 var go = new GameObject(name);
                 Engine.Objects.Remove(go);
+                Engine.Assets.Add(go);
                 return go;
             }
             if (typeof(Component).IsAssignableFrom(type))

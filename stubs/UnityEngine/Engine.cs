@@ -60,6 +60,8 @@ namespace UnityEngine
     {
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         internal static readonly List<GameObject> Objects = new List<GameObject>();
+        /// <summary>Loaded prefabs: what is put under one becomes part of the asset, not of the scene.</summary>
+        internal static readonly HashSet<GameObject> Assets = new HashSet<GameObject>();
         static readonly List<Coroutine> sCoroutines = new List<Coroutine>();
         static readonly HashSet<MonoBehaviour> sAwoken = new HashSet<MonoBehaviour>();
         static readonly HashSet<MonoBehaviour> sStarted = new HashSet<MonoBehaviour>();

@@ -257,21 +257,31 @@ namespace UnityEngine
         public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
     }
 
-    /// <summary>Layers are numbered in the order their names are first asked for (from 8, after Unity's built-in ones).</summary>
+    /// <summary>Layer names are the project's, read from ProjectSettings/TagManager.asset beside StreamingAssets.</summary>
     public struct LayerMask
     {
-        static readonly List<string> sNames = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
+        static readonly List<string> sNames = ReadLayers();
+        static List<string> ReadLayers()
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Application.streamingAssetsPath), "ProjectSettings", "TagManager.asset");
+            var names = new List<string>();
+            if (!System.IO.File.Exists(file)) return names;
+            bool inLayers = false;
+            foreach (string line in System.IO.File.ReadAllLines(file))
+            {
+                if (line.Trim() == "layers:") inLayers = true;
+                else if (inLayers && line.TrimStart().StartsWith("-")) names.Add(line.Trim().Substring(1).Trim());
+                else if (inLayers) break;
+            }
+            return names;
+        }
         public int value;
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
         public static int NameToLayer(string name)
         {
             if (string.IsNullOrEmpty(name)) return -1;
-            int i = sNames.IndexOf(name);
-            if (i >= 0) return i;
-            if (sNames.Count >= 32) return -1;
-            sNames.Add(name);
-            return sNames.Count - 1;
+            return sNames.IndexOf(name);
         }
         public static string LayerToName(int layer) => layer >= 0 && layer < sNames.Count ? sNames[layer] : "";
         public static int GetMask(params string[] names) { int m = 0; foreach (string n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }

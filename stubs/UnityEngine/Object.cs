@@ -224,6 +224,8 @@ namespace UnityEngine
             mParent?.children.Remove(this);
             mParent = p;
             p?.children.Add(this);
+            if (p != null && Engine.Assets.Contains(p.root.gameObject))
+                foreach (Transform t in gameObject.GetComponentsInChildren<Transform>(true)) Engine.Objects.Remove(t.gameObject);
             if (worldPositionStays) position = world;
         }
         public Transform Find(string path)
