@@ -340,8 +340,19 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(All | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly && f.FieldType.IsClass && f.FieldType != typeof(string)) continue;
+                    // As Unity, a script's copy keeps only what is serialized: public or
+                    // [SerializeField] fields, not dictionaries; lists are copied, not shared.
+                    // The engine's own components keep all their state.
+                    bool script = t.Namespace == null || !t.Namespace.StartsWith("UnityEngine");
+                    if (script && !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsNotSerialized || typeof(IDictionary).IsAssignableFrom(f.FieldType)) continue;
                     object v = f.GetValue(from);
-                    if (v is Object u && map.TryGetValue(u, out Object mapped)) v = mapped;
+                    if (v is IList list && f.FieldType.IsGenericType)
+                    {
+                        var copy = (IList)Activator.CreateInstance(f.FieldType);
+                        foreach (object e in list) copy.Add(e is Object o && map.TryGetValue(o, out Object m) ? m : e);
+                        v = copy;
+                    }
+                    else if (v is Object u && map.TryGetValue(u, out Object mapped)) v = mapped;
                     else if (v is Array a && !(a.GetType().GetElementType()!.IsValueType))
                     {
                         var copy = (Array)a.Clone();

@@ -45,6 +45,9 @@ namespace FenteDor.Tests
             Node("Tens", number, typeof(SpriteRenderer));
             Node("Ones", number, typeof(SpriteRenderer));
             Node("H", Node("Colliders", bomb), typeof(BoxCollider2D)).layer = GameDefine.layer_boom;
+            GameObject handle = Node("Pick", bomb, typeof(BoxCollider2D));
+            handle.layer = GameDefine.layer_canPickUp;
+            handle.GetComponent<BoxCollider2D>().isTrigger = true;
             foreach (Type type in new[] { typeof(Rigidbody2D), typeof(UnitMoveCommon), typeof(UnitControl), typeof(BoomRenderState), typeof(BoomTime) })
                 bomb.AddComponent(type);
             bomb.GetComponent<Rigidbody2D>().isKinematic = true;
@@ -61,6 +64,9 @@ namespace FenteDor.Tests
             Node("catchScopeGif", Node("catchScope", sprite, typeof(SpriteRenderer)), typeof(SpriteRenderer));
             Node("H", Node("Colliders", character), typeof(BoxCollider2D)).layer = GameDefine.layer_character;
             Node("IdentifyIcon", character, typeof(CharacterIdentifyIcon));
+            GameObject reach = Node("PickDetect", character, typeof(BoxCollider2D), typeof(CharacterPickDetect));
+            reach.GetComponent<BoxCollider2D>().isTrigger = true;
+            reach.GetComponent<BoxCollider2D>().size = new Vector2(3, 2);
             Node("Catch", character);
             Node("Audio", character, typeof(AudioSource), typeof(AudioPlayer));
             foreach (Type type in new[] { typeof(Rigidbody2D), typeof(UnitMoveCharacter), typeof(UnitControl), typeof(BuffManager),

@@ -54,5 +54,53 @@ namespace FenteDor.Tests
             Game.StepUntil(() => title.text == "- Win -");
             Assert.Equal("- Win -", title.text);
         }
+    
+
+        // The touch controls drive the host's character: it walks right, jumps and lands on the
+        // floor; beside the bomb, a pick release catches it into its hands and a press throws it.
+        [Fact]
+        public void ACharacterWalksJumpsAndCatchesAndThrowsABomb()
+        {
+            StartARoundOfTwo();
+            CharacterBase host = GameRuleManager.Instance.getPlayers().Find(p => p.mPlayerID == UserInfo.Instance.uid);
+            CustomEasyTouch touch = MonoSingleton<CustomEasyTouch>.Instance;
+            Steps(60);
+
+            touch.onRightDown();
+            Steps(20);
+            touch.onRightUp();
+            Assert.True(host.transform.position.x > -7.5f);
+            touch.onJumpDown();
+            Steps(5);
+            touch.onJumpUp();
+            Assert.True(host.transform.position.y > 0.3f);
+            Steps(60);
+            Assert.Equal(0f, host.transform.position.y, 2);
+
+            Unit.Boom.BoomTime bomb = Object.FindObjectOfType<Unit.Boom.BoomTime>();
+            host.transform.position = bomb.transform.position + Vector3.left;
+            Steps(1);
+            touch.onPickDown();
+            touch.onPickUp();
+            Steps(2);
+            Assert.True(host.mCharCatch.IsCatch);
+            Assert.Equal(host.transform.Find("Catch"), bomb.transform.parent);
+
+            touch.onLeftDown();
+            touch.onPickDown();
+            Steps(2);
+            touch.onPickUp();
+            touch.onLeftUp();
+            Vector3 thrown = bomb.transform.position;
+            Steps(20);
+            Assert.False(host.mCharCatch.IsCatch);
+            Assert.NotEqual(host.transform.Find("Catch"), bomb.transform.parent);
+            Assert.True(bomb.transform.position.x < thrown.x - 1f);
+        }
+
+        static void Steps(int frames)
+        {
+            for (int i = 0; i < frames; i++) Engine.Step();
+        }
     }
 }
