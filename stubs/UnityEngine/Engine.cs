@@ -245,9 +245,17 @@ namespace UnityEngine
             DestroyNow(o);
         }
 
+        static readonly HashSet<Object> sDestroying = new HashSet<Object>();
+
         static void DestroyNow(Object o)
         {
-            if (o is null || o.mDestroyed) return;
+            // An object already being destroyed (its OnDestroy destroying its parent) goes once.
+            if (o is null || o.mDestroyed || !sDestroying.Add(o)) return;
+            try { Release(o); } finally { sDestroying.Remove(o); }
+        }
+
+        static void Release(Object o)
+        {
             if (o is GameObject go)
             {
                 foreach (Transform child in go.transform.children.ToList()) DestroyNow(child.gameObject);

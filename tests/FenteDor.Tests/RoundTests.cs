@@ -98,6 +98,42 @@ namespace FenteDor.Tests
             Assert.True(bomb.transform.position.x < thrown.x - 1f);
         }
 
+        // In the lobby both local players walk into the private room gate, which starts the
+        // level choice; there both walk into the first level gate, and the round of its level
+        // loads.
+        [Fact]
+        public void TwoPlayersInThePrivateGateChooseTheLevelThatTheRoundLoads()
+        {
+            Game.Start();
+            Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin);
+            MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Login).transform.GetChild(0).GetComponent<Button>().onClick.Invoke();
+            Game.StepUntil(() => SceneManager.GetActiveScene().name == "Level_Lobby");
+            Round.DressPrefabs();
+            Round.BuildLobbyScene();
+            new GameObject("LocalJoinPayer").AddComponent<LocalJoinPayer>();
+            Steps(1);
+            Input.SetKey(KeyCode.Keypad1, true);
+            Steps(1);
+            Input.SetKey(KeyCode.Keypad1, false);
+            Game.StepUntil(() => Lobby.LobbyRule.Instance.getPlayerControlByID(UserInfo.Instance.uid + "#1") != null);
+            Steps(30);
+
+            CustomEasyTouch touch = MonoSingleton<CustomEasyTouch>.Instance;
+            touch.onRightDown();
+            Game.StepUntil(() => SceneManager.GetActiveScene().name == "Level_Choice");
+            touch.onRightUp();
+            Assert.Equal(GameState.GS_LevelChoice, CustomSteamClient.Instance.gameState);
+
+            int level = CustomSteamClient.Instance.getLevelByGateIndex(0);
+            Round.DressPrefabs(level);
+            Round.BuildLevelChoiceScene();
+            touch.onRightDown();
+            Game.StepUntil(() => SceneManager.GetActiveScene().name == "level_test");
+            touch.onRightUp();
+            Assert.Equal(GameState.GS_Game, CustomSteamClient.Instance.gameState);
+            Assert.Equal(level, CustomSteamClient.Instance.getLevelID());
+        }
+
         static void Steps(int frames)
         {
             for (int i = 0; i < frames; i++) Engine.Step();
