@@ -5,6 +5,7 @@ using System.Reflection;
 using FenteDor.Level;
 using FenteDor.Lobby;
 using FenteDor.Unit;
+using FenteDor.Unit.AI;
 using FenteDor.Unit.Boom;
 using FenteDor.Unit.Character;
 using UnityEngine;
@@ -63,6 +64,20 @@ namespace FenteDor.Tests
             character.GetComponent<UnitControl>().itemType = ItemType.Player;
             character.GetComponent<Rigidbody2D>().isKinematic = true;
             foreach (SpriteRenderer blank in character.GetComponentsInChildren<SpriteRenderer>()) blank.sprite = new Sprite();
+        }
+
+        /// <summary>
+        /// After DressPrefabs: the robots' prefab, a character with an AI child that plans paths,
+        /// and the level's path graph, whose nodes lie on the floor between the two spawns.
+        /// </summary>
+        public static void DressRobot()
+        {
+            GameObject robot = Prefab(GameDefine.res_path_characterAI01);
+            if (robot.transform.childCount > 0) return;
+            Character(robot);
+            Node("AI", robot, typeof(Pathfinding.Seeker), typeof(AIPathDetector), typeof(AstarAI));
+            GameObject root = Node("Root", Node("AstarPath", Prefab("Prefab/Level/Env_level_002"), typeof(AstarPath)));
+            for (int i = 0; i < 4; i++) Node("Node" + i, root).transform.position = new Vector3(i * 4 - 6, 0, 0);
         }
 
         /// <summary>
