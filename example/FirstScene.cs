@@ -1,6 +1,6 @@
 // Stand-in for the game's first scene, which is not shipped: it builds the objects that the
 // scripts find by name or type (Main with its UIManager and panels — login menu, chat box, results
-// screen, loading screen —, AudioManager, FadePanel, ScreenResolution, EventSystem with its input
+// screen, loading screen —, AudioManager, FadePanel, GameLogic with its buff table, ScreenResolution, EventSystem with its input
 // module, touch controls) and fills their inspector fields, as loading the scene would. Art is
 // blank placeholders.
 using System.Collections.Generic;
@@ -65,6 +65,10 @@ public static class FirstScene
         touch.rightButton = Node("Right", touch.gameObject);
         touch.downButton = Node("Down", touch.gameObject);
         touch.joystickButton = Node("Joystick", touch.gameObject);
+        // The game's data object, which keeps itself across scene loads, with its buff table.
+        GameObject data = Node("GameLogic", null);
+        Node("DataEditor", data).AddComponent<FenteDor.BuffDataEditor>().buffs = new FenteDor.Unit.Affix[0];
+        data.AddComponent<FenteDor.GameLogic>();
         root.AddComponent<Main>();
         return root;
     }

@@ -258,12 +258,18 @@ namespace UnityEngine
         {
             if (o is GameObject go)
             {
-                foreach (Transform child in go.transform.children.ToList()) DestroyNow(child.gameObject);
-                bool wasActive = go.activeInHierarchy;
-                foreach (Component c in go.mComponents.ToList()) DestroyComponent(c, wasActive);
-                go.mDestroyed = true;
+                // As in Unity, the whole tree is disabled before anything in it is destroyed.
+                List<GameObject> tree = go.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).ToList();
+                foreach (GameObject g in tree.Where(g => g.activeInHierarchy).ToList())
+                    foreach (MonoBehaviour b in g.mComponents.OfType<MonoBehaviour>().ToList())
+                        if (sAwoken.Contains(b) && b.enabled) Call(b, "OnDisable", null);
+                foreach (GameObject g in Enumerable.Reverse(tree))
+                {
+                    foreach (Component c in g.mComponents.ToList()) DestroyComponent(c, false);
+                    g.mDestroyed = true;
+                    Objects.Remove(g);
+                }
                 go.transform.parent?.children.Remove(go.transform);
-                Objects.Remove(go);
             }
             else if (o is Component c)
             {

@@ -53,6 +53,14 @@ namespace FenteDor.Tests
             Text title = results.transform.Find("Bottom/Text/TitleText").GetComponent<Text>();
             Game.StepUntil(() => title.text == "- Win -");
             Assert.Equal("- Win -", title.text);
+
+            // After the results a game of fewer than three wins goes on: the round restarts in a
+            // fresh level with both players back, and its bomb package spawns again.
+            Game.StepUntil(() => !results.activeSelf && GameRuleManager.Instance.getPlayers().Count == 2);
+            Assert.Equal(2, GameRuleManager.Instance.getPlayers().Count);
+            Assert.False(results.activeSelf);
+            Game.StepUntil(() => Object.FindObjectOfType<Unit.Boom.BoomTime>() != null);
+            Assert.NotNull(Object.FindObjectOfType<Unit.Boom.BoomTime>());
         }
     
 
