@@ -38,8 +38,9 @@ public static class FirstScene
         events.AddComponent<CustomInputModule>();
 
         GameObject ui = Node("UIManager", root);
-        foreach (string panel in new[] { "UIMatchPanel", "UISettingPanel", "UIComomPanel", "UILoadingPanel" })
+        foreach (string panel in new[] { "UIMatchPanel", "UIComomPanel", "UILoadingPanel" })
             Panel(panel, ui);
+        Settings(Panel("UISettingPanel", ui));
         GameObject chatInput = Panel("ChatInput", ui);
         UIChat chat = chatInput.AddComponent<UIChat>();
         chat.inputField = Rect("InputField", chatInput).AddComponent<InputField>();
@@ -71,6 +72,32 @@ public static class FirstScene
         data.AddComponent<FenteDor.GameLogic>();
         root.AddComponent<Main>();
         return root;
+    }
+
+    // The settings panel: the left menu (resume, the pages, the creator page, back), the right
+    // panel with a page of each name, and the audio page with its music and effects rows of ten
+    // volume marks.
+    static void Settings(GameObject panel)
+    {
+        GameObject bg = Rect("BG", panel);
+        Rect("JoystcikNotice", bg);
+        Rect("KeyBoardNotice", bg);
+        GameObject menu = Rect("Left_BG", bg), pages = Rect("Right_BG", bg);
+        foreach (string entry in new[] { "Resume", "VideoSetting", "AudioSetting", "GameSetting", "InputSetting", "UICreator", "BackGame" })
+        {
+            Rect(entry, menu).AddComponent<Button>();
+            Rect(entry, pages).SetActive(false);
+        }
+        menu.transform.Find("BackGame").gameObject.AddComponent<Text>().gameObject.AddComponent<LocalizationText>();
+        foreach (string page in new[] { "JoysticSetting", "CreatorUI" }) Rect(page, pages).SetActive(false);
+        GameObject audio = pages.transform.Find("AudioSetting").gameObject;
+        foreach (string row in new[] { "Music", "Effects" })
+        {
+            GameObject marks = Rect("VoiceImageList", Rect(row, audio));
+            for (int i = 0; i < 10; i++) Rect("On", Rect("Mark" + i, Rect("Slot" + i, marks)));
+        }
+        audio.AddComponent<AudioSetting>();
+        panel.AddComponent<UISettingPanel>();
     }
 
     // The round's results screen: stage blocks, a row for the players' chairs, the bottom banner,

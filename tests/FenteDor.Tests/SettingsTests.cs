@@ -1,4 +1,5 @@
 using System.IO;
+using FenteDor.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -8,8 +9,9 @@ namespace FenteDor.Tests
 {
     public class SettingsTests
     {
-        // The music volume the audio panel saves is written to the settings file and read back
-        // on the next start.
+        // On the login menu's settings panel the audio page raises the music volume with the
+        // right arrow key; the volume is saved to the settings file and read back on the next
+        // start.
         [Fact]
         public void AChangedSettingIsSavedAndReadBackOnTheNextStart()
         {
@@ -18,14 +20,25 @@ namespace FenteDor.Tests
             try
             {
                 Game.Start();
-                Game.StepUntil(() => LogicManager.Instance.getCurrent() != null);
-                GameSettingOther audio = SettingData.Instance.GetSettingData("AudioSetting");
-                audio.one = "3";
-                SettingData.Instance.SaveVideoSetting(audio, "AudioSetting");
+                Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin);
+                MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Login).transform.GetChild(1).GetComponent<Button>().onClick.Invoke();
+                GameObject panel = MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Setting);
+                Assert.True(panel.activeSelf);
+                panel.transform.Find("BG/Left_BG/AudioSetting").GetComponent<Button>().onClick.Invoke();
+                // Keys are held back while the page slides in.
+                for (int i = 0; i < 30; i++) Engine.Step();
+                Input.SetKey(KeyCode.RightArrow, true);
+                Engine.Step();
+                Input.SetKey(KeyCode.RightArrow, false);
+                Engine.Step();
+                Transform music = panel.transform.Find("BG/Right_BG/AudioSetting/Music/VoiceImageList");
+                Assert.True(music.GetChild(5).GetChild(0).gameObject.activeSelf);
+                Assert.False(music.GetChild(6).GetChild(0).gameObject.activeSelf);
+                Assert.Equal("6", SettingData.Instance.GetSettingData("AudioSetting").one);
 
                 Game.Start();
                 Game.StepUntil(() => LogicManager.Instance.getCurrent() != null);
-                Assert.Equal("3", SettingData.Instance.GetSettingData("AudioSetting").one);
+                Assert.Equal("6", SettingData.Instance.GetSettingData("AudioSetting").one);
                 Assert.Equal("5", SettingData.Instance.GetSettingData("AudioSetting").two);
             }
             finally
