@@ -51,6 +51,23 @@ namespace FenteDor.Tests
             Assert.False(results.activeSelf);
         }
 
+        // During a round a line typed in the chat box shows in the bubble over this player's
+        // character.
+        [Fact]
+        public void AChatLineShowsOverThePlayersCharacterInARound()
+        {
+            RoundTests.StartARoundOfTwo();
+            Unit.Character.CharacterBase host = GameRuleManager.Instance.getPlayers().Find(p => p.mPlayerID == UserInfo.Instance.uid);
+            MonoSingleton<UIManager>.Instance.open(UIManager.UIType.UI_Chat);
+            InputField field = MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Chat).GetComponent<UIChat>().inputField;
+            field.text = "gg";
+            field.onEndEdit.Invoke(field.text);
+            Transform bubble = host.transform.Find("ChatMsg/Content");
+            Game.StepUntil(() => bubble.gameObject.activeSelf);
+            Assert.True(bubble.gameObject.activeSelf);
+            Assert.Contains("gg", bubble.Find("MsgContent").GetComponent<TextMesh>().text);
+        }
+
         // A bomb's countdown shows its digits from the number sprites ResourcesManager loads by
         // path, and the question mark in place of a number.
         [Fact]

@@ -57,6 +57,12 @@ namespace FenteDor.Tests
             reach.GetComponent<BoxCollider2D>().isTrigger = true;
             reach.GetComponent<BoxCollider2D>().size = new Vector2(3, 2);
             Node("Catch", character);
+            GameObject bubble = Node("Content", Node("ChatMsg", character));
+            Node("ChatMsgBG", bubble, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().sprite = new Sprite();
+            Node("MsgContent", bubble, typeof(TextMesh));
+            bubble.SetActive(false);
+            GameObject chat = bubble.transform.parent.gameObject;
+            chat.AddComponent<CharacterChatShowMsg>().mBottomPos = Node("Bottom", chat).transform;
             Node("Audio", character, typeof(AudioSource), typeof(AudioPlayer));
             foreach (Type type in new[] { typeof(Rigidbody2D), typeof(UnitMoveCharacter), typeof(UnitControl), typeof(BuffManager),
                 typeof(CharacterRenderState), typeof(CharacterAnimatorState), typeof(CharacterCatch), typeof(CharacterBase) })
