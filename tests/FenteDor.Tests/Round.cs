@@ -8,6 +8,7 @@ using FenteDor.Unit;
 using FenteDor.Unit.AI;
 using FenteDor.Unit.Boom;
 using FenteDor.Unit.Character;
+using FenteDor.Unit.Props;
 using UnityEngine;
 
 namespace FenteDor.Tests
@@ -117,6 +118,184 @@ namespace FenteDor.Tests
             floor.layer = GameDefine.layer_obstacle;
             floor.transform.position = new Vector3(0, -1, 0);
             floor.transform.localScale = new Vector3(20, 1, 1);
+        }
+
+        /// <summary>The props PropsSpawnManager loads by path: a shield, a weight and a mushroom.</summary>
+        public static void DressProps()
+        {
+            GameObject shield = Prop("Prefab/Props/Shiled", PropsType.PT_Shiled, typeof(PropsShiled));
+            if (shield == null) return;
+            Set(shield.GetComponent<PropsShiled>(), "BrokenPrefab", Prefab("Prefab/Props/ShiledBroken"));
+            Prop("Prefab/Props/Weight", PropsType.PT_Weight, typeof(PropsWeight));
+            // The mushroom bounces characters that enter its sensor, and swaps body sprites.
+            GameObject mushroom = Prop("Prefab/Props/MushRoom", PropsType.PT_MushRoom, typeof(MushRoom), typeof(UnitMushRoom));
+            Node("body_1", mushroom.transform.Find("Render").gameObject, typeof(SpriteRenderer)).SetActive(false);
+            GameObject sensor = Node("Sensor", mushroom, typeof(BoxCollider2D), typeof(PropsMushRoom));
+            sensor.GetComponent<BoxCollider2D>().isTrigger = true;
+            Set(sensor.GetComponent<PropsMushRoom>(), "mLayerMask", (LayerMask)(1 << GameDefine.layer_character));
+            // The knuckles punch what their sensor touches while flying, and light up.
+            GameObject knuckles = Prop("Prefab/Props/Knuckles", PropsType.PT_Knuckles, typeof(PropsKnuckles));
+            Node("body", Node("Render", Node("PuEffect", knuckles.transform.Find("Render").gameObject)), typeof(SpriteRenderer)).SetActive(false);
+            GameObject fist = Node("Sensor", knuckles, typeof(BoxCollider2D), typeof(PropsKnuckleDetecter));
+            fist.GetComponent<BoxCollider2D>().isTrigger = true;
+            fist.GetComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.8f);
+            // The magnet pulls props in its outer field and holds those that reach its inner one.
+            GameObject magnet = Prop("Prefab/Props/Magnet", PropsType.PT_Magnet, typeof(PropsMagnet));
+            Node("Magnets", magnet);
+            foreach (PropsMagnetDetector.MagnetDectorType type in new[] { PropsMagnetDetector.MagnetDectorType.Dector, PropsMagnetDetector.MagnetDectorType.Magnet })
+            {
+                GameObject field = Node(type.ToString(), magnet, typeof(BoxCollider2D), typeof(PropsMagnetDetector));
+                field.GetComponent<BoxCollider2D>().isTrigger = true;
+                field.GetComponent<BoxCollider2D>().size = type == PropsMagnetDetector.MagnetDectorType.Dector ? new Vector2(8, 0.8f) : new Vector2(1.5f, 0.8f);
+                field.GetComponent<PropsMagnetDetector>().type = type;
+            }
+            // The remote control flashes at the control bombs while held and sets them off when thrown.
+            GameObject control = Prop("Prefab/Props/ProPsControl", PropsType.PT_PropsControl, typeof(PropsControl), typeof(PropsControlMove));
+            control.GetComponent<PropsControl>().mAnimationPoint = Node("Point", control).transform;
+            Prefab("Prefab/Props/FlashPrefab").AddComponent<SpriteRenderer>();
+            GameObject controlBomb = Prop("Prefab/Boom/ControlBoom", PropsType.PT_ContorlBoom, typeof(BoomControl));
+            controlBomb.AddComponent<BoomRenderState>();
+            controlBomb.transform.Find("Render/body").gameObject.AddComponent<Animator>();
+            Node("animation", controlBomb.transform.Find("Render").gameObject, typeof(SpriteRenderer), typeof(Animator));
+            Node("Point", controlBomb);
+            // A level's fan turns gravity up for what stands in its wind.
+            GameObject fan = Prop("Prefab/Props/Fan", PropsType.None, typeof(PropsFan));
+            fan.AddComponent<AddSceneDatabase>();
+            Node("fan", fan.transform.Find("Render/body").gameObject, typeof(SpriteRenderer), typeof(Animator));
+            fan.transform.Find("Render/body").gameObject.AddComponent<Animator>();
+            Node("body_light", fan.transform.Find("Render").gameObject, typeof(SpriteRenderer));
+            GameObject wind = Node("Wind", fan, typeof(BoxCollider2D), typeof(PorpsFanDecetor));
+            wind.GetComponent<BoxCollider2D>().isTrigger = true;
+            wind.GetComponent<BoxCollider2D>().size = new Vector2(2, 3);
+            wind.GetComponent<BoxCollider2D>().offset = new Vector2(0, 2);
+            // A level's gateway moves what enters it to the gateway it is linked to.
+            GameObject gateway = Prop("Prefab/Props/GateWay", PropsType.PT_GateWay, typeof(PropsGateWay));
+            gateway.AddComponent<AddSceneDatabase>();
+            GameObject door = Node("Door", gateway, typeof(BoxCollider2D), typeof(PropsGateWayDecetor));
+            door.GetComponent<BoxCollider2D>().isTrigger = true;
+            door.GetComponent<BoxCollider2D>().size = new Vector2(1, 1);
+            // A level's UFO flies up once thrown, with its flame out, and sets off bombs it touches.
+            GameObject ufo = Prop("Prefab/Props/UFO", PropsType.None, typeof(PropsUFO), typeof(PropsUFOMove));
+            ufo.AddComponent<AddSceneDatabase>();
+            Set(ufo.GetComponent<PropsUFOMove>(), "mGrivity", -10f);
+            Transform ufoRender = ufo.transform.Find("Render");
+            ufoRender.Find("body").gameObject.AddComponent<Animator>();
+            Node("Bottom", ufoRender.Find("body").gameObject, typeof(SpriteRenderer)).SetActive(false);
+            GameObject flame = Node("Fire", ufoRender.gameObject);
+            Node("FireAnimation", flame, typeof(SpriteRenderer));
+            flame.SetActive(false);
+            ufo.GetComponent<PropsUFO>().mFixPos = Node("FirePoint", ufoRender.gameObject).transform;
+            GameObject beam = Node("Beam", ufo, typeof(BoxCollider2D), typeof(PropsUFODecetor));
+            beam.GetComponent<BoxCollider2D>().isTrigger = true;
+            beam.GetComponent<PropsUFODecetor>().mDecetorLayer = 1 << GameDefine.layer_boom;
+            // A level's big light grows the bombs standing in its light.
+            GameObject bigLight = Prop("Prefab/Props/BigLight", PropsType.None, typeof(PropsBigLight));
+            bigLight.AddComponent<AddSceneDatabase>();
+            GameObject light = Node("Light", bigLight, typeof(BoxCollider2D), typeof(PropsBigLightDecetor));
+            light.GetComponent<BoxCollider2D>().isTrigger = true;
+            light.GetComponent<BoxCollider2D>().size = new Vector2(2, 2);
+            light.GetComponent<PropsBigLightDecetor>().mDecetorMask = 1 << GameDefine.layer_boom;
+            // A level's excavator, once carried and set down, opens and drives on, its shovel
+            // flinging what it meets.
+            GameObject excava = Prop("Prefab/Props/Excava", PropsType.None, typeof(PropsExcava), typeof(PropsExcavaMove));
+            excava.AddComponent<AddSceneDatabase>();
+            Transform excavaRender = excava.transform.Find("Render");
+            excavaRender.Find("body").gameObject.AddComponent<Animator>();
+            GameObject opened = Node("body_1", excavaRender.gameObject);
+            foreach (string part in new[] { "UpBody", "Wheel", "Shovel" }) Node(part, opened, typeof(SpriteRenderer), typeof(Animator));
+            opened.SetActive(false);
+            GameObject excavaColliders = excava.transform.Find("Colliders").gameObject;
+            excavaColliders.transform.Find("H").gameObject.AddComponent<CircleCollider2D>();
+            Node("Canpick", excavaColliders, typeof(CircleCollider2D), typeof(PolygonCollider2D)).GetComponent<PolygonCollider2D>().enabled = false;
+            GameObject shovel = Node("ExcavaDecetor", excavaColliders, typeof(PolygonCollider2D), typeof(PropsExcavaDecetor));
+            shovel.GetComponent<PolygonCollider2D>().isTrigger = true;
+            shovel.GetComponent<PolygonCollider2D>().enabled = false;
+            shovel.GetComponent<PolygonCollider2D>().size = new Vector2(1.5f, 0.6f);
+            shovel.GetComponent<PolygonCollider2D>().offset = new Vector2(0, 0.2f);
+            shovel.GetComponent<PropsExcavaDecetor>().mCenter = excava.transform;
+            // A level's frog: what comes in reach of its tongue, the tongue's nine frames catch.
+            GameObject frog = Prop("Prefab/Props/Frog", PropsType.PT_Frog, typeof(PropsFrog), typeof(PropsFrogMove));
+            frog.AddComponent<AddSceneDatabase>();
+            GameObject frogRender = frog.transform.Find("Render").gameObject;
+            for (int i = 0; i < 10; i++) Node("body" + i, frogRender.transform.Find("body").gameObject, typeof(SpriteRenderer));
+            Node("leg", frogRender, typeof(SpriteRenderer), typeof(Animator));
+            Node("leg_2", frogRender, typeof(SpriteRenderer), typeof(Animator)).SetActive(false);
+            GameObject frogChat = Node("ChatMsg", frog);
+            GameObject frogChatContent = Node("Content", frogChat);
+            Node("MsgContent", frogChatContent, typeof(TextMesh));
+            Node("ChatMsgBG", frogChatContent, typeof(SpriteRenderer));
+            frogChat.AddComponent<PropsFrogChatMessage>();
+            GameObject tongue = Node("Tongue", frog, typeof(BoxCollider2D));
+            tongue.GetComponent<BoxCollider2D>().isTrigger = true;
+            tongue.GetComponent<BoxCollider2D>().size = new Vector2(5, 1);
+            Node("Audio", tongue, typeof(AudioSource), typeof(AudioPlayer));
+            var frames = new List<GameObject>();
+            for (int i = 0; i < 9; i++)
+            {
+                GameObject frame = Node("Frame" + i, tongue, typeof(BoxCollider2D));
+                frame.GetComponent<BoxCollider2D>().isTrigger = true;
+                frame.GetComponent<BoxCollider2D>().size = new Vector2(1 + i * 0.5f, 1);
+                Node("Tip", frame);
+                frame.SetActive(false);
+                frames.Add(frame);
+            }
+            PropsFrogDector eat = tongue.AddComponent<PropsFrogDector>();
+            eat.mDecetorLayerMask = 1 << GameDefine.layer_character;
+            eat.mSmallEatList = frames;
+            eat.mBigEatList = frames;
+            // A level's robot: the player who throws it steers it with the same controls.
+            GameObject robot = Prop("Prefab/Props/Robot", PropsType.PT_Robot, typeof(PropsRobot), typeof(UnitMovePropsRobot));
+            robot.AddComponent<AddSceneDatabase>();
+            GameObject robotSprite = Node("Character", robot.transform.Find("Render").gameObject, typeof(SpriteRenderer));
+            Node("catchScopeGif", Node("catchScope", robotSprite, typeof(SpriteRenderer)), typeof(SpriteRenderer));
+            Node("Catch", robot);
+            GameObject robotReach = Node("PickDetect", robot, typeof(BoxCollider2D), typeof(CharacterPickDetect));
+            robotReach.GetComponent<BoxCollider2D>().isTrigger = true;
+            robotReach.GetComponent<BoxCollider2D>().size = new Vector2(3, 2);
+            robot.AddComponent<CharacterRenderState>();
+            robot.AddComponent<PropsRobotCatch>();
+            // A level's gungun, once carried and set down, rolls on and flings what it meets.
+            GameObject gungun = Prop("Prefab/Props/Gungun", PropsType.None, typeof(PropsGungun), typeof(PropsGungunMove));
+            gungun.AddComponent<AddSceneDatabase>();
+            gungun.AddComponent<FlashSetting>();
+            gungun.transform.Find("Render/body").gameObject.AddComponent<Animator>();
+            GameObject gungunColliders = gungun.transform.Find("Colliders").gameObject;
+            gungunColliders.transform.Find("H").gameObject.AddComponent<CircleCollider2D>();
+            gungunColliders.transform.Find("H").gameObject.AddComponent<PolygonCollider2D>().enabled = false;
+            Node("CanPickUp", gungunColliders, typeof(CircleCollider2D), typeof(PolygonCollider2D)).GetComponent<PolygonCollider2D>().enabled = false;
+            GameObject roller = Node("GungunDecetor", gungunColliders, typeof(PolygonCollider2D), typeof(PropsGungunDecetor));
+            roller.GetComponent<PolygonCollider2D>().isTrigger = true;
+            roller.GetComponent<PolygonCollider2D>().enabled = false;
+            roller.GetComponent<PolygonCollider2D>().size = new Vector2(1.5f, 0.6f);
+            roller.GetComponent<PolygonCollider2D>().offset = new Vector2(0, 0.2f);
+            Set(roller.GetComponent<PropsGungunDecetor>(), "mCenter", gungun.transform);
+        }
+
+        /// <summary>A prop the level holds, placed at x on its floor with its scene id.</summary>
+        public static GameObject PlaceInLevel(string path, float x, int id)
+        {
+            GameObject prop = UnityEngine.Object.Instantiate(Prefab(path));
+            prop.transform.position = new Vector3(x, 0, 0);
+            Set(prop.GetComponent<AddSceneDatabase>(), "mIndex", id);
+            return prop;
+        }
+
+        // A prop's body, collider, pick-up handle and sound under a placeholder; null once dressed.
+        static GameObject Prop(string path, PropsType type, Type script, Type mover = null)
+        {
+            GameObject prop = Prefab(path);
+            if (prop.transform.childCount > 0) return null;
+            prop.layer = GameDefine.layer_props;
+            Node("body", Node("Render", prop), typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().sprite = new Sprite();
+            Node("H", Node("Colliders", prop), typeof(BoxCollider2D)).layer = GameDefine.layer_props;
+            GameObject handle = Node("Pick", prop, typeof(BoxCollider2D));
+            handle.layer = GameDefine.layer_canPickUp;
+            handle.GetComponent<BoxCollider2D>().isTrigger = true;
+            Node("Audio", prop, typeof(AudioSource), typeof(AudioPlayer));
+            prop.AddComponent<Rigidbody2D>().isKinematic = true;
+            foreach (Type t in new[] { mover ?? typeof(UnitMoveCommon), typeof(UnitControl), script }) prop.AddComponent(t);
+            Set(prop.GetComponent(script), "mPropsType", type);
+            return prop;
         }
 
         /// <summary>The level scene's managers, as level_test holds them.</summary>
