@@ -75,8 +75,8 @@ public static class FirstScene
     }
 
     // The settings panel: the left menu (resume, the pages, the creator page, back), the right
-    // panel with a page of each name, and the audio page with its music and effects rows of ten
-    // volume marks.
+    // panel with a page of each name, the video page with its screen and language rows, and the
+    // audio page with its music and effects rows of ten volume marks.
     static void Settings(GameObject panel)
     {
         GameObject bg = Rect("BG", panel);
@@ -97,6 +97,10 @@ public static class FirstScene
             for (int i = 0; i < 10; i++) Rect("On", Rect("Mark" + i, Rect("Slot" + i, marks)));
         }
         audio.AddComponent<AudioSetting>();
+        GameObject video = pages.transform.Find("VideoSetting").gameObject;
+        foreach (string row in new[] { "Screen", "Language" })
+            Rect("ContenText", Rect(row, video)).AddComponent<Text>().gameObject.AddComponent<LocalizationText>();
+        video.AddComponent<VideoSetting>();
         panel.AddComponent<UISettingPanel>();
     }
 

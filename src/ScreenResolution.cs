@@ -64,8 +64,23 @@ public class ScreenResolution : MonoSingleton<ScreenResolution>
     /// </summary>
     List<string> mScreenData = new List<string> { "全屏模式", "1440*810", "960*540" };
 
+    /// <summary>
+    /// Full-screen mode takes the display's size; the window sizes go through their coroutines.
+    /// </summary>
     public void ChangeResolution(string resolution)
     {
+        switch (mScreenData.IndexOf(resolution))
+        {
+            case 0:
+                Screen.SetResolution(Screen.currentResolution.width, Screen.currentResolution.height, true);
+                break;
+            case 1:
+                StartCoroutine(forceBigRes());
+                break;
+            case 2:
+                StartCoroutine(forceRes());
+                break;
+        }
     }
 
     IEnumerator forceRes()

@@ -125,6 +125,7 @@ namespace UnityEngine
             Objects.Clear(); sCoroutines.Clear(); sAwoken.Clear(); sStarted.Clear(); sInvokes.Clear(); sDelayedDestroy.Clear();
             sQuitRequested = false;
             Time.Reset();
+            Screen.Reset();
             Input.Clear();
             SceneManagement.SceneManager.sActive = "Main";
         }

@@ -47,6 +47,41 @@ namespace FenteDor.Tests
             }
         }
 
+        // On the settings panel's video page the left arrow turns the window size from 960*540
+        // to 1440*810; leaving the page saves it, and the next start opens at that size.
+        [Fact]
+        public void AWindowSizeChosenOnTheVideoPageIsTheNextStartsSize()
+        {
+            string path = Path.Combine(Application.persistentDataPath, "FenteDorSetting.json");
+            File.Delete(path);
+            try
+            {
+                Game.Start();
+                Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin);
+                Assert.Equal(960, Screen.width);
+                MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Login).transform.GetChild(1).GetComponent<Button>().onClick.Invoke();
+                Transform menu = MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Setting).transform.Find("BG/Left_BG");
+                menu.Find("VideoSetting").GetComponent<Button>().onClick.Invoke();
+                for (int i = 0; i < 30; i++) Engine.Step();
+                Input.SetKey(KeyCode.LeftArrow, true);
+                Engine.Step();
+                Input.SetKey(KeyCode.LeftArrow, false);
+                for (int i = 0; i < 10; i++) Engine.Step();
+                Assert.Equal(1440, Screen.width);
+                Assert.False(Screen.fullScreen);
+                menu.Find("AudioSetting").GetComponent<Button>().onClick.Invoke();
+
+                Game.Start();
+                Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin && Screen.width != 1920);
+                Assert.Equal(1440, Screen.width);
+                Assert.Equal(810, Screen.height);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
         // A language switch redraws each localized text from the language table; a key the table
         // lacks shows as itself.
         [Fact]
