@@ -75,8 +75,9 @@ public static class FirstScene
     }
 
     // The settings panel: the left menu (resume, the pages, the creator page, back), the right
-    // panel with a page of each name, the video page with its screen and language rows, and the
-    // audio page with its music and effects rows of ten volume marks.
+    // panel with a page of each name, the video page with its screen and language rows, the audio
+    // page with its music and effects rows of ten volume marks, the key page with a player row and
+    // six key rows, and the key prompt.
     static void Settings(GameObject panel)
     {
         GameObject bg = Rect("BG", panel);
@@ -101,6 +102,15 @@ public static class FirstScene
         foreach (string row in new[] { "Screen", "Language" })
             Rect("ContenText", Rect(row, video)).AddComponent<Text>().gameObject.AddComponent<LocalizationText>();
         video.AddComponent<VideoSetting>();
+        GameObject keys = Rect("Content", Rect("Viewport", Rect("Scroll View", Rect("Page", pages.transform.Find("InputSetting").gameObject))));
+        foreach (string row in new[] { "Player", "Up", "Down", "Left", "Right", "Join", "Pick" })
+            Rect("ContenText", Rect(row, keys)).AddComponent<Text>().gameObject.AddComponent<LocalizationText>();
+        Rect("ResetToDefault", keys).AddComponent<Button>();
+        keys.AddComponent<GameControllerSetting>();
+        GameObject prompt = Rect("SmallPage", panel);
+        Rect("Time", prompt).AddComponent<Text>();
+        prompt.SetActive(false);
+        prompt.AddComponent<SmallPage>();
         panel.AddComponent<UISettingPanel>();
     }
 

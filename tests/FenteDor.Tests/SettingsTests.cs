@@ -82,6 +82,50 @@ namespace FenteDor.Tests
             }
         }
 
+        // On the key page a key row, confirmed with Enter, takes the next key pressed: player
+        // one's fifth key becomes T, which player three's first key gives up; quitting saves them.
+        [Fact]
+        public void ARebindingOnTheKeyPageTakesTheKeyFromItsEarlierSlot()
+        {
+            string path = Path.Combine(Application.persistentDataPath, "FenteDorSetting.json");
+            File.Delete(path);
+            try
+            {
+                Game.Start();
+                Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin);
+                MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Login).transform.GetChild(1).GetComponent<Button>().onClick.Invoke();
+                Transform panel = MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Setting).transform;
+                panel.Find("BG/Left_BG/InputSetting").GetComponent<Button>().onClick.Invoke();
+                for (int i = 0; i < 30; i++) Engine.Step();
+                Transform rows = panel.Find("BG/Right_BG/InputSetting/Page/Scroll View/Viewport/Content");
+                UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(rows.Find("Join").gameObject);
+                Press(KeyCode.Return);
+                Assert.True(panel.Find("SmallPage").gameObject.activeSelf);
+                Press(KeyCode.T);
+
+                Assert.False(panel.Find("SmallPage").gameObject.activeSelf);
+                Assert.Equal("T", SettingData.Instance.GetSettingData("P1").five);
+                Assert.Equal("", SettingData.Instance.GetSettingData("P3").one);
+                // Quitting writes the bindings; the next start reads them.
+                Engine.Quit();
+                Game.Start();
+                Game.StepUntil(() => LogicManager.Instance.getCurrent() != null);
+                Assert.Equal("T", SettingData.Instance.GetSettingData("P1").five);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        static void Press(KeyCode key)
+        {
+            Input.SetKey(key, true);
+            Engine.Step();
+            Input.SetKey(key, false);
+            Engine.Step();
+        }
+
         // A language switch redraws each localized text from the language table; a key the table
         // lacks shows as itself.
         [Fact]
