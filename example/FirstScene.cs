@@ -75,7 +75,8 @@ public static class FirstScene
     }
 
     // The settings panel: the left menu (resume, the pages, the creator page, back), the right
-    // panel with a page of each name, the video page with its screen and language rows, the audio
+    // panel with a page of each name, the video page with its screen and language rows, the game
+    // page with its two vibration rows, the audio
     // page with its music and effects rows of ten volume marks, the key page with a player row and
     // six key rows, and the key prompt.
     static void Settings(GameObject panel)
@@ -102,6 +103,10 @@ public static class FirstScene
         foreach (string row in new[] { "Screen", "Language" })
             Rect("ContenText", Rect(row, video)).AddComponent<Text>().gameObject.AddComponent<LocalizationText>();
         video.AddComponent<VideoSetting>();
+        GameObject game = pages.transform.Find("GameSetting").gameObject;
+        foreach (string row in new[] { "ScreenVibration", "PadVibration" })
+            Rect("ContenText", Rect(row, game)).AddComponent<Text>().gameObject.AddComponent<LocalizationText>();
+        game.AddComponent<GameSetting>();
         GameObject keys = Rect("Content", Rect("Viewport", Rect("Scroll View", Rect("Page", pages.transform.Find("InputSetting").gameObject))));
         foreach (string row in new[] { "Player", "Up", "Down", "Left", "Right", "Join", "Pick" })
             Rect("ContenText", Rect(row, keys)).AddComponent<Text>().gameObject.AddComponent<LocalizationText>();

@@ -176,8 +176,8 @@ namespace FenteDor.Tests
             Assert.IsType<LogicHall>(LogicManager.Instance.getCurrent());
         }
 
-        // A pad rumbles for a second in a round's level, and not once the game setting turns
-        // vibration off.
+        // A pad rumbles for a second in a round's level, and not once the settings panel's game
+        // page turns pad vibration off.
         [Fact]
         public void APadRumblesInALevelUnlessTheSettingTurnsItOff()
         {
@@ -196,7 +196,16 @@ namespace FenteDor.Tests
                 Game.StepUntil(() => pad.GetVibration(1) == 0f);
                 Assert.Equal(0f, pad.GetVibration(1));
 
-                SettingData.Instance.GetSettingData("GameSetting").two = "关闭";
+                // The pad row of the settings panel's game page turns rumble off; leaving the
+                // page saves it.
+                MonoSingleton<UIManager>.Instance.open(UIManager.UIType.UI_Setting);
+                Transform panel = MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Setting).transform;
+                panel.Find("BG/Left_BG/GameSetting").GetComponent<Button>().onClick.Invoke();
+                for (int i = 0; i < 30; i++) Engine.Step();
+                UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(panel.Find("BG/Right_BG/GameSetting/PadVibration").gameObject);
+                Press(KeyCode.RightArrow);
+                panel.Find("BG/Left_BG/AudioSetting").GetComponent<Button>().onClick.Invoke();
+                Assert.Equal("关闭", SettingData.Instance.GetSettingData("GameSetting").two);
                 new HandleVibration(0).SetVibration();
                 Engine.Step();
                 Assert.Equal(0f, pad.GetVibration(1));
