@@ -1,6 +1,7 @@
 // The start: does what Unity and the first scene would do. It builds the first scene (the root
 // GameObject Main with its child UIManager and the objects beside it, see FirstScene), and runs
 // the stand-in's frame loop until the game quits or the frame count given as --frames N runs out.
+// --press KEY@N presses a key or pad button (a KeyCode name) for frame N, as a player would.
 // Other arguments reach the game through Environment.GetCommandLineArgs, as a player's command
 // line does.
 using System;
@@ -14,12 +15,21 @@ public static class Program
         int at = Array.IndexOf(args, "--frames");
         if (at >= 0 && at + 1 < args.Length) int.TryParse(args[at + 1], out frames);
 
+        var presses = new System.Collections.Generic.List<(KeyCode key, int frame)>();
+        for (int i = 0; i + 1 < args.Length; i++)
+        {
+            string[] press = args[i + 1].Split('@');
+            if (args[i] == "--press" && press.Length == 2 && Enum.TryParse(press[0], out KeyCode key) && int.TryParse(press[1], out int frame))
+                presses.Add((key, frame));
+        }
+
         FirstScene.Build();
 
         // Prints each logic state the game enters, as a run's log of the flow.
         LogicManager.LogicType state = LogicManager.LogicType.LT_MAX;
         int ran = Engine.Run(frames, () =>
         {
+            foreach (var (key, frame) in presses) Input.SetKey(key, Time.frameCount + 1 == frame);
             if (LogicManager.Instance.getCurrent() == null || LogicManager.Instance.getCurrentType() == state) return;
             state = LogicManager.Instance.getCurrentType();
             Console.WriteLine("[Logic] entered " + state);
