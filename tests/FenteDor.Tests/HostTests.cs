@@ -1,0 +1,100 @@
+using System.Linq;
+using System.Net;
+using FenteDor.Net;
+using FenteDor.UI;
+using FenteDor.Unit.Character;
+using Google.Protobuf;
+using Lidgren.Network;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace FenteDor.Tests
+{
+    public class HostTests
+    {
+        // Online, a lone player in the lobby's public gate asks the master server (its stand-in at
+        // ClientConfig's address) for a game; there is none, so the game hosts one on Lidgren and
+        // registers it. The test plays a client that finds it through the master server, joins
+        // with a JoinRequest and gets the host's JoinResp.
+        [Fact]
+        public void APlayerInThePublicGateHostsAGameThatAClientJoinsOverLidgren()
+        {
+            ClientConfig.Instance.initialise();
+            var master = new MasterServerStandIn.MasterServer(ClientConfig.GameName, ClientConfig.Instance.config.MasterPort);
+            var config = new NetPeerConfiguration(ClientConfig.GameName);
+            config.EnableMessageType(NetIncomingMessageType.UnconnectedData);
+            var client = new NetClient(config);
+            client.Start();
+            try
+            {
+                Game.Start();
+                Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin);
+                MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Login).transform.GetChild(0).GetComponent<Button>().onClick.Invoke();
+                Game.StepUntil(() => SceneManager.GetActiveScene().name == "Level_Lobby");
+                Round.DressPrefabs();
+                Round.BuildLobbyScene();
+                Game.StepUntil(() => Lobby.LobbyRule.Instance.getPlayerControlByID(UserInfo.Instance.uid) != null);
+                Transform host = Lobby.LobbyRule.Instance.getPlayerControlByID(UserInfo.Instance.uid).transform;
+                host.position = GameObject.Find("PublicRoomGate").transform.position;
+                Game.StepUntil(() => CustomSteamServer.Instance.lidgrenServerSocket.registed);
+                Assert.True(CustomSteamServer.Instance.lidgrenServerSocket.registed);
+
+                // The client asks the master server for the hosts and connects to this one.
+                var endPoint = new IPEndPoint(IPAddress.Loopback, ClientConfig.Instance.config.MasterPort);
+                NetOutgoingMessage ask = client.CreateMessage();
+                ask.Write((byte)2);
+                client.SendUnconnectedMessage(ask, endPoint);
+                IPEndPoint hostEndPoint = null;
+                Game.StepUntil(() =>
+                {
+                    NetIncomingMessage msg = client.ReadMessage();
+                    if (msg?.MessageType == NetIncomingMessageType.UnconnectedData && msg.ReadInt32() == 1)
+                    {
+                        msg.ReadInt64();
+                        msg.ReadUInt64();
+                        hostEndPoint = msg.ReadIPEndPoint();
+                    }
+                    return hostEndPoint != null;
+                });
+                NetOutgoingMessage hail = client.CreateMessage();
+                hail.Write("Secret");
+                client.Connect(new IPEndPoint(IPAddress.Loopback, hostEndPoint.Port), hail);
+                Game.StepUntil(() => { client.ReadMessage(); return client.ConnectionStatus == NetConnectionStatus.Connected; });
+                Assert.Equal(NetConnectionStatus.Connected, client.ConnectionStatus);
+
+                var join = new JoinRequest { SessionID = 77, PlayerList = { new PlayerInfo { Uid = 77 } } };
+                byte[] body = new Pw.wrap { Data = { Utility.pack(OPCode.OPCode_JoinRequest, join) } }.ToByteArray();
+                NetOutgoingMessage send = client.CreateMessage();
+                send.Write(body.Length);
+                send.Write(body);
+                client.SendMessage(send, NetDeliveryMethod.ReliableOrdered);
+
+                JoinResp resp = null;
+                Game.StepUntil(() =>
+                {
+                    NetIncomingMessage msg = client.ReadMessage();
+                    if (msg?.MessageType == NetIncomingMessageType.Data)
+                    {
+                        // The host sends its messages of a frame in one SyncMsg.
+                        Pw.wrap wrap = Pw.wrap.Parser.ParseFrom(msg.ReadBytes(msg.ReadInt32()));
+                        Pw.Any any = wrap.Data.Where(a => a.Code == (int)OPCode.OPCode_SyncMsg)
+                            .SelectMany(a => Rh.SyncMsg.Parser.ParseFrom(a.Value).Data).FirstOrDefault(a => a.Code == (int)OPCode.OPCode_JoinResp);
+                        if (any != null) resp = JoinResp.Parser.ParseFrom(any.Value);
+                    }
+                    return resp != null;
+                });
+                Assert.NotNull(resp);
+                Assert.Equal(0, resp.Result);
+                Assert.Equal(77ul, resp.JoinPlayerList.Single().Uid);
+                Assert.Contains(resp.PlayerList, p => p.Uid.ToString() == UserInfo.Instance.uid);
+            }
+            finally
+            {
+                client.Shutdown("bye");
+                master.Stop();
+            }
+        }
+    }
+}
