@@ -17,7 +17,8 @@ namespace FenteDor.Tests
         // Online, a lone player in the lobby's public gate asks the master server (its stand-in at
         // ClientConfig's address) for a game; there is none, so the game hosts one on Lidgren and
         // registers it. The test plays a client that finds it through the master server, joins
-        // with a JoinRequest and gets the host's JoinResp.
+        // with a JoinRequest and gets the host's JoinResp; its player walks by the input it syncs
+        // and leaves when it disconnects.
         [Fact]
         public void APlayerInThePublicGateHostsAGameThatAClientJoinsOverLidgren()
         {
@@ -38,8 +39,11 @@ namespace FenteDor.Tests
                 Game.StepUntil(() => Lobby.LobbyRule.Instance.getPlayerControlByID(UserInfo.Instance.uid) != null);
                 Transform host = Lobby.LobbyRule.Instance.getPlayerControlByID(UserInfo.Instance.uid).transform;
                 host.position = GameObject.Find("PublicRoomGate").transform.position;
-                Game.StepUntil(() => CustomSteamServer.Instance.lidgrenServerSocket.registed);
+                Game.StepUntil(() => CustomSteamServer.Instance.lidgrenServerSocket.registed && SceneManager.GetActiveScene().name == "Level_Choice");
                 Assert.True(CustomSteamServer.Instance.lidgrenServerSocket.registed);
+                // The host goes on to the level choice, where the client's player will appear.
+                Round.DressPrefabs(CustomSteamClient.Instance.getLevelByGateIndex(0));
+                Round.BuildLevelChoiceScene();
 
                 // The client asks the master server for the hosts and connects to this one.
                 var endPoint = new IPEndPoint(IPAddress.Loopback, ClientConfig.Instance.config.MasterPort);
@@ -64,12 +68,7 @@ namespace FenteDor.Tests
                 Game.StepUntil(() => { client.ReadMessage(); return client.ConnectionStatus == NetConnectionStatus.Connected; });
                 Assert.Equal(NetConnectionStatus.Connected, client.ConnectionStatus);
 
-                var join = new JoinRequest { SessionID = 77, PlayerList = { new PlayerInfo { Uid = 77 } } };
-                byte[] body = new Pw.wrap { Data = { Utility.pack(OPCode.OPCode_JoinRequest, join) } }.ToByteArray();
-                NetOutgoingMessage send = client.CreateMessage();
-                send.Write(body.Length);
-                send.Write(body);
-                client.SendMessage(send, NetDeliveryMethod.ReliableOrdered);
+                Send(client, Utility.pack(OPCode.OPCode_JoinRequest, new JoinRequest { SessionID = 77, PlayerList = { new PlayerInfo { Uid = 77 } } }));
 
                 JoinResp resp = null;
                 Game.StepUntil(() =>
@@ -89,12 +88,34 @@ namespace FenteDor.Tests
                 Assert.Equal(0, resp.Result);
                 Assert.Equal(77ul, resp.JoinPlayerList.Single().Uid);
                 Assert.Contains(resp.PlayerList, p => p.Uid.ToString() == UserInfo.Instance.uid);
+
+                // The joined player walks by the input the client syncs, and leaves with it.
+                Game.StepUntil(() => Lobby.LevelChoiceRule.Instance.getPlayerControlByID("77") != null);
+                Transform joined = Lobby.LevelChoiceRule.Instance.getPlayerControlByID("77").transform;
+                float x = joined.position.x;
+                Send(client, Utility.pack(OPCode.OPCode_PingToHost, new PingToHost { Uid = 77 }));
+                Send(client, Utility.pack(OPCode.OPCode_InputSyncData, new InputSyncData { Uid = 77, Param = (int)InputDataParam.Right }));
+                Game.StepUntil(() => joined == null || joined.position.x > x + 0.5f);
+                Assert.True(joined.position.x > x + 0.5f);
+                client.Disconnect("bye");
+                Game.StepUntil(() => Lobby.LevelChoiceRule.Instance.getPlayerControlByID("77") == null);
+                Assert.Null(Lobby.LevelChoiceRule.Instance.getPlayerControlByID("77"));
+                Assert.Single(CustomSteamClient.Instance.getCurrentMembers());
             }
             finally
             {
                 client.Shutdown("bye");
                 master.Stop();
             }
+        }
+
+        static void Send(NetClient client, Pw.Any any)
+        {
+            byte[] body = new Pw.wrap { Data = { any } }.ToByteArray();
+            NetOutgoingMessage send = client.CreateMessage();
+            send.Write(body.Length);
+            send.Write(body);
+            client.SendMessage(send, NetDeliveryMethod.ReliableOrdered);
         }
     }
 }
