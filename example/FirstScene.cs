@@ -99,17 +99,10 @@ public static class FirstScene
             for (int i = 0; i < 10; i++) Rect("On", Rect("Mark" + i, Rect("Slot" + i, marks)));
         }
         audio.AddComponent<AudioSetting>();
-        GameObject video = pages.transform.Find("VideoSetting").gameObject;
-        foreach (string row in new[] { "Screen", "Language" })
-            Rect("ContenText", Rect(row, video)).AddComponent<Text>().gameObject.AddComponent<LocalizationText>();
-        video.AddComponent<VideoSetting>();
-        GameObject game = pages.transform.Find("GameSetting").gameObject;
-        foreach (string row in new[] { "ScreenVibration", "PadVibration" })
-            Rect("ContenText", Rect(row, game)).AddComponent<Text>().gameObject.AddComponent<LocalizationText>();
-        game.AddComponent<GameSetting>();
-        GameObject keys = Rect("Content", Rect("Viewport", Rect("Scroll View", Rect("Page", pages.transform.Find("InputSetting").gameObject))));
-        foreach (string row in new[] { "Player", "Up", "Down", "Left", "Right", "Join", "Pick" })
-            Rect("ContenText", Rect(row, keys)).AddComponent<Text>().gameObject.AddComponent<LocalizationText>();
+        Rows(pages.transform.Find("VideoSetting").gameObject, "Screen", "Language").AddComponent<VideoSetting>();
+        Rows(pages.transform.Find("GameSetting").gameObject, "ScreenVibration", "PadVibration").AddComponent<GameSetting>();
+        GameObject keys = Rows(Rect("Content", Rect("Viewport", Rect("Scroll View", Rect("Page", pages.transform.Find("InputSetting").gameObject)))),
+            "Player", "Up", "Down", "Left", "Right", "Join", "Pick");
         Rect("ResetToDefault", keys).AddComponent<Button>();
         keys.AddComponent<GameControllerSetting>();
         GameObject prompt = Rect("SmallPage", panel);
@@ -117,6 +110,14 @@ public static class FirstScene
         prompt.SetActive(false);
         prompt.AddComponent<SmallPage>();
         panel.AddComponent<UISettingPanel>();
+    }
+
+    // A settings page's rows, each with the label its value shows in.
+    static GameObject Rows(GameObject page, params string[] rows)
+    {
+        foreach (string row in rows)
+            Rect("ContenText", Rect(row, page)).AddComponent<Text>().gameObject.AddComponent<LocalizationText>();
+        return page;
     }
 
     // The round's results screen: stage blocks, a row for the players' chairs, the bottom banner,

@@ -1,9 +1,7 @@
 using FenteDor.Net;
-using FenteDor.UI;
 using FenteDor.Unit.Character;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 namespace FenteDor.Tests
@@ -16,10 +14,7 @@ namespace FenteDor.Tests
         [Fact]
         public void ARobotInARoundPlansAPathAndWalksAlongIt()
         {
-            Game.Start();
-            Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin);
-            MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Login).transform.GetChild(0).GetComponent<Button>().onClick.Invoke();
-            Game.StepUntil(() => SceneManager.GetActiveScene().name == "Level_Lobby");
+            Game.StartIntoTheLobby();
             string robot = System.Math.Abs(CustomSteamClient.Instance.getHostID()) + "#11";
             CustomSteamClient.Instance.addRobot(robot, "1");
             Round.DressPrefabs();

@@ -24,6 +24,15 @@ namespace FenteDor.Tests
             FirstScene.Build();
         }
 
+        /// <summary>Starts the game and takes the login menu's start button into the hall's lobby.</summary>
+        public static void StartIntoTheLobby()
+        {
+            Start();
+            StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin);
+            MonoSingleton<FenteDor.UI.UIManager>.Instance.GetObj(FenteDor.UI.UIManager.UIType.UI_Login).transform.GetChild(0).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Level_Lobby");
+        }
+
         public static void StepUntil(Func<bool> done)
         {
             for (int i = 0; i < 1000 && !done(); i++)

@@ -1,13 +1,11 @@
 using System.Linq;
 using System.Net;
 using FenteDor.Net;
-using FenteDor.UI;
 using FenteDor.Unit.Character;
 using Google.Protobuf;
 using Lidgren.Network;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 namespace FenteDor.Tests
@@ -30,10 +28,7 @@ namespace FenteDor.Tests
             client.Start();
             try
             {
-                Game.Start();
-                Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin);
-                MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Login).transform.GetChild(0).GetComponent<Button>().onClick.Invoke();
-                Game.StepUntil(() => SceneManager.GetActiveScene().name == "Level_Lobby");
+                Game.StartIntoTheLobby();
                 Round.DressPrefabs();
                 Round.BuildLobbyScene();
                 Game.StepUntil(() => Lobby.LobbyRule.Instance.getPlayerControlByID(UserInfo.Instance.uid) != null);

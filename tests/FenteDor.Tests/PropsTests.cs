@@ -34,6 +34,20 @@ namespace FenteDor.Tests
 
         static CharacterBase Host => GameRuleManager.Instance.getPlayers().Find(p => p.mPlayerID == UserInfo.Instance.uid);
 
+        // The host stands beside a prop, catches it with a pick release and throws it with a press.
+        static void CatchAndThrow(Component prop)
+        {
+            CustomEasyTouch touch = MonoSingleton<CustomEasyTouch>.Instance;
+            Host.transform.position = prop.transform.position + Vector3.left;
+            Steps(1);
+            touch.onPickDown();
+            touch.onPickUp();
+            Steps(2);
+            touch.onPickDown();
+            Steps(2);
+            touch.onPickUp();
+        }
+
         static void Steps(int frames)
         {
             for (int i = 0; i < frames; i++) Engine.Step();
@@ -192,17 +206,8 @@ namespace FenteDor.Tests
             StartARound();
             PropsUFO ufo = Round.PlaceInLevel("Prefab/Props/UFO", -6, 1).GetComponent<PropsUFO>();
             BoomTime bomb = Object.FindObjectOfType<BoomTime>();
-            CharacterBase host = Host;
-            CustomEasyTouch touch = MonoSingleton<CustomEasyTouch>.Instance;
             Steps(60);
-            host.transform.position = ufo.transform.position + Vector3.left;
-            Steps(1);
-            touch.onPickDown();
-            touch.onPickUp();
-            Steps(2);
-            touch.onPickDown();
-            Steps(2);
-            touch.onPickUp();
+            CatchAndThrow(ufo);
             Game.StepUntil(() => ufo.transform.position.y > 3);
             Transform flame = ufo.transform.Find("Render/Fire");
             Assert.True(flame.gameObject.activeSelf);
@@ -236,17 +241,9 @@ namespace FenteDor.Tests
             PropsExcava excavator = Round.PlaceInLevel("Prefab/Props/Excava", -6, 1).GetComponent<PropsExcava>();
             CharacterBase host = Host;
             CharacterBase second = GameRuleManager.Instance.getPlayers().Find(p => p != host);
-            CustomEasyTouch touch = MonoSingleton<CustomEasyTouch>.Instance;
             Steps(60);
             second.transform.position = new Vector3(2, 0, 0);
-            host.transform.position = excavator.transform.position + Vector3.left;
-            Steps(1);
-            touch.onPickDown();
-            touch.onPickUp();
-            Steps(2);
-            touch.onPickDown();
-            Steps(2);
-            touch.onPickUp();
+            CatchAndThrow(excavator);
             Assert.Equal(ExcavaState.Lock, excavator.ExcavaCurState);
             Game.StepUntil(() => excavator.ExcavaCurState == ExcavaState.Open);
             float x = excavator.transform.position.x;
@@ -283,17 +280,9 @@ namespace FenteDor.Tests
             StartARound();
             PropsShiled shield = Spawn<PropsShiled>(PropsType.PT_Shiled, -3.5f, 0);
             PropsRobot robot = Round.PlaceInLevel("Prefab/Props/Robot", -6, 1).GetComponent<PropsRobot>();
-            CharacterBase host = Host;
             CustomEasyTouch touch = MonoSingleton<CustomEasyTouch>.Instance;
             Steps(60);
-            host.transform.position = robot.transform.position + Vector3.left;
-            Steps(1);
-            touch.onPickDown();
-            touch.onPickUp();
-            Steps(2);
-            touch.onPickDown();
-            Steps(2);
-            touch.onPickUp();
+            CatchAndThrow(robot);
             Game.StepUntil(() => shield.transform.parent == robot.transform.Find("Catch"));
             Assert.True(robot.hasController());
             Assert.Same(robot.transform.Find("Catch"), shield.transform.parent);
@@ -320,17 +309,9 @@ namespace FenteDor.Tests
             PropsGungun gungun = Round.PlaceInLevel("Prefab/Props/Gungun", -6, 1).GetComponent<PropsGungun>();
             CharacterBase host = Host;
             CharacterBase second = GameRuleManager.Instance.getPlayers().Find(p => p != host);
-            CustomEasyTouch touch = MonoSingleton<CustomEasyTouch>.Instance;
             Steps(60);
             second.transform.position = new Vector3(2, 0, 0);
-            host.transform.position = gungun.transform.position + Vector3.left;
-            Steps(1);
-            touch.onPickDown();
-            touch.onPickUp();
-            Steps(2);
-            touch.onPickDown();
-            Steps(2);
-            touch.onPickUp();
+            CatchAndThrow(gungun);
             Game.StepUntil(() => gungun.mState == PropsGungun.PropsGungunState.Open);
             float x = gungun.transform.position.x;
             Steps(30);

@@ -207,12 +207,7 @@ namespace FenteDor.Tests
             GameObject excavaColliders = excava.transform.Find("Colliders").gameObject;
             excavaColliders.transform.Find("H").gameObject.AddComponent<CircleCollider2D>();
             Node("Canpick", excavaColliders, typeof(CircleCollider2D), typeof(PolygonCollider2D)).GetComponent<PolygonCollider2D>().enabled = false;
-            GameObject shovel = Node("ExcavaDecetor", excavaColliders, typeof(PolygonCollider2D), typeof(PropsExcavaDecetor));
-            shovel.GetComponent<PolygonCollider2D>().isTrigger = true;
-            shovel.GetComponent<PolygonCollider2D>().enabled = false;
-            shovel.GetComponent<PolygonCollider2D>().size = new Vector2(1.5f, 0.6f);
-            shovel.GetComponent<PolygonCollider2D>().offset = new Vector2(0, 0.2f);
-            shovel.GetComponent<PropsExcavaDecetor>().mCenter = excava.transform;
+            Detector("ExcavaDecetor", excavaColliders, typeof(PropsExcavaDecetor)).GetComponent<PropsExcavaDecetor>().mCenter = excava.transform;
             // A level's frog: what comes in reach of its tongue, the tongue's nine frames catch.
             GameObject frog = Prop("Prefab/Props/Frog", PropsType.PT_Frog, typeof(PropsFrog), typeof(PropsFrogMove));
             frog.AddComponent<AddSceneDatabase>();
@@ -263,12 +258,7 @@ namespace FenteDor.Tests
             gungunColliders.transform.Find("H").gameObject.AddComponent<CircleCollider2D>();
             gungunColliders.transform.Find("H").gameObject.AddComponent<PolygonCollider2D>().enabled = false;
             Node("CanPickUp", gungunColliders, typeof(CircleCollider2D), typeof(PolygonCollider2D)).GetComponent<PolygonCollider2D>().enabled = false;
-            GameObject roller = Node("GungunDecetor", gungunColliders, typeof(PolygonCollider2D), typeof(PropsGungunDecetor));
-            roller.GetComponent<PolygonCollider2D>().isTrigger = true;
-            roller.GetComponent<PolygonCollider2D>().enabled = false;
-            roller.GetComponent<PolygonCollider2D>().size = new Vector2(1.5f, 0.6f);
-            roller.GetComponent<PolygonCollider2D>().offset = new Vector2(0, 0.2f);
-            Set(roller.GetComponent<PropsGungunDecetor>(), "mCenter", gungun.transform);
+            Set(Detector("GungunDecetor", gungunColliders, typeof(PropsGungunDecetor)).GetComponent<PropsGungunDecetor>(), "mCenter", gungun.transform);
         }
 
         /// <summary>A prop the level holds, placed at x on its floor with its scene id.</summary>
@@ -372,6 +362,18 @@ namespace FenteDor.Tests
             gate.AddComponent<UnitControl>().itemType = ItemType.Props;
             Set(gate.AddComponent<AddSceneDatabase>(), "mIndex", index);
             return gate.AddComponent<T>();
+        }
+
+        /// <summary>The shovel or roller of a prop: a trigger area above its centre, off until it opens.</summary>
+        static GameObject Detector(string name, GameObject colliders, Type script)
+        {
+            GameObject detector = Node(name, colliders, typeof(PolygonCollider2D), script);
+            PolygonCollider2D area = detector.GetComponent<PolygonCollider2D>();
+            area.isTrigger = true;
+            area.enabled = false;
+            area.size = new Vector2(1.5f, 0.6f);
+            area.offset = new Vector2(0, 0.2f);
+            return detector;
         }
 
         static void Set(object target, string field, object value) =>

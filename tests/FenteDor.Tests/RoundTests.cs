@@ -16,10 +16,7 @@ namespace FenteDor.Tests
         /// </summary>
         internal static void StartARoundOfTwo()
         {
-            Game.Start();
-            Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin);
-            MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Login).transform.GetChild(0).GetComponent<Button>().onClick.Invoke();
-            Game.StepUntil(() => SceneManager.GetActiveScene().name == "Level_Lobby");
+            Game.StartIntoTheLobby();
             new GameObject("LocalJoinPayer").AddComponent<LocalJoinPayer>();
             Engine.Step();
             Input.SetKey(KeyCode.Keypad1, true);
@@ -112,10 +109,7 @@ namespace FenteDor.Tests
         [Fact]
         public void TwoPlayersInThePrivateGateChooseTheLevelThatTheRoundLoads()
         {
-            Game.Start();
-            Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin);
-            MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Login).transform.GetChild(0).GetComponent<Button>().onClick.Invoke();
-            Game.StepUntil(() => SceneManager.GetActiveScene().name == "Level_Lobby");
+            Game.StartIntoTheLobby();
             Round.DressPrefabs();
             Round.BuildLobbyScene();
             new GameObject("LocalJoinPayer").AddComponent<LocalJoinPayer>();

@@ -21,17 +21,13 @@ namespace FenteDor.Tests
             {
                 Game.Start();
                 Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin);
-                MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Login).transform.GetChild(1).GetComponent<Button>().onClick.Invoke();
-                GameObject panel = MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Setting);
-                Assert.True(panel.activeSelf);
-                panel.transform.Find("BG/Left_BG/AudioSetting").GetComponent<Button>().onClick.Invoke();
-                // Keys are held back while the page slides in.
-                for (int i = 0; i < 30; i++) Engine.Step();
+                Transform panel = OpenSettingsPage("AudioSetting");
+                Assert.True(panel.gameObject.activeSelf);
                 Input.SetKey(KeyCode.RightArrow, true);
                 Engine.Step();
                 Input.SetKey(KeyCode.RightArrow, false);
                 Engine.Step();
-                Transform music = panel.transform.Find("BG/Right_BG/AudioSetting/Music/VoiceImageList");
+                Transform music = panel.Find("BG/Right_BG/AudioSetting/Music/VoiceImageList");
                 Assert.True(music.GetChild(5).GetChild(0).gameObject.activeSelf);
                 Assert.False(music.GetChild(6).GetChild(0).gameObject.activeSelf);
                 Assert.Equal("6", SettingData.Instance.GetSettingData("AudioSetting").one);
@@ -59,10 +55,7 @@ namespace FenteDor.Tests
                 Game.Start();
                 Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin);
                 Assert.Equal(960, Screen.width);
-                MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Login).transform.GetChild(1).GetComponent<Button>().onClick.Invoke();
-                Transform menu = MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Setting).transform.Find("BG/Left_BG");
-                menu.Find("VideoSetting").GetComponent<Button>().onClick.Invoke();
-                for (int i = 0; i < 30; i++) Engine.Step();
+                Transform menu = OpenSettingsPage("VideoSetting").Find("BG/Left_BG");
                 Input.SetKey(KeyCode.LeftArrow, true);
                 Engine.Step();
                 Input.SetKey(KeyCode.LeftArrow, false);
@@ -93,10 +86,7 @@ namespace FenteDor.Tests
             {
                 Game.Start();
                 Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin);
-                MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Login).transform.GetChild(1).GetComponent<Button>().onClick.Invoke();
-                Transform panel = MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Setting).transform;
-                panel.Find("BG/Left_BG/InputSetting").GetComponent<Button>().onClick.Invoke();
-                for (int i = 0; i < 30; i++) Engine.Step();
+                Transform panel = OpenSettingsPage("InputSetting");
                 Transform rows = panel.Find("BG/Right_BG/InputSetting/Page/Scroll View/Viewport/Content");
                 UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(rows.Find("Join").gameObject);
                 Press(KeyCode.Return);
@@ -116,6 +106,19 @@ namespace FenteDor.Tests
             {
                 File.Delete(path);
             }
+        }
+
+        /// <summary>
+        /// The login menu's settings button opens the panel, whose menu entry opens the page;
+        /// keys are held back while the page slides in.
+        /// </summary>
+        static Transform OpenSettingsPage(string page)
+        {
+            MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Login).transform.GetChild(1).GetComponent<Button>().onClick.Invoke();
+            Transform panel = MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Setting).transform;
+            panel.Find("BG/Left_BG/" + page).GetComponent<Button>().onClick.Invoke();
+            for (int i = 0; i < 30; i++) Engine.Step();
+            return panel;
         }
 
         static void Press(KeyCode key)
