@@ -48,7 +48,7 @@ public static class FirstScene
         Settlement(Panel("UISettlementPanel", ui), root);
         GameObject login = Panel("UILogin", ui);
         foreach (string button in new[] { "StartButton", "SettingButton", "QuitButton" })
-            Node(button, login).AddComponent<Button>();
+            Below(Node(button, login).AddComponent<Button>());
         login.AddComponent<UILogin>().LogoBlink = Node("LogoBlink", login);
         GameObject loading = Panel("UILoading", ui);
         GameObject slider = Node("Slider", loading);
@@ -87,7 +87,7 @@ public static class FirstScene
         GameObject menu = Rect("Left_BG", bg), pages = Rect("Right_BG", bg);
         foreach (string entry in new[] { "Resume", "VideoSetting", "AudioSetting", "GameSetting", "InputSetting", "UICreator", "BackGame" })
         {
-            Rect(entry, menu).AddComponent<Button>();
+            Below(Rect(entry, menu).AddComponent<Button>());
             Rect(entry, pages).SetActive(false);
         }
         menu.transform.Find("BackGame").gameObject.AddComponent<Text>().gameObject.AddComponent<LocalizationText>();
@@ -195,6 +195,11 @@ public static class FirstScene
         for (int i = 0; i < count; i++) list.Add(new T());
         return list;
     }
+
+    // A menu's buttons stand in a column, each under the one before, for the arrow keys to move
+    // the selection between them.
+    static void Below(Button button) =>
+        button.transform.localPosition = new Vector3(0, -100 * button.transform.GetSiblingIndex());
 
     static GameObject Rect(string name, GameObject parent)
     {

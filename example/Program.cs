@@ -31,10 +31,13 @@ public static class Program
         {
             foreach (var (key, frame) in presses) Input.SetKey(key, Time.frameCount + 1 == frame);
             if (LogicManager.Instance.getCurrent() == null || LogicManager.Instance.getCurrentType() == state) return;
+            if (state == LogicManager.LogicType.LT_MAX)
+                Console.WriteLine("[Settings] music volume " + SettingData.Instance.GetSettingData("AudioSetting").one + " of 10");
             state = LogicManager.Instance.getCurrentType();
             Console.WriteLine("[Logic] entered " + state);
         });
         Console.WriteLine($"Ran {ran} frames.");
+        Console.WriteLine("[Settings] music volume " + SettingData.Instance.GetSettingData("AudioSetting").one + " of 10");
         return 0;
     }
 }

@@ -154,8 +154,33 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int b) => GetKeyDown(KeyCode.Mouse0 + b);
         public static bool GetMouseButton(int b) => GetKey(KeyCode.Mouse0 + b);
         public static bool GetMouseButtonUp(int b) => GetKeyUp(KeyCode.Mouse0 + b);
-        public static bool GetButtonDown(string b) => false;
-        public static float GetAxis(string axis) => sAxes.TryGetValue(axis, out float v) ? v : 0f;
+        // A button or an axis named in ProjectSettings/InputManager.asset goes with the keys given
+        // there; an axis a test or the example sets (a pad stick) keeps that value.
+        static readonly List<(string name, KeyCode negative, KeyCode positive)> sVirtual = ReadAxes();
+        static List<(string, KeyCode, KeyCode)> ReadAxes()
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Application.streamingAssetsPath), "ProjectSettings", "InputManager.asset");
+            var axes = new List<(string, KeyCode, KeyCode)>();
+            if (!System.IO.File.Exists(file)) return axes;
+            string name = null, negative = "";
+            foreach (string line in System.IO.File.ReadAllLines(file))
+            {
+                string[] pair = line.Trim().TrimStart('-', ' ').Split(':', 2);
+                if (pair.Length < 2) continue;
+                string value = pair[1].Trim();
+                if (pair[0] == "m_Name") name = value;
+                else if (pair[0] == "negativeButton") negative = value;
+                else if (pair[0] == "positiveButton" && name != null) axes.Add((name, ButtonKey(negative), ButtonKey(value)));
+            }
+            return axes;
+        }
+        // "left", "right", "up" and "down" are the arrows; other names are the KeyCode's, spaced.
+        static KeyCode ButtonKey(string name) =>
+            new[] { "left", "right", "up", "down" }.Contains(name) ? Enum.Parse<KeyCode>(name + "Arrow", true)
+            : Enum.TryParse(name.Replace(" ", ""), true, out KeyCode key) ? key : KeyCode.None;
+        public static bool GetButtonDown(string b) => sVirtual.Any(a => a.name == b && (GetKeyDown(a.negative) || GetKeyDown(a.positive)));
+        public static float GetAxis(string axis) => sAxes.TryGetValue(axis, out float v) ? v
+            : sVirtual.Where(a => a.name == axis).Sum(a => (GetKey(a.positive) ? 1f : 0f) - (GetKey(a.negative) ? 1f : 0f));
         public static float GetAxisRaw(string axis) => GetAxis(axis);
     }
 

@@ -318,7 +318,25 @@ namespace UnityEngine.UI
         public virtual void OnPointerExit(PointerEventData eventData) { }
         public virtual void OnSelect(BaseEventData eventData) { }
         public virtual void OnDeselect(BaseEventData eventData) { }
-        public virtual void OnMove(AxisEventData eventData) { }
+        // Automatic navigation: the move selects the nearest active, interactable selectable whose
+        // centre lies that way, if there is one.
+        public virtual void OnMove(AxisEventData eventData)
+        {
+            if (eventData.moveDir == MoveDirection.None) return;
+            Vector3 way = eventData.moveDir == MoveDirection.Left ? Vector3.left : eventData.moveDir == MoveDirection.Right ? Vector3.right
+                : eventData.moveDir == MoveDirection.Up ? Vector3.up : Vector3.down;
+            Selectable next = null;
+            float best = 0f;
+            foreach (Selectable other in Object.FindObjectsOfType<Selectable>())
+            {
+                Vector3 to = other.transform.position - transform.position;
+                float score = Vector3.Dot(way, to) / to.sqrMagnitude;
+                if (other != this && other.interactable && score > best && Interactable(other.transform))
+                    (next, best) = (other, score);
+            }
+            if (next != null) next.Select();
+        }
+        static bool Interactable(Transform t) => t == null || (t.GetComponent<CanvasGroup>()?.interactable ?? true) && Interactable(t.parent);
     }
 
     public class Button : Selectable, IPointerClickHandler, ISubmitHandler

@@ -109,14 +109,18 @@ namespace FenteDor.Tests
         }
 
         /// <summary>
-        /// The login menu's settings button opens the panel, whose menu entry opens the page;
-        /// keys are held back while the page slides in.
+        /// The down arrow and Enter press the login menu's settings button, which opens the panel;
+        /// the down arrow moves along its menu to the page's entry, and Enter opens the page.
+        /// Keys are held back while the panel and the page slide in.
         /// </summary>
         static Transform OpenSettingsPage(string page)
         {
-            MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Login).transform.GetChild(1).GetComponent<Button>().onClick.Invoke();
+            Press(KeyCode.DownArrow);
+            Press(KeyCode.Return);
+            for (int i = 0; i < 30; i++) Engine.Step();
             Transform panel = MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Setting).transform;
-            panel.Find("BG/Left_BG/" + page).GetComponent<Button>().onClick.Invoke();
+            for (int i = panel.Find("BG/Left_BG/" + page).GetSiblingIndex(); i > 0; i--) Press(KeyCode.DownArrow);
+            Press(KeyCode.Return);
             for (int i = 0; i < 30; i++) Engine.Step();
             return panel;
         }
