@@ -1,9 +1,10 @@
 /*
  * Holds screen-shake parameters for a main camera. ChangeData picks a vibrato and an x/y offset
  * for each shaking prop type and returns false for any other type. mScale feeds the Weight and
- * Knuckles values. The camera's starting position is recorded at Start, and disabling stops
- * running coroutines and clears mIeIsOver.
+ * Knuckles values. SharkScreen shakes the camera around its starting position, recorded at Start,
+ * with those values; disabling stops running coroutines and clears mIeIsOver.
  */
+using System.Collections;
 using UnityEngine;
 using FenteDor.Level;
 
@@ -32,8 +33,38 @@ public class ScreenVibration : MonoSingleton<ScreenVibration>
         mIeIsOver = false;
     }
 
+    /// <summary>
+    /// Shakes the camera for the prop types ChangeData knows, with scale kept in mScale for it.
+    /// Does nothing when the "one" field of the "GameSetting" entry equals "关闭", the off value,
+    /// or while a shake is running.
+    /// </summary>
     public void SharkScreen(PropsType type, float scale)
     {
+        if (Singleton<SettingData>.Instance.GetSettingData("GameSetting").one == "关闭" || mIeIsOver)
+        {
+            return;
+        }
+        mScale = scale;
+        if (ChangeData(type))
+        {
+            StartCoroutine(Shark());
+        }
+    }
+
+    /// <summary>
+    /// For mVibrato seconds the camera stands each frame at a random offset of up to
+    /// mSharkPosition from its starting position, then goes back to it.
+    /// </summary>
+    IEnumerator Shark()
+    {
+        mIeIsOver = true;
+        for (float time = 0f; time < mVibrato; time += Time.deltaTime)
+        {
+            mMainCarmera.position = mFristCarmeraTs + Vector3.Scale(mSharkPosition, new Vector3(Random.Range(-1f, 1f), Random.Range(-1f, 1f), 0f));
+            yield return null;
+        }
+        mMainCarmera.position = mFristCarmeraTs;
+        mIeIsOver = false;
     }
 
     /// <summary>

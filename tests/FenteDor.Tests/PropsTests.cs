@@ -77,17 +77,23 @@ namespace FenteDor.Tests
             Assert.Equal(host.mPlayerID, CustomSteamClient.Instance.getRoundWinner());
         }
 
-        // A weight dropped beside the host falls after its warm-up and, landing, throws the
-        // grounded host up and away from it.
+        // A weight dropped beside the host falls after its warm-up and, landing, shakes the
+        // camera and throws the grounded host up and away from it; the camera comes back.
         [Fact]
         public void ALandingWeightThrowsAGroundedPlayerAway()
         {
             StartARound();
+            Transform camera = MonoSingleton<ScreenVibration>.Instance.transform;
+            Vector3 still = camera.position;
             PropsWeight weight = Spawn<PropsWeight>(PropsType.PT_Weight, -6, 4);
             CharacterBase host = Host;
-            Game.StepUntil(() => host.transform.position.y > 1);
+            Game.StepUntil(() => camera.position != still);
+            Assert.NotEqual(still, camera.position);
             Assert.Equal(0f, weight.transform.position.y, 1);
+            Game.StepUntil(() => host.transform.position.y > 1);
             Assert.True(host.transform.position.x < -8);
+            Game.StepUntil(() => camera.position == still);
+            Assert.Equal(still, camera.position);
         }
 
         // The host walks right into a mushroom, which bounces it up and back to the left and

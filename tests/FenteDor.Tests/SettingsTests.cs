@@ -184,9 +184,9 @@ namespace FenteDor.Tests
         }
 
         // A pad rumbles for a second in a round's level, and not once the settings panel's game
-        // page turns pad vibration off.
+        // page turns pad vibration off; once its screen row is off too, a blast shakes no camera.
         [Fact]
-        public void APadRumblesInALevelUnlessTheSettingTurnsItOff()
+        public void APadRumblesAndTheScreenShakesUnlessTheGamePageTurnsThemOff()
         {
             Game.Start();
             Input.SetJoystickNames("Pad");
@@ -209,13 +209,24 @@ namespace FenteDor.Tests
                 Transform panel = MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Setting).transform;
                 panel.Find("BG/Left_BG/GameSetting").GetComponent<Button>().onClick.Invoke();
                 for (int i = 0; i < 30; i++) Engine.Step();
-                UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(panel.Find("BG/Right_BG/GameSetting/PadVibration").gameObject);
-                Press(KeyCode.RightArrow);
+                foreach (string row in new[] { "PadVibration", "ScreenVibration" })
+                {
+                    UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(panel.Find("BG/Right_BG/GameSetting/" + row).gameObject);
+                    Press(KeyCode.RightArrow);
+                    for (int i = 0; i < 30; i++) Engine.Step();
+                }
                 panel.Find("BG/Left_BG/AudioSetting").GetComponent<Button>().onClick.Invoke();
                 Assert.Equal("关闭", SettingData.Instance.GetSettingData("GameSetting").two);
                 new HandleVibration(0).SetVibration();
                 Engine.Step();
                 Assert.Equal(0f, pad.GetVibration(1));
+
+                ScreenVibration screen = new GameObject("Main Camera").AddComponent<ScreenVibration>();
+                screen.mMainCarmera = screen.transform;
+                Engine.Step();
+                screen.SharkScreen(FenteDor.Level.PropsType.PT_BigNuclearBoom, 1f);
+                Engine.Step();
+                Assert.Equal(Vector3.zero, screen.transform.position);
             }
             finally
             {
