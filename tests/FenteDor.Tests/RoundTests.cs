@@ -103,6 +103,29 @@ namespace FenteDor.Tests
             Assert.True(bomb.transform.position.x < thrown.x - 1f);
         }
 
+        // Each local player walks by its own keys: the host by D, player one's right key, and the
+        // player who joined on the keyboard by the left arrow, player two's left key.
+        [Fact]
+        public void EachLocalPlayerWalksByItsOwnKeys()
+        {
+            StartARoundOfTwo();
+            CharacterBase host = GameRuleManager.Instance.getPlayers().Find(p => p.mPlayerID == UserInfo.Instance.uid);
+            CharacterBase second = GameRuleManager.Instance.getPlayers().Find(p => p != host);
+            Steps(60);
+            float hostAt = host.transform.position.x, secondAt = second.transform.position.x;
+
+            Input.SetKey(KeyCode.D, true);
+            Steps(20);
+            Input.SetKey(KeyCode.D, false);
+            Assert.True(host.transform.position.x > hostAt + 0.5f);
+            Assert.Equal(secondAt, second.transform.position.x, 2);
+
+            Input.SetKey(KeyCode.LeftArrow, true);
+            Steps(20);
+            Input.SetKey(KeyCode.LeftArrow, false);
+            Assert.True(second.transform.position.x < secondAt - 0.5f);
+        }
+
         // In the lobby both local players walk into the private room gate, which starts the
         // level choice; there both walk into the first level gate, and the round of its level
         // loads.

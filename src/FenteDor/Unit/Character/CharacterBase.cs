@@ -74,7 +74,7 @@ namespace FenteDor.Unit.Character
         SpriteRenderer[] spriteArr;
 
         /// <summary>
-        /// When set, Update skips InputHandle, so this character reads no local touch input.
+        /// When set, Update skips InputHandle, so this character reads no local touch, key or pad input.
         /// </summary>
         private bool _isMirror = false;
 
@@ -219,7 +219,7 @@ namespace FenteDor.Unit.Character
             }
 
 
-            // Mirror characters never read touch input. Their movement comes only from synced
+            // Mirror characters never read local input. Their movement comes only from synced
             // input events.
             if (!isMirror)
             {
@@ -284,6 +284,15 @@ namespace FenteDor.Unit.Character
             // A negative up direction means drop down: it is passed as Jump's goDown flag in
             // no-sync mode.
             pickUpDir = MonoSingleton<CustomEasyTouch>.Instance.getUpDir();
+            // A local player's own keys or pad, read through its PlayerForInput, count as well.
+            if (mCurPlayerForInput != null)
+            {
+                if (dir == 0) dir = mCurPlayerForInput.GetXaxis();
+                if (pickUpDir == 0) pickUpDir = mCurPlayerForInput.GetYaxis();
+                jump |= mCurPlayerForInput.GetJump();
+                pickDown |= mCurPlayerForInput.GetDownPick();
+                pickUp |= mCurPlayerForInput.GetupPick();
+            }
 
             // In no-sync mode, jump and pick are applied straight away and nothing is uploaded.
             if (mWithNoSync)
