@@ -126,6 +126,30 @@ namespace FenteDor.Tests
             Assert.True(second.transform.position.x < secondAt - 0.5f);
         }
 
+        // A player who starts from the login menu with the pad's confirm button walks in the lobby
+        // by the pad's stick.
+        [Fact]
+        public void APlayerWhoStartsOnThePadWalksByItsStick()
+        {
+            Game.Start();
+            Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin);
+            Input.SetKey(KeyCode.Joystick1Button0, true);
+            Steps(1);
+            Input.SetKey(KeyCode.Joystick1Button0, false);
+            Game.StepUntil(() => SceneManager.GetActiveScene().name == "Level_Lobby");
+            Round.DressPrefabs();
+            Round.BuildLobbyScene();
+            Game.StepUntil(() => Lobby.LobbyRule.Instance.getPlayerControlByID(UserInfo.Instance.uid) != null);
+            Steps(30);
+            Transform host = Lobby.LobbyRule.Instance.getPlayerControlByID(UserInfo.Instance.uid).transform;
+            float at = host.position.x;
+
+            Input.SetAxis("x-xbox-1", 1f);
+            Steps(20);
+            Input.SetAxis("x-xbox-1", 0f);
+            Assert.True(host.position.x > at + 0.5f);
+        }
+
         // In the lobby both local players walk into the private room gate, which starts the
         // level choice; there both walk into the first level gate, and the round of its level
         // loads.
