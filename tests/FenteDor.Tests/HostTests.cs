@@ -15,8 +15,8 @@ namespace FenteDor.Tests
         // Online, a lone player in the lobby's public gate asks the master server (its stand-in at
         // ClientConfig's address) for a game; there is none, so the game hosts one on Lidgren and
         // registers it. The test plays a client that finds it through the master server, joins
-        // with a JoinRequest and gets the host's JoinResp; its player walks by the input it syncs
-        // and leaves when it disconnects.
+        // with a JoinRequest and gets the host's JoinResp; its player walks by the input it syncs,
+        // a second player on its machine is added, and both leave when it disconnects.
         [Fact]
         public void APlayerInThePublicGateHostsAGameThatAClientJoinsOverLidgren()
         {
@@ -92,6 +92,11 @@ namespace FenteDor.Tests
                 Send(client, Utility.pack(OPCode.OPCode_InputSyncData, new InputSyncData { Uid = 77, Param = (int)InputDataParam.Right }));
                 Game.StepUntil(() => joined == null || joined.position.x > x + 0.5f);
                 Assert.True(joined.position.x > x + 0.5f);
+
+                // A second player on the client's machine joins through the host's relay.
+                Send(client, Utility.pack(OPCode.OPCode_SyncMsg, new Rh.SyncMsg { Uid = 77, Data = { Utility.pack(OPCode.OPCode_AddLocalPlayerReq, new AddLocalPlayerReq { SessionID = 77, LocalID = 1 }) } }));
+                Game.StepUntil(() => CustomSteamClient.Instance.getCurrentMembers().Any(p => p.Uid == 77 && p.LocalID == 1));
+                Assert.Contains(CustomSteamClient.Instance.getCurrentMembers(), p => p.Uid == 77 && p.LocalID == 1);
                 client.Disconnect("bye");
                 Game.StepUntil(() => Lobby.LevelChoiceRule.Instance.getPlayerControlByID("77") == null);
                 Assert.Null(Lobby.LevelChoiceRule.Instance.getPlayerControlByID("77"));

@@ -1429,6 +1429,11 @@ namespace FenteDor.Net
             mMsgHandler.onPingToHost(data);
         }
 
+        public void onSyncMsg(Pw.Any data)
+        {
+            mMsgHandler.onSyncMsg(data);
+        }
+
         public void onPlayerSceneLoaded(Pw.Any data)
         {
             var req = SceneLoaded.Parser.ParseFrom(data.Value.ToByteArray());

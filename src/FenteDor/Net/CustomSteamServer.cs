@@ -113,6 +113,8 @@ namespace FenteDor.Net
             Rh.SyncMsg sm = Rh.SyncMsg.Parser.ParseFrom(any.Value);
             Pw.Any sdk = Utility.pack(OPCode.OPCode_SyncMsg, sm);
             mLidgrenSocket.sendToAll(sdk);
+            // The host's own game reads what a client sends it, as it does through the relay server.
+            Singleton<CustomSteamClient>.Instance.onSyncMsg(sdk);
         }
 
         private void onInputSyncData(Pw.Any any)

@@ -805,7 +805,7 @@ namespace FenteDor.Net
         /// Any `SyncMsg` from either socket resets the receive timeout. Inner messages are
         /// dispatched in packet order, and codes with no handler are logged as errors.
         /// </summary>
-        private void onSyncMsg(Pw.Any any)
+        public void onSyncMsg(Pw.Any any)
         {
             mLastReceiveServerMsgTime = 0;
             var msg = SyncMsg.Parser.ParseFrom(any.Value.ToByteArray());
