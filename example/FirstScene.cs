@@ -56,6 +56,15 @@ public static class FirstScene
         slider.AddComponent<Slider>();
         Node("InfoText", loading).AddComponent<Text>();
         loading.AddComponent<UILoading>();
+        // The ping corner: its quality icon with four blank sprites, the ping and the connection.
+        GameObject ping = Rect("PingDisplay", ui);
+        ping.SetActive(false);
+        PingDisplay pingDisplay = ping.AddComponent<PingDisplay>();
+        pingDisplay.mPingSpriteRender = Rect("Icon", ping).AddComponent<Image>();
+        pingDisplay.pingText = Rect("PingText", ping).AddComponent<Text>();
+        pingDisplay.connectionText = Rect("ConnectionText", ping).AddComponent<Text>();
+        for (int i = 0; i < 4; i++) pingDisplay.mSpriteList.Add(new Sprite());
+        ping.SetActive(true);
         GameObject banner = Node("ADBGImage", ui);
         UIManager uiManager = ui.AddComponent<UIManager>();
         uiManager.ADBGImage = banner.AddComponent<RectTransform>();

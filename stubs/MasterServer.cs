@@ -41,6 +41,8 @@ namespace MasterServerStandIn
             mRunning = false;
             mThread.Join();
             mPeer.Shutdown("bye");
+            // Lidgren closes its socket on its own thread; the port is free once it has.
+            while (mPeer.Status != NetPeerStatus.NotRunning) Thread.Sleep(10);
         }
 
         void run()

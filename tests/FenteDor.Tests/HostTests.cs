@@ -6,6 +6,7 @@ using Google.Protobuf;
 using Lidgren.Network;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace FenteDor.Tests
@@ -109,13 +110,85 @@ namespace FenteDor.Tests
             }
         }
 
-        static void Send(NetClient client, Pw.Any any)
+        // Online, a player in the lobby's public gate asks the master server for a game and is
+        // given one: the test plays its host, a Lidgren server registered there. The game connects
+        // through the master's introduction and pings the host, which answers as the game's host
+        // does; the ping shows in the ping corner, and the JoinRequest sent once the host answered
+        // gets a JoinResp that takes the game to the host's level choice.
+        [Fact]
+        public void APlayerInThePublicGateJoinsTheGameTheMasterServerGives()
+        {
+            ClientConfig.Instance.initialise();
+            var master = new MasterServerStandIn.MasterServer(ClientConfig.GameName, ClientConfig.Instance.config.MasterPort);
+            var config = new NetPeerConfiguration(ClientConfig.GameName);
+            config.EnableMessageType(NetIncomingMessageType.UnconnectedData);
+            config.EnableMessageType(NetIncomingMessageType.NatIntroductionSuccess);
+            var host = new NetServer(config);
+            host.Start();
+            try
+            {
+                // The host registers with the master server, as LidgrenServerSocket does.
+                NetOutgoingMessage register = host.CreateMessage();
+                register.Write((byte)0);
+                register.Write(host.UniqueIdentifier);
+                register.Write(new IPEndPoint(IPAddress.Loopback, host.Port));
+                register.Write(88ul);
+                host.SendUnconnectedMessage(register, new IPEndPoint(IPAddress.Loopback, ClientConfig.Instance.config.MasterPort));
+
+                Game.StartIntoTheLobby();
+                Round.DressPrefabs();
+                Round.BuildLobbyScene();
+                Game.StepUntil(() => Lobby.LobbyRule.Instance.getPlayerControlByID(UserInfo.Instance.uid) != null);
+                Lobby.LobbyRule.Instance.getPlayerControlByID(UserInfo.Instance.uid).transform.position = GameObject.Find("PublicRoomGate").transform.position;
+
+                JoinRequest join = null;
+                Game.StepUntil(() =>
+                {
+                    for (NetIncomingMessage msg; (msg = host.ReadMessage()) != null;)
+                    {
+                        if (msg.MessageType != NetIncomingMessageType.Data) continue;
+                        foreach (Pw.Any any in Pw.wrap.Parser.ParseFrom(msg.ReadBytes(msg.ReadInt32())).Data)
+                        {
+                            Pw.Any answer = any;
+                            if (any.Code == (int)OPCode.OPCode_JoinRequest)
+                            {
+                                join = JoinRequest.Parser.ParseFrom(any.Value);
+                                answer = Utility.pack(OPCode.OPCode_JoinResp, new JoinResp
+                                {
+                                    SessionID = join.SessionID,
+                                    RoomInfo = new RoomStatus { GameState = (int)GameState.GS_LevelChoice },
+                                    PlayerList = { new PlayerInfo { Uid = 88 } },
+                                    JoinPlayerList = { join.PlayerList },
+                                });
+                            }
+                            Send(host, msg.SenderConnection, Utility.pack(OPCode.OPCode_SyncMsg, new Rh.SyncMsg { Uid = 88, Data = { answer } }));
+                        }
+                    }
+                    return SceneManager.GetActiveScene().name == "Level_Choice";
+                });
+                Assert.Equal(UserInfo.Instance.uid, join.SessionID.ToString());
+                Assert.Equal("Level_Choice", SceneManager.GetActiveScene().name);
+                Assert.Equal(host.UniqueIdentifier, CustomSteamClient.Instance.getHostID());
+                Text ping = GameObject.Find("PingText").GetComponent<Text>();
+                Assert.True(ping.gameObject.activeInHierarchy);
+                Assert.True(ulong.TryParse(ping.text, out _));
+            }
+            finally
+            {
+                host.Shutdown("bye");
+                master.Stop();
+            }
+        }
+
+        static void Send(NetPeer peer, NetConnection to, Pw.Any any)
         {
             byte[] body = new Pw.wrap { Data = { any } }.ToByteArray();
-            NetOutgoingMessage send = client.CreateMessage();
+            NetOutgoingMessage send = peer.CreateMessage();
             send.Write(body.Length);
             send.Write(body);
-            client.SendMessage(send, NetDeliveryMethod.ReliableOrdered);
+            peer.SendMessage(send, to, NetDeliveryMethod.ReliableOrdered);
         }
+
+        static void Send(NetClient client, Pw.Any any) => Send(client, client.ServerConnection, any);
     }
 }
