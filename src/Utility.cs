@@ -52,9 +52,10 @@ public static class Utility
 		return int.Parse(getLocalID(id)) > 10;
 	}
 
+	// As InputNewManager.ParseEnum: an unbound (empty) key name gives None.
 	public static T ParseEnum<T>(string value)
 	{
-		return (T)Enum.Parse(typeof(T), value);
+		return FenteDor.InputNewManager.ParseEnum<T>(value);
 	}
 
 	// A dotted IPv4 address as a number, a.b.c.d giving a<<24 | b<<16 | c<<8 | d; 0 when the text

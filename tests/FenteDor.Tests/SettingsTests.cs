@@ -76,7 +76,8 @@ namespace FenteDor.Tests
         }
 
         // On the key page a key row, confirmed with Enter, takes the next key pressed: player
-        // one's fifth key becomes T, which player three's first key gives up; quitting saves them.
+        // one's fifth key becomes the up arrow, which player two's first key gives up; quitting
+        // saves them.
         [Fact]
         public void ARebindingOnTheKeyPageTakesTheKeyFromItsEarlierSlot()
         {
@@ -91,16 +92,16 @@ namespace FenteDor.Tests
                 UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(rows.Find("Join").gameObject);
                 Press(KeyCode.Return);
                 Assert.True(panel.Find("SmallPage").gameObject.activeSelf);
-                Press(KeyCode.T);
+                Press(KeyCode.UpArrow);
 
                 Assert.False(panel.Find("SmallPage").gameObject.activeSelf);
-                Assert.Equal("T", SettingData.Instance.GetSettingData("P1").five);
-                Assert.Equal("", SettingData.Instance.GetSettingData("P3").one);
+                Assert.Equal("UpArrow", SettingData.Instance.GetSettingData("P1").five);
+                Assert.Equal("", SettingData.Instance.GetSettingData("P2").one);
                 // Quitting writes the bindings; the next start reads them.
                 Engine.Quit();
                 Game.Start();
                 Game.StepUntil(() => LogicManager.Instance.getCurrent() != null);
-                Assert.Equal("T", SettingData.Instance.GetSettingData("P1").five);
+                Assert.Equal("UpArrow", SettingData.Instance.GetSettingData("P1").five);
             }
             finally
             {
