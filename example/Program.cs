@@ -25,6 +25,10 @@ public static class Program
 
         FirstScene.Build();
 
+        // The music volume setting, printed as the run reads it at its start and as it ends.
+        void PrintMusicVolume() =>
+            Console.WriteLine("[Settings] music volume " + SettingData.Instance.GetSettingData("AudioSetting").one + " of 10");
+
         // Prints each logic state the game enters, as a run's log of the flow.
         LogicManager.LogicType state = LogicManager.LogicType.LT_MAX;
         int ran = Engine.Run(frames, () =>
@@ -32,12 +36,12 @@ public static class Program
             foreach (var (key, frame) in presses) Input.SetKey(key, Time.frameCount + 1 == frame);
             if (LogicManager.Instance.getCurrent() == null || LogicManager.Instance.getCurrentType() == state) return;
             if (state == LogicManager.LogicType.LT_MAX)
-                Console.WriteLine("[Settings] music volume " + SettingData.Instance.GetSettingData("AudioSetting").one + " of 10");
+                PrintMusicVolume();
             state = LogicManager.Instance.getCurrentType();
             Console.WriteLine("[Logic] entered " + state);
         });
         Console.WriteLine($"Ran {ran} frames.");
-        Console.WriteLine("[Settings] music volume " + SettingData.Instance.GetSettingData("AudioSetting").one + " of 10");
+        PrintMusicVolume();
         return 0;
     }
 }

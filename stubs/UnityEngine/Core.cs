@@ -32,6 +32,9 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
         internal static void RaiseLog(string message, string stack, LogType type) => logMessageReceived?.Invoke(message, stack, type);
+        /// <summary>A path in the project's folder, the one that holds StreamingAssets.</summary>
+        internal static string ProjectPath(params string[] parts) =>
+            System.IO.Path.Combine(System.IO.Path.GetDirectoryName(streamingAssetsPath), System.IO.Path.Combine(parts));
 
         /// <summary>The stand-in is the host the game runs inside, as the editor is.</summary>
         public static bool isEditor { get; set; } = true;
@@ -159,7 +162,7 @@ namespace UnityEngine
         static readonly List<(string name, KeyCode negative, KeyCode positive)> sVirtual = ReadAxes();
         static List<(string, KeyCode, KeyCode)> ReadAxes()
         {
-            string file = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Application.streamingAssetsPath), "ProjectSettings", "InputManager.asset");
+            string file = Application.ProjectPath("ProjectSettings", "InputManager.asset");
             var axes = new List<(string, KeyCode, KeyCode)>();
             if (!System.IO.File.Exists(file)) return axes;
             string name = null, negative = "";
@@ -261,7 +264,7 @@ namespace UnityEngine
         static Object TextFile(string path, Type type)
         {
             if (type != typeof(TextAsset)) return null;
-            string folder = Path.Combine(Path.GetDirectoryName(Application.streamingAssetsPath), "Resources");
+            string folder = Application.ProjectPath("Resources");
             foreach (string ext in new[] { ".json", ".txt", ".bytes" })
             {
                 string file = Path.Combine(folder, path + ext);

@@ -263,7 +263,7 @@ namespace UnityEngine
         static readonly List<string> sNames = ReadLayers();
         static List<string> ReadLayers()
         {
-            string file = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Application.streamingAssetsPath), "ProjectSettings", "TagManager.asset");
+            string file = Application.ProjectPath("ProjectSettings", "TagManager.asset");
             var names = new List<string>();
             if (!System.IO.File.Exists(file)) return names;
             bool inLayers = false;
