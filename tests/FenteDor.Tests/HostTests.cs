@@ -17,7 +17,8 @@ namespace FenteDor.Tests
         // ClientConfig's address) for a game; there is none, so the game hosts one on Lidgren and
         // registers it. The test plays a client that finds it through the master server, joins
         // with a JoinRequest and gets the host's JoinResp; its player walks by the input it syncs,
-        // a second player on its machine is added, and both leave when it disconnects.
+        // a second player on its machine is added; a second client joins and leaves alone, and
+        // the first client's players leave when it disconnects.
         [Fact]
         public void APlayerInThePublicGateHostsAGameThatAClientJoinsOverLidgren()
         {
@@ -27,6 +28,8 @@ namespace FenteDor.Tests
             config.EnableMessageType(NetIncomingMessageType.UnconnectedData);
             var client = new NetClient(config);
             client.Start();
+            var second = new NetClient(new NetPeerConfiguration(ClientConfig.GameName));
+            second.Start();
             try
             {
                 Game.StartIntoTheLobby();
@@ -66,21 +69,7 @@ namespace FenteDor.Tests
 
                 Send(client, Utility.pack(OPCode.OPCode_JoinRequest, new JoinRequest { SessionID = 77, PlayerList = { new PlayerInfo { Uid = 77 } } }));
 
-                JoinResp resp = null;
-                Game.StepUntil(() =>
-                {
-                    NetIncomingMessage msg = client.ReadMessage();
-                    if (msg?.MessageType == NetIncomingMessageType.Data)
-                    {
-                        // The host sends its messages of a frame in one SyncMsg.
-                        Pw.wrap wrap = Pw.wrap.Parser.ParseFrom(msg.ReadBytes(msg.ReadInt32()));
-                        Pw.Any any = wrap.Data.Where(a => a.Code == (int)OPCode.OPCode_SyncMsg)
-                            .SelectMany(a => Rh.SyncMsg.Parser.ParseFrom(a.Value).Data).FirstOrDefault(a => a.Code == (int)OPCode.OPCode_JoinResp);
-                        if (any != null) resp = JoinResp.Parser.ParseFrom(any.Value);
-                    }
-                    return resp != null;
-                });
-                Assert.NotNull(resp);
+                JoinResp resp = JoinResp.Parser.ParseFrom(Receive(client, OPCode.OPCode_JoinResp).Value);
                 Assert.Equal(0, resp.Result);
                 Assert.Equal(77ul, resp.JoinPlayerList.Single().Uid);
                 Assert.Contains(resp.PlayerList, p => p.Uid.ToString() == UserInfo.Instance.uid);
@@ -98,6 +87,23 @@ namespace FenteDor.Tests
                 Send(client, Utility.pack(OPCode.OPCode_SyncMsg, new Rh.SyncMsg { Uid = 77, Data = { Utility.pack(OPCode.OPCode_AddLocalPlayerReq, new AddLocalPlayerReq { SessionID = 77, LocalID = 1 }) } }));
                 Game.StepUntil(() => CustomSteamClient.Instance.getCurrentMembers().Any(p => p.Uid == 77 && p.LocalID == 1));
                 Assert.Contains(CustomSteamClient.Instance.getCurrentMembers(), p => p.Uid == 77 && p.LocalID == 1);
+
+                // A second client joins; each client's pings keep its own session, so its leave
+                // removes its player alone.
+                hail = second.CreateMessage();
+                hail.Write("Secret");
+                second.Connect(new IPEndPoint(IPAddress.Loopback, hostEndPoint.Port), hail);
+                Game.StepUntil(() => { second.ReadMessage(); return second.ConnectionStatus == NetConnectionStatus.Connected; });
+                Send(second, Utility.pack(OPCode.OPCode_JoinRequest, new JoinRequest { SessionID = 99, PlayerList = { new PlayerInfo { Uid = 99 } } }));
+                Game.StepUntil(() => Lobby.LevelChoiceRule.Instance.getPlayerControlByID("99") != null);
+                Send(client, Utility.pack(OPCode.OPCode_PingToHost, new PingToHost { Uid = 77 }));
+                Send(second, Utility.pack(OPCode.OPCode_PingToHost, new PingToHost { Uid = 99 }));
+                Receive(client, OPCode.OPCode_PingToHost);
+                Receive(second, OPCode.OPCode_PingToHost);
+                second.Disconnect("bye");
+                Game.StepUntil(() => Lobby.LevelChoiceRule.Instance.getPlayerControlByID("99") == null);
+                Assert.Null(Lobby.LevelChoiceRule.Instance.getPlayerControlByID("99"));
+                Assert.NotNull(Lobby.LevelChoiceRule.Instance.getPlayerControlByID("77"));
                 client.Disconnect("bye");
                 Game.StepUntil(() => Lobby.LevelChoiceRule.Instance.getPlayerControlByID("77") == null);
                 Assert.Null(Lobby.LevelChoiceRule.Instance.getPlayerControlByID("77"));
@@ -106,6 +112,7 @@ namespace FenteDor.Tests
             finally
             {
                 client.Shutdown("bye");
+                second.Shutdown("bye");
                 master.Stop();
             }
         }
@@ -190,5 +197,21 @@ namespace FenteDor.Tests
         }
 
         static void Send(NetClient client, Pw.Any any) => Send(client, client.ServerConnection, any);
+
+        // Steps until the host's SyncMsg (its messages of a frame) brings the client a message of this code.
+        static Pw.Any Receive(NetClient client, OPCode code)
+        {
+            Pw.Any any = null;
+            Game.StepUntil(() =>
+            {
+                NetIncomingMessage msg = client.ReadMessage();
+                if (msg?.MessageType == NetIncomingMessageType.Data)
+                    any = Pw.wrap.Parser.ParseFrom(msg.ReadBytes(msg.ReadInt32())).Data.Where(a => a.Code == (int)OPCode.OPCode_SyncMsg)
+                        .SelectMany(a => Rh.SyncMsg.Parser.ParseFrom(a.Value).Data).FirstOrDefault(a => a.Code == (int)code);
+                return any != null;
+            });
+            Assert.NotNull(any);
+            return any;
+        }
     }
 }

@@ -167,18 +167,18 @@ namespace FenteDor.Net
             sm.Data.Add(data);
             Pw.Any sdk = Utility.pack(OPCode.OPCode_SyncMsg, sm);
             mLidgrenSocket.send(sender, sdk);
-            if (!mSessionList.ContainsKey(sender.Peer.UniqueIdentifier))
+            if (!mSessionList.ContainsKey(sender.RemoteUniqueIdentifier))
             {
-                mSessionList.Add(sender.Peer.UniqueIdentifier, pingToHost.Uid);
+                mSessionList.Add(sender.RemoteUniqueIdentifier, pingToHost.Uid);
             }
             ulong time = (ulong)DateTime.Now.Ticks;
-            if (!mSessionPingTimeDic.ContainsKey(sender.Peer.UniqueIdentifier))
+            if (!mSessionPingTimeDic.ContainsKey(sender.RemoteUniqueIdentifier))
             {
-                mSessionPingTimeDic.Add(sender.Peer.UniqueIdentifier, time);
+                mSessionPingTimeDic.Add(sender.RemoteUniqueIdentifier, time);
             }
             else
             {
-                mSessionPingTimeDic[sender.Peer.UniqueIdentifier] = time;
+                mSessionPingTimeDic[sender.RemoteUniqueIdentifier] = time;
             }
         }
 

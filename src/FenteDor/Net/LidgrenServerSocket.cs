@@ -153,7 +153,7 @@ namespace FenteDor.Net
                                 Debug.Log("New connection! " + msg.SenderConnection.Peer.UniqueIdentifier);
                             }else if (msg.SenderConnection.Status == NetConnectionStatus.Disconnected)
                             {
-                                Singleton<CustomSteamServer>.Instance.clientDisconnect(msg.SenderConnection.Peer.UniqueIdentifier);
+                                Singleton<CustomSteamServer>.Instance.clientDisconnect(msg.SenderConnection.RemoteUniqueIdentifier);
                             }
                             break;
                         }
