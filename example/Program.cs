@@ -1,6 +1,6 @@
 // The start: does what Unity and the first scene would do. It builds the first scene (the root
 // GameObject Main with its child UIManager and the objects beside it, see FirstScene), and runs
-// the stand-in's frame loop until the game quits or the frame count given as --frames N runs out.
+// the stand-in's frame loop in real time until the game quits or the frame count given as --frames N runs out.
 // --press KEY@N presses a key or pad button (a KeyCode name) for frame N, as a player would.
 // Other arguments reach the game through Environment.GetCommandLineArgs, as a player's command
 // line does.

@@ -73,15 +73,18 @@ namespace UnityEngine
         // Unity's runtime carries the Windows code pages (e.g. 1252) that spreadsheet readers ask for.
         static Engine() => System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
 
-        /// <summary>Runs frames until Application.Quit or until maxFrames have run (0: no limit); afterFrame is called after each.</summary>
+        /// <summary>Runs frames in real time, one each unscaledDeltaTime, until Application.Quit or until maxFrames have run (0: no limit); afterFrame is called after each.</summary>
         public static int Run(int maxFrames, Action afterFrame = null)
         {
             int frames = 0;
+            var clock = System.Diagnostics.Stopwatch.StartNew();
             while (!sQuitRequested && (maxFrames <= 0 || frames < maxFrames))
             {
                 Step();
                 frames++;
                 afterFrame?.Invoke();
+                double left = frames * Time.unscaledDeltaTime * 1000 - clock.Elapsed.TotalMilliseconds;
+                if (left > 0) System.Threading.Thread.Sleep((int)left);
             }
             Quit();
             return frames;
