@@ -1,6 +1,6 @@
 // Stand-in for the game's first scene, which is not shipped: it builds the objects that the
 // scripts find by name or type (Main with its UIManager and panels — login menu, chat box, results
-// screen, loading screen —, AudioManager, FadePanel, GameLogic with its buff table, ScreenResolution, EventSystem with its input
+// screen, loading screen, confirm dialog, match panel —, AudioManager, FadePanel, GameLogic with its buff table, ScreenResolution, EventSystem with its input
 // module, touch controls) and fills their inspector fields, as loading the scene would. Art is
 // blank placeholders.
 using System.Collections.Generic;
@@ -38,8 +38,9 @@ public static class FirstScene
         events.AddComponent<CustomInputModule>();
 
         GameObject ui = Node("UIManager", root);
-        foreach (string panel in new[] { "UIMatchPanel", "UIComomPanel", "UILoadingPanel" })
-            Panel(panel, ui);
+        Dialog(Panel("UIMatchPanel", ui), "OK").AddComponent<UIMatchPanel>();
+        Dialog(Panel("UIComomPanel", ui), "Sure", "Canel", "OK").AddComponent<UIComomPanel>();
+        Panel("UILoadingPanel", ui);
         Settings(Panel("UISettingPanel", ui));
         GameObject chatInput = Panel("ChatInput", ui);
         UIChat chat = chatInput.AddComponent<UIChat>();
@@ -49,7 +50,9 @@ public static class FirstScene
         GameObject login = Panel("UILogin", ui);
         foreach (string button in new[] { "StartButton", "SettingButton", "QuitButton" })
             Below(Node(button, login).AddComponent<Button>());
-        login.AddComponent<UILogin>().LogoBlink = Node("LogoBlink", login);
+        UILogin menu = login.AddComponent<UILogin>();
+        menu.LogoBlink = Node("LogoBlink", login);
+        login.transform.Find("QuitButton").GetComponent<Button>().onClick.AddListener(menu.OnClickExit);
         GameObject loading = Panel("UILoading", ui);
         GameObject slider = Node("Slider", loading);
         Node("Text", Node("Handle Slide Area", slider)).AddComponent<Text>();
@@ -104,7 +107,7 @@ public static class FirstScene
         GameObject audio = pages.transform.Find("AudioSetting").gameObject;
         foreach (string row in new[] { "Music", "Effects" })
         {
-            GameObject marks = Rect("VoiceImageList", Rect(row, audio));
+            GameObject marks = Rect("VoiceImageList", Row(row, audio));
             for (int i = 0; i < 10; i++) Rect("On", Rect("Mark" + i, Rect("Slot" + i, marks)));
         }
         audio.AddComponent<AudioSetting>();
@@ -112,7 +115,7 @@ public static class FirstScene
         Rows(pages.transform.Find("GameSetting").gameObject, "ScreenVibration", "PadVibration").AddComponent<GameSetting>();
         GameObject keys = Rows(Rect("Content", Rect("Viewport", Rect("Scroll View", Rect("Page", pages.transform.Find("InputSetting").gameObject)))),
             "Player", "Up", "Down", "Left", "Right", "Join", "Pick");
-        Rect("ResetToDefault", keys).AddComponent<Button>();
+        Below(Rect("ResetToDefault", keys).AddComponent<Button>());
         keys.AddComponent<GameControllerSetting>();
         GameObject prompt = Rect("SmallPage", panel);
         Rect("Time", prompt).AddComponent<Text>();
@@ -125,8 +128,39 @@ public static class FirstScene
     static GameObject Rows(GameObject page, params string[] rows)
     {
         foreach (string row in rows)
-            Rect("ContenText", Rect(row, page)).AddComponent<Text>().gameObject.AddComponent<LocalizationText>();
+            Rect("ContenText", Row(row, page)).AddComponent<Text>().gameObject.AddComponent<LocalizationText>();
         return page;
+    }
+
+    // A settings row is selectable and stands under the one before, for the up and down arrows to
+    // reach; left and right change its value, so its navigation is vertical.
+    static GameObject Row(string name, GameObject page)
+    {
+        GameObject row = Rect(name, page);
+        Selectable selectable = row.AddComponent<Selectable>();
+        selectable.navigation = new Navigation { mode = Navigation.Mode.Vertical };
+        Below(selectable);
+        return row;
+    }
+
+    // A dialog (the confirm dialog, the match panel): its message, warning icon and named buttons
+    // in a row above the menus, each with its label, and the pad and keyboard hints.
+    static GameObject Dialog(GameObject panel, params string[] buttons)
+    {
+        GameObject bg = Rect("BG", panel), box = Rect("UPbg", bg);
+        box.transform.localPosition = new Vector3(0, 300);
+        Rect("Text", box).AddComponent<Text>().gameObject.AddComponent<LocalizationText>();
+        Rect("Worn", box).AddComponent<Image>();
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            GameObject button = Rect(buttons[i], box);
+            button.transform.localPosition = new Vector3(200 * i - 100, 0);
+            button.AddComponent<Button>();
+            button.AddComponent<Text>().gameObject.AddComponent<LocalizationText>();
+        }
+        Rect("JoystcikNotice", bg);
+        Rect("KeyBoardNotice", bg);
+        return panel;
     }
 
     // The round's results screen: stage blocks, a row for the players' chairs, the bottom banner,
@@ -207,7 +241,7 @@ public static class FirstScene
 
     // A menu's buttons stand in a column, each under the one before, for the arrow keys to move
     // the selection between them.
-    static void Below(Button button) =>
+    static void Below(Selectable button) =>
         button.transform.localPosition = new Vector3(0, -100 * button.transform.GetSiblingIndex());
 
     static GameObject Rect(string name, GameObject parent)

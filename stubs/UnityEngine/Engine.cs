@@ -130,8 +130,11 @@ namespace UnityEngine
             SceneManagement.SceneManager.sActive = "Main";
         }
 
+        // The EventSystem comes first, as Unity's script execution order puts it (-1000): menus
+        // take a frame's UI events before the game's scripts read its keys.
         static List<MonoBehaviour> Live() =>
-            Objects.ToList().SelectMany(g => g.mComponents.ToList()).OfType<MonoBehaviour>().Where(b => !b.mDestroyed).ToList();
+            Objects.ToList().SelectMany(g => g.mComponents.ToList()).OfType<MonoBehaviour>().Where(b => !b.mDestroyed)
+                .OrderBy(b => b is EventSystems.EventSystem ? -1000 : 0).ToList();
 
         internal static MethodInfo Method(Type t, string name)
         {

@@ -308,9 +308,17 @@ namespace UnityEngine.UI
         public Texture texture;
     }
 
+    // Which ways a selectable's automatic navigation leaves it.
+    public struct Navigation
+    {
+        [System.Flags] public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3 }
+        public Mode mode;
+    }
+
     public class Selectable : UIBehaviour, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler, IMoveHandler
     {
         public bool interactable = true;
+        public Navigation navigation = new Navigation { mode = Navigation.Mode.Automatic };
         public Graphic targetGraphic;
         public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
         public virtual void Select() { if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject); }
@@ -319,10 +327,11 @@ namespace UnityEngine.UI
         public virtual void OnSelect(BaseEventData eventData) { }
         public virtual void OnDeselect(BaseEventData eventData) { }
         // Automatic navigation: the move selects the nearest active, interactable selectable whose
-        // centre lies that way, if there is one.
+        // centre lies that way, if there is one and the navigation's mode leaves that way.
         public virtual void OnMove(AxisEventData eventData)
         {
-            if (eventData.moveDir == MoveDirection.None) return;
+            bool across = eventData.moveDir == MoveDirection.Left || eventData.moveDir == MoveDirection.Right;
+            if (eventData.moveDir == MoveDirection.None || (navigation.mode & (across ? Navigation.Mode.Horizontal : Navigation.Mode.Vertical)) == 0) return;
             Vector3 way = eventData.moveDir == MoveDirection.Left ? Vector3.left : eventData.moveDir == MoveDirection.Right ? Vector3.right
                 : eventData.moveDir == MoveDirection.Up ? Vector3.up : Vector3.down;
             Selectable next = null;

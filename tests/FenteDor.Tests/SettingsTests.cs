@@ -184,6 +184,33 @@ namespace FenteDor.Tests
             Assert.IsType<LogicHall>(LogicManager.Instance.getCurrent());
         }
 
+        // Escape on the login menu opens the quit dialog; the left arrow moves from its cancel
+        // button to its confirm button, whose Enter quits the game, and the quit writes the
+        // settings.
+        [Fact]
+        public void BackOnTheLoginMenuAsksAndItsConfirmQuitsSavingTheSettings()
+        {
+            string path = Path.Combine(Application.persistentDataPath, "FenteDorSetting.json");
+            File.Delete(path);
+            try
+            {
+                Game.Start();
+                Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin);
+                Press(KeyCode.Escape);
+                Assert.True(MonoSingleton<UIManager>.Instance.GetObj(UIManager.UIType.UI_Comom).activeSelf);
+                Press(KeyCode.LeftArrow);
+                Press(KeyCode.Return);
+
+                Assert.False(File.Exists(path));
+                Assert.Equal(0, Engine.Run(10));
+                Assert.True(File.Exists(path));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
         // A pad rumbles for a second in a round's level, and not once the settings panel's game
         // page turns pad vibration off; once its screen row is off too, a blast shakes no camera.
         [Fact]
