@@ -1,6 +1,7 @@
 /*
  * Shows the translation of a key on a Text. The key is the text written in the editor, captured in
- * Awake. The Text is rewritten on enable and on every language change.
+ * Awake unless the text property set one first. The Text is rewritten on enable and on every
+ * language change.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,6 +14,7 @@ public class LocalizationText : MonoBehaviour
 
     void Awake()
     {
+        if(mText != null) return;
         mText = GetComponent<Text>();
         mKey = mText.text;
     }

@@ -48,8 +48,8 @@ namespace FenteDor.Tests
             Assert.Equal(1, CustomSteamClient.Instance.getScore(host));
             Assert.Equal(0, CustomSteamClient.Instance.getScore(second));
             Text title = results.transform.Find("Bottom/Text/TitleText").GetComponent<Text>();
-            Game.StepUntil(() => title.text == "- Win -");
-            Assert.Equal("- Win -", title.text);
+            Game.StepUntil(() => title.text == "- 胜利 -");
+            Assert.Equal("- 胜利 -", title.text);
 
             // After the results a game of fewer than three wins goes on: the round restarts in a
             // fresh level with both players back, and its bomb package spawns again.

@@ -235,6 +235,48 @@ namespace FenteDor.Tests
             }
         }
 
+        // In English the game page's pad row, turned off, shows "Off" and redraws in Japanese; it
+        // is saved as its key, so the next start keeps the pad still.
+        [Fact]
+        public void AVibrationRowTurnedOffInEnglishIsSavedAsItsKey()
+        {
+            string path = Path.Combine(Application.persistentDataPath, "FenteDorSetting.json");
+            File.Delete(path);
+            // A pad of its own: the stand-in keeps another test's pad, and its rumble, across starts.
+            Input.SetJoystickNames("Pad 2");
+            try
+            {
+                Game.Start();
+                Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin && Localization.Instance.getLanguageList().Count > 0);
+                Localization.Instance.updateLanguage("English");
+                Transform panel = OpenSettingsPage("GameSetting");
+                Transform pad = panel.Find("BG/Right_BG/GameSetting/PadVibration");
+                UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(pad.gameObject);
+                Press(KeyCode.RightArrow);
+                Text label = pad.Find("ContenText").GetComponent<Text>();
+                Assert.Equal("Off", label.text);
+                Localization.Instance.updateLanguage("日本語");
+                Engine.Step();
+                Assert.Equal("オフ", label.text);
+                panel.Find("BG/Left_BG/AudioSetting").GetComponent<Button>().onClick.Invoke();
+                Engine.Quit();
+
+                Game.Start();
+                Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin);
+                Assert.Equal("关闭", SettingData.Instance.GetSettingData("GameSetting").two);
+                Main.Instance.loadScene("Scene/level_test");
+                Game.StepUntil(() => SceneManager.GetActiveScene().name == "level_test");
+                new HandleVibration(0).SetVibration();
+                Engine.Step();
+                Assert.Equal(0f, Rewired.ReInput.controllers.GetJoysticks()[0].GetVibration(1));
+            }
+            finally
+            {
+                Input.SetJoystickNames();
+                File.Delete(path);
+            }
+        }
+
         static Text Localized(string key)
         {
             var go = new GameObject(key);
