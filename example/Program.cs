@@ -2,6 +2,8 @@
 // GameObject Main with its child UIManager and the objects beside it, see FirstScene), and runs
 // the stand-in's frame loop until the game quits or the frame count given as --frames N runs out.
 // --press KEY@N presses a key or pad button (a KeyCode name) for frame N, as a player would.
+// --update-server VERSION FILE starts the update server's stand-in offering FILE as version VERSION
+// and points the proxy setting at it, so the version check reaches it.
 // Other arguments reach the game through Environment.GetCommandLineArgs, as a player's command
 // line does.
 using System;
@@ -22,6 +24,10 @@ public static class Program
             if (args[i] == "--press" && press.Length == 2 && Enum.TryParse(press[0], out KeyCode key) && int.TryParse(press[1], out int frame))
                 presses.Add((key, frame));
         }
+
+        int update = Array.IndexOf(args, "--update-server");
+        if (update >= 0 && update + 2 < args.Length)
+            System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy(new UpdateServerStandIn.UpdateServer(args[update + 1], args[update + 2]).Address);
 
         FirstScene.Build();
 

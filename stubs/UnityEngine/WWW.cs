@@ -9,20 +9,25 @@ namespace UnityEngine
 {
     public class WWW : CustomYieldInstruction
     {
-        static readonly HttpClient sHttp = new HttpClient();
         readonly Task<byte[]> mTask;
 
         public WWW(string url)
         {
             Uri uri;
             if (Uri.TryCreate(url, UriKind.Absolute, out uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
-                mTask = sHttp.GetByteArrayAsync(uri);
+                mTask = get(uri);
             else
             {
                 string path = uri != null && uri.IsFile ? uri.LocalPath : url;
                 try { mTask = Task.FromResult(File.ReadAllBytes(path)); }
                 catch (Exception e) { mTask = Task.FromException<byte[]>(e); }
             }
+        }
+
+        // A client per request, so that each reads the proxy setting as it stands then.
+        static async Task<byte[]> get(Uri uri)
+        {
+            using (var http = new HttpClient()) return await http.GetByteArrayAsync(uri);
         }
 
         public bool isDone => mTask.IsCompleted;

@@ -1,3 +1,6 @@
+using System.IO;
+using System.Net;
+using System.Net.Http;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -23,6 +26,40 @@ namespace FenteDor.Tests
             Game.Start();
             Game.StepUntil(() => LogicManager.Instance.getCurrent() != null);
             Assert.IsType<LogicLoading>(LogicManager.Instance.getCurrent());
+        }
+
+        [Fact]
+        public void VersionCheckDownloadsANewerPackageAndOtherwiseOpensTheLoginMenu()
+        {
+            // A package of three download blocks, served as version 9.0.0 (the game is 1.0.0).
+            string package = Path.Combine(Application.persistentDataPath, "FenteDor_9.apk");
+            byte[] bytes = new byte[600 * 1024];
+            new System.Random(27).NextBytes(bytes);
+            File.WriteAllBytes(package, bytes);
+            var server = new UpdateServerStandIn.UpdateServer("9.0.0", package);
+            IWebProxy proxy = HttpClient.DefaultProxy;
+            HttpClient.DefaultProxy = new WebProxy(server.Address);
+            try
+            {
+                string saved = Path.Combine(Application.persistentDataPath, "FenteDor.apk");
+                File.Delete(saved);
+                Game.Start();
+                Game.StepUntil(() => File.Exists(saved));
+                Engine.Step();
+                Assert.Equal(bytes, File.ReadAllBytes(saved));
+                GameObject loading = MonoSingleton<FenteDor.UI.UIManager>.Instance.GetObj(FenteDor.UI.UIManager.UIType.UI_VersionCheck);
+                Assert.Equal("100%", loading.transform.Find("Slider/Handle Slide Area/Text").GetComponent<UnityEngine.UI.Text>().text);
+
+                server.Version = Application.version;
+                Game.Start();
+                Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin);
+                Assert.IsType<LogicLogin>(LogicManager.Instance.getCurrent());
+            }
+            finally
+            {
+                HttpClient.DefaultProxy = proxy;
+                server.Stop();
+            }
         }
 
         [Fact]
