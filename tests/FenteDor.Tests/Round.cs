@@ -328,16 +328,17 @@ namespace FenteDor.Tests
             lobby.SetActive(true);
         }
 
-        /// <summary>The level choice scene: two spawn points and the first level gate, on a floor.</summary>
+        /// <summary>The level choice scene: four spawn points, one a player, and the first level gate, on a floor.</summary>
         public static void BuildLevelChoiceScene()
         {
             Floor(null);
             new GameObject("PropsInSceneDatabase").AddComponent<PropsInSceneDatabase>();
             LevelChoiceRule rule = new GameObject("LevelChoiceRule").AddComponent<LevelChoiceRule>();
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < 4; i++)
+            {
                 rule.Spawns.Add(Node("Spawn" + i, rule.gameObject).transform);
-            rule.Spawns[0].position = new Vector3(-3, 0, 0);
-            rule.Spawns[1].position = new Vector3(-2, 0, 0);
+                rule.Spawns[i].position = new Vector3(new[] { -3, -2, -4, -5 }[i], 0, 0);
+            }
             Gate<LevelGateTrigger>("LevelGate0", null, new Vector3(0, 0, 0), 1, "level_Icon", "sprite4", "Number")
                 .transform.Find("Render/sprite4").gameObject.AddComponent<DG.Tweening.DOTweenAnimation>();
         }
