@@ -1,12 +1,14 @@
 /*
  * Holds screen-shake parameters for a main camera. ChangeData picks a vibrato and an x/y offset
  * for each shaking prop type and returns false for any other type. mScale feeds the Weight and
- * Knuckles values. SharkScreen shakes the camera around its starting position, recorded at Start,
- * with those values; disabling stops running coroutines and clears mIeIsOver.
+ * Knuckles values. SharkScreen rumbles every local pad player's pad, then shakes the camera around
+ * its starting position, recorded at Start, with those values; disabling stops running coroutines
+ * and clears mIeIsOver.
  */
 using System.Collections;
 using UnityEngine;
 using FenteDor.Level;
+using FenteDor.Unit.Character;
 
 public class ScreenVibration : MonoSingleton<ScreenVibration>
 {
@@ -34,12 +36,17 @@ public class ScreenVibration : MonoSingleton<ScreenVibration>
     }
 
     /// <summary>
-    /// Shakes the camera for the prop types ChangeData knows, with scale kept in mScale for it.
-    /// Does nothing when the "one" field of the "GameSetting" entry equals "关闭", the off value,
+    /// Rumbles the pads of the characters' local pad players, whatever the screen row says. Then
+    /// shakes the camera for the prop types ChangeData knows, with scale kept in mScale for it.
+    /// Shakes nothing when the "one" field of the "GameSetting" entry equals "关闭", the off value,
     /// or while a shake is running.
     /// </summary>
     public void SharkScreen(PropsType type, float scale)
     {
+        foreach (CharacterBase player in FindObjectsOfType<CharacterBase>())
+        {
+            player.SetVirbration();
+        }
         if (Singleton<SettingData>.Instance.GetSettingData("GameSetting").one == "关闭" || mIeIsOver)
         {
             return;

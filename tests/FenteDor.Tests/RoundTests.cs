@@ -11,17 +11,18 @@ namespace FenteDor.Tests
     public class RoundTests
     {
         /// <summary>
-        /// From the start to the lobby, where a second player joins on the keyboard, then a round
-        /// of level 2 as the host starts it, with its level and managers placed.
+        /// From the start to the lobby, where a second player joins by its join key (the keyboard's
+        /// by default), then a round of level 2 as the host starts it, with its level and managers
+        /// placed.
         /// </summary>
-        internal static void StartARoundOfTwo()
+        internal static void StartARoundOfTwo(KeyCode join = KeyCode.Keypad1)
         {
             Game.StartIntoTheLobby();
             new GameObject("LocalJoinPayer").AddComponent<LocalJoinPayer>();
             Engine.Step();
-            Input.SetKey(KeyCode.Keypad1, true);
+            Input.SetKey(join, true);
             Engine.Step();
-            Input.SetKey(KeyCode.Keypad1, false);
+            Input.SetKey(join, false);
             Round.DressPrefabs();
             CustomSteamClient.Instance.gameStart(2);
             Game.StepUntil(() => SceneManager.GetActiveScene().name == "level_test");

@@ -1,7 +1,6 @@
 using System.IO;
 using FenteDor.UI;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -184,22 +183,20 @@ namespace FenteDor.Tests
             Assert.IsType<LogicHall>(LogicManager.Instance.getCurrent());
         }
 
-        // A pad rumbles for a second in a round's level, and not once the settings panel's game
-        // page turns pad vibration off; once its screen row is off too, a blast shakes no camera.
+        // In a round, the level's bomb blast rumbles for a second the pad of the player who
+        // joined on it, and the next round's blast does not once the settings panel's game page
+        // turns pad vibration off; once its screen row is off too, a blast shakes no camera.
         [Fact]
         public void APadRumblesAndTheScreenShakesUnlessTheGamePageTurnsThemOff()
         {
-            Game.Start();
             Input.SetJoystickNames("Pad");
             try
             {
-                Game.StepUntil(() => LogicManager.Instance.getCurrent() is LogicLogin);
-                Main.Instance.loadScene("Scene/level_test");
-                Game.StepUntil(() => SceneManager.GetActiveScene().name == "level_test");
+                RoundTests.StartARoundOfTwo(KeyCode.Joystick1Button0);
                 Rewired.Joystick pad = Rewired.ReInput.controllers.GetJoysticks()[0];
 
-                new HandleVibration(0).SetVibration();
-                Engine.Step();
+                Game.StepUntil(() => pad.GetVibration(1) > 0f);
+                Assert.Null(Object.FindObjectOfType<Unit.Boom.BoomTime>());
                 Assert.Equal(1f, pad.GetVibration(1));
                 Game.StepUntil(() => pad.GetVibration(1) == 0f);
                 Assert.Equal(0f, pad.GetVibration(1));
@@ -218,16 +215,16 @@ namespace FenteDor.Tests
                 }
                 panel.Find("BG/Left_BG/AudioSetting").GetComponent<Button>().onClick.Invoke();
                 Assert.Equal("关闭", SettingData.Instance.GetSettingData("GameSetting").two);
-                new HandleVibration(0).SetVibration();
-                Engine.Step();
-                Assert.Equal(0f, pad.GetVibration(1));
 
-                ScreenVibration screen = new GameObject("Main Camera").AddComponent<ScreenVibration>();
-                screen.mMainCarmera = screen.transform;
-                Engine.Step();
+                Game.StepUntil(() => Object.FindObjectOfType<Unit.Boom.BoomTime>() != null);
+                Game.StepUntil(() => Object.FindObjectOfType<Unit.Boom.BoomTime>() == null || pad.GetVibration(1) > 0f);
+                Assert.Null(Object.FindObjectOfType<Unit.Boom.BoomTime>());
+                Assert.Equal(0f, pad.GetVibration(1));
+                ScreenVibration screen = MonoSingleton<ScreenVibration>.Instance;
+                Vector3 still = screen.transform.position;
                 screen.SharkScreen(FenteDor.Level.PropsType.PT_BigNuclearBoom, 1f);
                 Engine.Step();
-                Assert.Equal(Vector3.zero, screen.transform.position);
+                Assert.Equal(still, screen.transform.position);
             }
             finally
             {

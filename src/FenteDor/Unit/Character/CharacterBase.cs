@@ -561,6 +561,17 @@ namespace FenteDor.Unit.Character
             return mCurPlayerForInput.CallBackIsHandle();
         }
 
+        /// <summary>
+        /// Rumbles this character's pad when a local player plays it on one ("P0").
+        /// </summary>
+        public void SetVirbration()
+        {
+            if (mCurPlayerForInput != null && mCurPlayerForInput.CallBackIsHandle() == "P0")
+            {
+                mCurPlayerForInput.SetVirbration();
+            }
+        }
+
         public PlayerContorlType getControlType()
         {
             return playerType;
