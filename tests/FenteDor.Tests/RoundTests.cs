@@ -150,11 +150,8 @@ namespace FenteDor.Tests
             Assert.True(host.position.x > at + 0.5f);
         }
 
-        // In the lobby both local players walk into the private room gate, which starts the
-        // level choice; there both walk into the first level gate, and the round of its level
-        // loads.
-        [Fact]
-        public void TwoPlayersInThePrivateGateChooseTheLevelThatTheRoundLoads()
+        /// <summary>From the start to the lobby scene, where a second player joins on the keyboard.</summary>
+        static void StartALobbyOfTwo()
         {
             Game.StartIntoTheLobby();
             Round.DressPrefabs();
@@ -166,6 +163,15 @@ namespace FenteDor.Tests
             Input.SetKey(KeyCode.Keypad1, false);
             Game.StepUntil(() => Lobby.LobbyRule.Instance.getPlayerControlByID(UserInfo.Instance.uid + "#1") != null);
             Steps(30);
+        }
+
+        // In the lobby both local players walk into the private room gate, which starts the
+        // level choice; there both walk into the first level gate, and the round of its level
+        // loads.
+        [Fact]
+        public void TwoPlayersInThePrivateGateChooseTheLevelThatTheRoundLoads()
+        {
+            StartALobbyOfTwo();
 
             CustomEasyTouch touch = MonoSingleton<CustomEasyTouch>.Instance;
             touch.onRightDown();
@@ -181,6 +187,39 @@ namespace FenteDor.Tests
             touch.onRightUp();
             Assert.Equal(GameState.GS_Game, CustomSteamClient.Instance.gameState);
             Assert.Equal(level, CustomSteamClient.Instance.getLevelID());
+        }
+
+        // The local players walk into the private room gate one after another. While only the
+        // host is in, the lobby stays; once the gate's lock has passed the host jumps back out,
+        // lands and walks by its keys. When the host and then the second player are in, the level
+        // choice loads.
+        [Fact]
+        public void PlayersWhoEnterThePrivateGateOneAfterAnotherStartTheLevelChoice()
+        {
+            StartALobbyOfTwo();
+            Unit.UnitControl host = Lobby.LobbyRule.Instance.getPlayerControlByID(UserInfo.Instance.uid);
+            Input.SetKey(KeyCode.D, true);
+            Game.StepUntil(() => host.isInLevelGate());
+            Input.SetKey(KeyCode.D, false);
+            Steps(200);
+            Assert.Equal("Level_Lobby", SceneManager.GetActiveScene().name);
+
+            Input.SetKey(KeyCode.J, true);
+            Steps(1);
+            Input.SetKey(KeyCode.J, false);
+            Game.StepUntil(() => !host.isInLevelGate());
+            Input.SetKey(KeyCode.A, true);
+            Game.StepUntil(() => host.transform.position.x < -2f);
+            Input.SetKey(KeyCode.A, false);
+            Assert.True(host.transform.position.x < -2f);
+
+            Input.SetKey(KeyCode.D, true);
+            Game.StepUntil(() => host.isInLevelGate());
+            Input.SetKey(KeyCode.D, false);
+            Input.SetKey(KeyCode.RightArrow, true);
+            Game.StepUntil(() => SceneManager.GetActiveScene().name == "Level_Choice");
+            Input.SetKey(KeyCode.RightArrow, false);
+            Assert.Equal(GameState.GS_LevelChoice, CustomSteamClient.Instance.gameState);
         }
 
         static void Steps(int frames)

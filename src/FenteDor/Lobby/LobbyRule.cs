@@ -188,12 +188,12 @@ namespace FenteDor.Lobby {
 			GateChoiceEvent choice = (GateChoiceEvent)eb;
 			string uid = choice.eventValue as string;
 			RoomGateTrigger.RoomType type = (RoomGateTrigger.RoomType)choice.data;
-			// When the last player cancels, that gate's show(true) runs again. The private gate
-			// only does so while more than one player is present.
+			// When the last player cancels, the other gate's show(true) runs again. The private
+			// gate only does so while more than one player is present.
 			if (choice.cancel) {
 				mSelects[type].Remove(uid);
 				if (mSelects[type].Count == 0) {
-					if (type == RoomGateTrigger.RoomType.Public) {
+					if (type == RoomGateTrigger.RoomType.Private) {
 						mPublicGate.show(true);
 					}
 					else {
@@ -205,12 +205,12 @@ namespace FenteDor.Lobby {
 			}
 			else {
 				// A repeat pick is not added twice. Only the first picker calls show(false) on
-				// that gate.
+				// the other gate.
 				if (!mSelects[type].Contains(uid)) {
 					mSelects[type].Add(uid);
 				}
 				if (mSelects[type].Count == 1) {
-					if (type == RoomGateTrigger.RoomType.Public) {
+					if (type == RoomGateTrigger.RoomType.Private) {
 						mPublicGate.show(false);
 					}
 					else {

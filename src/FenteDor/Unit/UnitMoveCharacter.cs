@@ -120,13 +120,15 @@ namespace FenteDor.Unit
             }
 
             // Entering and leaving both restart the gate timer; only leaving clears the leaving
-            // flag, so re-entry starts fresh.
+            // flag, so re-entry starts fresh, and the contacts kept from before the gate: the
+            // character comes out above the gate, off the ground it stood on.
             set
             {
                 mInLevelGate = value;
                 if (!mInLevelGate)
                 {
                     mLeavingGate = false;
+                    _colState2D.Reset();
                 }
 
                 mInLevelGateTime = 0f;
