@@ -61,14 +61,7 @@ namespace FenteDor.Tests
                     }
                     return hostEndPoint != null;
                 });
-                NetOutgoingMessage hail = client.CreateMessage();
-                hail.Write("Secret");
-                client.Connect(new IPEndPoint(IPAddress.Loopback, hostEndPoint.Port), hail);
-                Game.StepUntil(() => { client.ReadMessage(); return client.ConnectionStatus == NetConnectionStatus.Connected; });
-                Assert.Equal(NetConnectionStatus.Connected, client.ConnectionStatus);
-
-                Send(client, Utility.pack(OPCode.OPCode_JoinRequest, new JoinRequest { SessionID = 77, PlayerList = { new PlayerInfo { Uid = 77 } } }));
-
+                Join(client, hostEndPoint.Port, 77);
                 JoinResp resp = JoinResp.Parser.ParseFrom(Receive(client, OPCode.OPCode_JoinResp).Value);
                 Assert.Equal(0, resp.Result);
                 Assert.Equal(77ul, resp.JoinPlayerList.Single().Uid);
@@ -90,11 +83,7 @@ namespace FenteDor.Tests
 
                 // A second client joins; each client's pings keep its own session, so its leave
                 // removes its player alone.
-                hail = second.CreateMessage();
-                hail.Write("Secret");
-                second.Connect(new IPEndPoint(IPAddress.Loopback, hostEndPoint.Port), hail);
-                Game.StepUntil(() => { second.ReadMessage(); return second.ConnectionStatus == NetConnectionStatus.Connected; });
-                Send(second, Utility.pack(OPCode.OPCode_JoinRequest, new JoinRequest { SessionID = 99, PlayerList = { new PlayerInfo { Uid = 99 } } }));
+                Join(second, hostEndPoint.Port, 99);
                 Game.StepUntil(() => Lobby.LevelChoiceRule.Instance.getPlayerControlByID("99") != null);
                 Send(client, Utility.pack(OPCode.OPCode_PingToHost, new PingToHost { Uid = 77 }));
                 Send(second, Utility.pack(OPCode.OPCode_PingToHost, new PingToHost { Uid = 99 }));
@@ -197,6 +186,17 @@ namespace FenteDor.Tests
         }
 
         static void Send(NetClient client, Pw.Any any) => Send(client, client.ServerConnection, any);
+
+        // Connects the client to the host on the loopback port with the password, and asks to join with its one player.
+        static void Join(NetClient client, int port, ulong uid)
+        {
+            NetOutgoingMessage hail = client.CreateMessage();
+            hail.Write("Secret");
+            client.Connect(new IPEndPoint(IPAddress.Loopback, port), hail);
+            Game.StepUntil(() => { client.ReadMessage(); return client.ConnectionStatus == NetConnectionStatus.Connected; });
+            Assert.Equal(NetConnectionStatus.Connected, client.ConnectionStatus);
+            Send(client, Utility.pack(OPCode.OPCode_JoinRequest, new JoinRequest { SessionID = uid, PlayerList = { new PlayerInfo { Uid = uid } } }));
+        }
 
         // Steps until the host's SyncMsg (its messages of a frame) brings the client a message of this code.
         static Pw.Any Receive(NetClient client, OPCode code)
