@@ -17,7 +17,7 @@ public class AnimationEvent : MonoBehaviour
         {
             if(mAnimationEvent == null)
             {
-                mAnimationEvent = new AnimationEvent();
+                mAnimationEvent = FindObjectOfType<AnimationEvent>();
             }
             return mAnimationEvent;
         }
