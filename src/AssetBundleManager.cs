@@ -37,6 +37,7 @@ public class AssetBundleManager : UnitySingleton<AssetBundleManager>
 			return null;
 		}
 		T item = ab.LoadAsset<T>(name);
+		ab.Unload(false);
 		return item;
 	}
 }
