@@ -278,7 +278,7 @@ public class AudioManager : MonoSingleton<AudioManager>
                 if (files[i].Name.EndsWith("meta"))
                     continue;
                 Debug.Log("BGM:" + files[i].FullName);
-                WWW www = new WWW(files[i].FullName);
+                WWW www = new WWW("file://" + files[i].FullName);
                 // Suspends the coroutine until this download finishes, so files load strictly in
                 // sequence.
                 yield return www;
@@ -311,6 +311,7 @@ public class AudioManager : MonoSingleton<AudioManager>
                         mBGMList.Add(type, clip);
                     }
                 }
+                www.Dispose();
             }
         }
 
@@ -321,7 +322,7 @@ public class AudioManager : MonoSingleton<AudioManager>
             {
                 if (files[i].Name.EndsWith("meta"))
                     continue;
-                WWW www = new WWW(files[i].FullName);
+                WWW www = new WWW("file://" + files[i].FullName);
                 yield return www;
                 if (www.isDone)
                 {
@@ -342,6 +343,7 @@ public class AudioManager : MonoSingleton<AudioManager>
                     // Unlike the BGM block, this stores the clip without a null check or rename.
                     mPlayerAudioList.Add(type, www.GetAudioClip(false, false, audioType));
                 }
+                www.Dispose();
             }
         }
 
@@ -353,7 +355,7 @@ public class AudioManager : MonoSingleton<AudioManager>
             {
                 if (files[i].Name.EndsWith("meta"))
                     continue;
-                WWW www = new WWW(files[i].FullName);
+                WWW www = new WWW("file://" + files[i].FullName);
                 yield return www;
                 if (www.isDone)
                 {
@@ -373,6 +375,7 @@ public class AudioManager : MonoSingleton<AudioManager>
                     }
                     mPropsAudioList.Add(type, www.GetAudioClip(false, false, audioType));
                 }
+                www.Dispose();
             }
         }
 
@@ -384,7 +387,7 @@ public class AudioManager : MonoSingleton<AudioManager>
             {
                 if (files[i].Name.EndsWith("meta"))
                     continue;
-                WWW www = new WWW(files[i].FullName);
+                WWW www = new WWW("file://" + files[i].FullName);
                 yield return www;
                 if (www.isDone)
                 {
@@ -404,6 +407,7 @@ public class AudioManager : MonoSingleton<AudioManager>
                     }
                     mSettlementAudioList.Add(type, www.GetAudioClip(false, false, audioType));
                 }
+                www.Dispose();
             }
         }
 
@@ -416,7 +420,7 @@ public class AudioManager : MonoSingleton<AudioManager>
             {
                 if (files[i].Name.EndsWith("meta"))
                     continue;
-                WWW www = new WWW(files[i].FullName);
+                WWW www = new WWW("file://" + files[i].FullName);
                 yield return www;
                 if (www.isDone)
                 {
@@ -436,6 +440,7 @@ public class AudioManager : MonoSingleton<AudioManager>
                     }
                     mUIAudioList.Add(type, www.GetAudioClip(false, false, audioType));
                 }
+                www.Dispose();
             }
         }
     }

@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         readonly Task<byte[]> mTask;
 
@@ -38,6 +38,8 @@ namespace UnityEngine
         {
             get { using (var reader = new StreamReader(new MemoryStream(bytes))) return reader.ReadToEnd(); }
         }
+        // The stand-in holds no native buffers, so there is nothing to release.
+        public void Dispose() { }
         public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType) => mTask.IsCompletedSuccessfully ? new AudioClip() : null;
     }
 }
