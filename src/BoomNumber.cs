@@ -54,6 +54,7 @@ public class BoomNumber : MonoBehaviour
         {
             return;
         }
+        curShowNumber = limitLife;
 
         if (limitLife > 9)
         {
@@ -105,6 +106,9 @@ public class BoomNumber : MonoBehaviour
             mSpriteArr[0].transform.localPosition = Vector2.zero;
             mSpriteArr[0].sprite = Instantiate<Sprite>(UnitySingleton<ResourcesManager>.Instance.GetSpritePurple("question"));
             isQuestion = true;
+            isDangerousNumber = false;
+            isSingleNumber = false;
+            curShowNumber = -1;
         }
     }
 }
