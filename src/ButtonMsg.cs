@@ -31,6 +31,8 @@ public class ButtonMsg : MonoBehaviour, IPointerClickHandler
 
     void OnDisable()
     {
+        EventTriggerListener.Get(gameObject).OnSelected -= OnSelected;
+        EventTriggerListener.Get(gameObject).OnDeSelected -= OnDeSelected;
         mLeftArrow.gameObject.SetActive(false);
     }
 
