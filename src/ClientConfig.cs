@@ -60,11 +60,13 @@ public class ClientConfig : Singleton<ClientConfig>
         // awaited for one yield.
         if (path.Contains("://"))
         {
-            UnityEngine.WWW www = new UnityEngine.WWW(path);
-            yield return www;
-            if (www.isDone)
+            using (UnityEngine.WWW www = new UnityEngine.WWW(path))
             {
-                str = www.text;
+                yield return www;
+                if (www.isDone)
+                {
+                    str = www.text;
+                }
             }
         }
         else

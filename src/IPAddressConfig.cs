@@ -92,12 +92,14 @@ public class IPAddressConfig
     System.Collections.IEnumerator load()
     {
         string path = UnityEngine.Application.streamingAssetsPath + "/newIP.txt";
-        UnityEngine.WWW www = new UnityEngine.WWW(path);
-        yield return www;
-        if (www.isDone)
+        using (UnityEngine.WWW www = new UnityEngine.WWW(path))
         {
-            UnityEngine.Debug.Log(www.text);
-            this.parse(www.text);
+            yield return www;
+            if (www.isDone)
+            {
+                UnityEngine.Debug.Log(www.text);
+                this.parse(www.text);
+            }
         }
 
         mDone = true;

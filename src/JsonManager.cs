@@ -122,11 +122,13 @@ public class JsonManager : Singleton<JsonManager>
         // which the coroutine waits on.
         if (path.Contains("://"))
         {
-            WWW www = new WWW(path);
-            yield return www;
-            if (www.isDone)
+            using (WWW www = new WWW(path))
             {
-                text = www.text;
+                yield return www;
+                if (www.isDone)
+                {
+                    text = www.text;
+                }
             }
         }
         else
