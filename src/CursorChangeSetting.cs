@@ -59,12 +59,14 @@ public class CursorChangeSetting:MonoBehaviour
         }
         else
         {
-            // Passing null reverts to the system cursor. The idle timer restarts so hiding begins
-            // from zero on return to UI.
+            // Passing null reverts to the system cursor, shown again unless pad mode locked it.
+            // The idle timer restarts so hiding begins from zero on return to UI.
             if (mIsOverSide == false)
             {
                 mIsOverSide = true;
                 mTime = 0f;
+                if (Cursor.lockState != CursorLockMode.Locked)
+                    Cursor.visible = true;
                 Cursor.SetCursor(null,Vector2.zero,CursorMode.Auto);
             }
         }
