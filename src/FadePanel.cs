@@ -58,7 +58,11 @@ public class FadePanel : MonoSingleton<FadePanel>
 		// force, a panel that is already opaque returns 0 and nothing restarts.
 		if (force) {
 			if (mRTTween != null) {
+				Tween rtTween = mRTTween;
 				mRTTween.Complete ();
+				if (mRTTween != rtTween) {
+					mRTTween.Complete ();
+				}
 			}
 			if (mImageTween != null) {
 				mImageTween.Complete ();
