@@ -1,8 +1,8 @@
 /*
  * Keeps one game object alive across scene loads that owns the static player data and lazily
  * supplies a buff data editor. Awake registers the first instance and creates a fresh PlayerData
- * each time it runs, Update advances that data's time stamp during a ready session, and OnDestroy
- * disposes it.
+ * for it, destroying any later duplicate, Update advances that data's time stamp during a ready
+ * session, and OnDestroy of the registered instance disposes it.
  */
 using UnityEngine;
 
@@ -23,7 +23,8 @@ namespace FenteDor
         {
             if (mInstance != null)
             {
-                DestroyImmediate(mInstance);
+                Destroy(gameObject);
+                return;
             }
             else
             {
@@ -41,6 +42,10 @@ namespace FenteDor
         }
         void OnDestroy()
         {
+            if (mInstance != this)
+            {
+                return;
+            }
             mPlayData.Dispose();
         }
         #endregion
