@@ -543,7 +543,7 @@ namespace FenteDor
             }  
             else if (mCacheDeadCharacterLists.ContainsKey(id))
             {
-                return mCacheDeadCharacterLists[id].GetComponent<UnitControl>();
+                return mCacheDeadCharacterLists[id] != null ? mCacheDeadCharacterLists[id].GetComponent<UnitControl>() : null;
             }
             return null;
         }
