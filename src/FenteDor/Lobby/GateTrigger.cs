@@ -82,6 +82,10 @@ namespace FenteDor.Lobby
             if (mPlayers.Contains(uid))
             {
                 mPlayers.Remove(uid);
+                if (mPlayers.Count == 0)
+                {
+                    mAnimator.SetBool("HasPlayer", false);
+                }
                 onTrigger(uid, true);
             }
         }
