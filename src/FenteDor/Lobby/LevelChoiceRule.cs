@@ -50,6 +50,11 @@ namespace FenteDor.Lobby
         Dictionary<string, CharacterBase> mPlayers = new Dictionary<string, CharacterBase>();
 
         /// <summary>
+        /// Spawn slot index each human holds, keyed by user id.
+        /// </summary>
+        Dictionary<string, int> mPlayerSlots = new Dictionary<string, int>();
+
+        /// <summary>
         /// Level id each voter, human or robot, has chosen, keyed by user id.
         /// </summary>
         Dictionary<string, int> mSelects = new Dictionary<string, int>();
@@ -224,9 +229,13 @@ namespace FenteDor.Lobby
 
         void addPlayer(string id)
         {
-            // The slot is the number of humans already added, so the third human lands on
+            // The slot is the lowest one no human holds, so the third human of a full join lands on
             // Spawns[2] and hides mRobotIcons[2]; robot ids take no slot.
-            int index = mPlayers.Count;
+            int index = 0;
+            while (mPlayerSlots.ContainsValue(index))
+            {
+                index++;
+            }
             if (!Utility.isRobot(id))
             {
                 GameObject player = (Instantiate(Resources.Load("Prefab/Character/Character")) as GameObject);
@@ -242,6 +251,7 @@ namespace FenteDor.Lobby
                 }
                 cb.Init(id, ct, true, false);
                 mPlayers.Add(id, cb);
+                mPlayerSlots.Add(id, index);
                 Debug.Log("Player:" + id + "  spawn position:" + player.transform.position);
                 mRobotIcons[index].gameObject.SetActive(false);
             }
@@ -327,9 +337,9 @@ namespace FenteDor.Lobby
                     }
                 }
             }
-            else
+            else if (!geb.cancel)
             {
-                // An id with no recorded choice is recorded and counted for geb.data.
+                // An id with no recorded choice entering a gate is recorded and counted for geb.data.
                 mSelects[uid] = geb.data;
                 if (mLevelSelects.ContainsKey(geb.data))
                 {
@@ -519,16 +529,13 @@ namespace FenteDor.Lobby
                 cb.mCharCatch.cancelCatch();
                 Destroy(cb.gameObject);
                 mPlayers.Remove(uid);
-                mSelects.Remove(uid);
-                // Reactivates the highest-index hidden AI icon to fill the freed slot; the scan
-                // starts at index 3.
-                for (int i = 3; i >= 0; i--)
+                removeSelect(uid);
+                // Reactivates the AI icon in the slot the leaving human held.
+                int slot;
+                if (mPlayerSlots.TryGetValue(uid, out slot))
                 {
-                    if (!mRobotIcons[i].gameObject.activeSelf)
-                    {
-                        mRobotIcons[i].gameObject.SetActive(true);
-                        break;
-                    }
+                    mRobotIcons[slot].gameObject.SetActive(true);
+                    mPlayerSlots.Remove(uid);
                 }
             }
             // Runs even when the id was not a human, so the host rechecks the votes after every
@@ -539,6 +546,26 @@ namespace FenteDor.Lobby
         void onAllSceneLoadedEvent(EventBase eb)
         {
             mWaitSceneLoaded = false;
+        }
+
+        /// <summary>
+        /// Drops the voter's choice and decrements that level's count, removing it at zero.
+        /// </summary>
+        private void removeSelect(string uid)
+        {
+            int level;
+            if (mSelects.TryGetValue(uid, out level))
+            {
+                mSelects.Remove(uid);
+                if (mLevelSelects.ContainsKey(level))
+                {
+                    mLevelSelects[level]--;
+                    if (mLevelSelects[level] == 0)
+                    {
+                        mLevelSelects.Remove(level);
+                    }
+                }
+            }
         }
         /// <summary>
         /// Destroys the AI icon with this id and clears its choice, then places a fresh icon with
@@ -555,7 +582,7 @@ namespace FenteDor.Lobby
                 {
                     cb.mCharCatch.cancelCatch();
                     Destroy(r.Value.gameObject);
-                    mSelects.Remove(uid);
+                    removeSelect(uid);
                     removeRobot = r.Key;
                     break;
                 }
