@@ -115,8 +115,8 @@ namespace FenteDor.Lobby
             else
             {
                 // The int Range excludes its max, so with 19 icons the draw covers indices 0 to
-                // 17.
-                int ri = Random.Range(0, mLevelIconList.Count - 1);
+                // 18.
+                int ri = Random.Range(0, mLevelIconList.Count);
                 mSpriteRender.sprite = mLevelIconList[ri];
                 mUnitControl.playAudio(PropsAudioType.snd_room_roll1);
             }
