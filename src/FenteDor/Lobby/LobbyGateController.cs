@@ -73,6 +73,10 @@ namespace FenteDor.Lobby
 
         public void close()
         {
+            if(mCloseCoroutine != null)
+            {
+                StopCoroutine(mCloseCoroutine);
+            }
             mCloseCoroutine = StartCoroutine(closeDelay());
         }
 
