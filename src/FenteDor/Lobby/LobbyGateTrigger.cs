@@ -41,6 +41,8 @@ namespace FenteDor.Lobby
         {
             //做逻辑判断，防止多次开门
             CharacterBase cb = other.gameObject.GetComponentInParent<CharacterBase>();
+            if (cb == null)
+                return;
             // A second collider of a character already inside, or a repeat enter, finds its player
             // ID here and returns, so open() runs once per player.
             int result = mCharacterList.FindIndex((c) =>
