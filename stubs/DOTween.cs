@@ -19,6 +19,7 @@ namespace DG.Tweening
         internal float mDuration, mElapsed;
         internal Action<float> mApply;
         internal TweenCallback mOnComplete;
+        internal object mTarget;
         internal Ease mEase = Ease.OutQuad;
         internal int mLoops = 1, mLoopsDone;
         public bool active { get; internal set; }
@@ -71,7 +72,7 @@ namespace DG.Tweening
         static DOTweenDriver sDriver;
         static readonly List<Tween> sTweens = new List<Tween>();
 
-        internal static Tweener Start(float duration, Action<float> apply)
+        internal static Tweener Start(float duration, Action<float> apply, object target = null)
         {
             if (sDriver == null)
             {
@@ -80,7 +81,7 @@ namespace DG.Tweening
                 sDriver = go.AddComponent<DOTweenDriver>();
                 sTweens.Clear();
             }
-            var tw = new Tweener { mDuration = duration, mApply = apply, active = true };
+            var tw = new Tweener { mDuration = duration, mApply = apply, mTarget = target, active = true };
             sTweens.Add(tw);
             return tw;
         }
@@ -89,6 +90,13 @@ namespace DG.Tweening
         {
             foreach (Tween tw in sTweens.ToArray()) if (tw.active) tw.Step(Time.deltaTime);
             sTweens.RemoveAll(tw => !tw.active);
+        }
+
+        internal static int Kill(object target, bool complete)
+        {
+            Tween[] found = sTweens.FindAll(tw => tw.active && tw.mTarget == target).ToArray();
+            foreach (Tween tw in found) tw.Kill(complete);
+            return found.Length;
         }
     }
 
@@ -101,30 +109,33 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        static Tweener To(float d, Func<Vector3> get, Action<Vector3> set, Vector3 end)
+        /// <summary>Kills the running tweens whose target is this component; returns how many.</summary>
+        public static int DOKill(this Component target, bool complete = false) => DOTweenDriver.Kill(target, complete);
+
+        static Tweener To(object target, float d, Func<Vector3> get, Action<Vector3> set, Vector3 end)
         {
             Vector3 from = get();
-            return DOTweenDriver.Start(d, f => set(Vector3.Lerp(from, end, f)));
+            return DOTweenDriver.Start(d, f => set(Vector3.Lerp(from, end, f)), target);
         }
-        static Tweener To(float d, Func<Color> get, Action<Color> set, Color end)
+        static Tweener To(object target, float d, Func<Color> get, Action<Color> set, Color end)
         {
             Color from = get();
-            return DOTweenDriver.Start(d, f => set(Color.Lerp(from, end, f)));
+            return DOTweenDriver.Start(d, f => set(Color.Lerp(from, end, f)), target);
         }
 
-        public static Tweener DOScale(this Transform t, Vector3 end, float d) => To(d, () => t.localScale, v => t.localScale = v, end);
+        public static Tweener DOScale(this Transform t, Vector3 end, float d) => To(t, d, () => t.localScale, v => t.localScale = v, end);
         public static Tweener DOScale(this Transform t, float end, float d) => t.DOScale(new Vector3(end, end, end), d);
         public static Tweener DOScaleX(this Transform t, float end, float d) => t.DOScale(new Vector3(end, t.localScale.y, t.localScale.z), d);
         public static Tweener DOScaleY(this Transform t, float end, float d) => t.DOScale(new Vector3(t.localScale.x, end, t.localScale.z), d);
-        public static Tweener DOLocalMoveX(this Transform t, float end, float d) => To(d, () => t.localPosition, v => t.localPosition = v, new Vector3(end, t.localPosition.y, t.localPosition.z));
+        public static Tweener DOLocalMoveX(this Transform t, float end, float d) => To(t, d, () => t.localPosition, v => t.localPosition = v, new Vector3(end, t.localPosition.y, t.localPosition.z));
         public static Tweener DOLocalRotate(this Transform t, Vector3 end, float d, RotateMode mode = RotateMode.Fast)
         {
             Vector3 from = t.localEulerAngles;
             Vector3 to = mode == RotateMode.LocalAxisAdd ? from + end : end;
-            return To(d, () => from, v => t.localEulerAngles = v, to);
+            return To(t, d, () => from, v => t.localEulerAngles = v, to);
         }
         public static Tweener DORotate(this Transform t, Vector3 end, float d, RotateMode mode = RotateMode.Fast) => t.DOLocalRotate(end, d, mode);
-        public static Tweener DOAnchorPos3D(this RectTransform t, Vector3 end, float d, bool snapping = false) => To(d, () => t.anchoredPosition3D, v => t.anchoredPosition3D = v, end);
+        public static Tweener DOAnchorPos3D(this RectTransform t, Vector3 end, float d, bool snapping = false) => To(t, d, () => t.anchoredPosition3D, v => t.anchoredPosition3D = v, end);
         public static Tweener DOPath(this Transform t, Vector3[] path, float d, PathType type = PathType.Linear, PathMode mode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
         {
             Vector3 start = t.localPosition;
@@ -135,28 +146,28 @@ namespace DG.Tweening
                 int i = Mathf.Min((int)x, path.Length - 1);
                 Vector3 a = i == 0 ? start : path[i - 1];
                 t.localPosition = Vector3.Lerp(a, path[i], x - i);
-            });
+            }, t);
         }
         // Shakes around the start point and returns to it when done.
         public static Tweener DOShakeAnchorPos(this RectTransform t, float d, float strength = 100, int vibrato = 10)
         {
             Vector3 start = t.anchoredPosition3D;
-            return DOTweenDriver.Start(d, f => t.anchoredPosition3D = f >= 1 ? start : start + (Vector3)(UnityEngine.Random.insideUnitCircle * strength * (1 - f)));
+            return DOTweenDriver.Start(d, f => t.anchoredPosition3D = f >= 1 ? start : start + (Vector3)(UnityEngine.Random.insideUnitCircle * strength * (1 - f)), t);
         }
         public static Tweener DOShakePosition(this Camera c, float d, Vector3 strength, int vibrato = 10, float randomness = 90)
         {
             Transform t = c.transform;
             Vector3 start = t.localPosition;
-            return DOTweenDriver.Start(d, f => t.localPosition = f >= 1 ? start : start + Vector3.Scale(strength, (Vector3)UnityEngine.Random.insideUnitCircle) * (1 - f));
+            return DOTweenDriver.Start(d, f => t.localPosition = f >= 1 ? start : start + Vector3.Scale(strength, (Vector3)UnityEngine.Random.insideUnitCircle) * (1 - f), c);
         }
-        public static Tweener DOColor(this SpriteRenderer r, Color end, float d) => To(d, () => r.color, c => r.color = c, end);
-        public static Tweener DOColor(this Graphic g, Color end, float d) => To(d, () => g.color, c => g.color = c, end);
-        public static Tweener DOFade(this Graphic g, float end, float d) => To(d, () => g.color, c => g.color = c, new Color(g.color.r, g.color.g, g.color.b, end));
-        public static Tweener DOFade(this SpriteRenderer r, float end, float d) => To(d, () => r.color, c => r.color = c, new Color(r.color.r, r.color.g, r.color.b, end));
+        public static Tweener DOColor(this SpriteRenderer r, Color end, float d) => To(r, d, () => r.color, c => r.color = c, end);
+        public static Tweener DOColor(this Graphic g, Color end, float d) => To(g, d, () => g.color, c => g.color = c, end);
+        public static Tweener DOFade(this Graphic g, float end, float d) => To(g, d, () => g.color, c => g.color = c, new Color(g.color.r, g.color.g, g.color.b, end));
+        public static Tweener DOFade(this SpriteRenderer r, float end, float d) => To(r, d, () => r.color, c => r.color = c, new Color(r.color.r, r.color.g, r.color.b, end));
         public static Tweener DOFade(this CanvasGroup g, float end, float d)
         {
             float from = g.alpha;
-            return DOTweenDriver.Start(d, f => g.alpha = Mathf.Lerp(from, end, f));
+            return DOTweenDriver.Start(d, f => g.alpha = Mathf.Lerp(from, end, f), g);
         }
     }
 

@@ -74,6 +74,7 @@ namespace FenteDor.Lobby {
 		public void setPlayer(CharacterBase info) {
 			if (info == null) {
 				mPlayerID = string.Empty;
+				mDefaultSprite.transform.DOKill();
 				Vector3 localScale = mDefaultSprite.transform.localScale;
 				//表明是空的，那就执行缩放动画
 				if (localScale.x == 1) {
