@@ -68,6 +68,7 @@ namespace FenteDor.Lobby
                 // Each renderer gets its own tween and callback. The activeSelf check means only
                 // the first fade-out to finish deactivates the object, and a fade-in callback does
                 // nothing.
+                mSpriteRenders[i].DOKill();
                 mSpriteRenders[i].DOColor(tmp, mDuration).OnComplete(() => {
                     if(show) {
                         return;
