@@ -1529,7 +1529,8 @@ namespace FenteDor.Net
             }
             else
             {
-                resp.Result = req.PlayerList.Count > curCount ? 1 : 0;
+                int freeSlots = 4 - curCount + ((gameState == GameState.GS_LevelChoice || gameState == GameState.GS_Game) ? haveRobot.Count : 0);
+                resp.Result = req.PlayerList.Count > freeSlots ? 1 : 0;
             }
 
             if (resp.Result == 0)
@@ -1855,11 +1856,11 @@ namespace FenteDor.Net
             List<KeyValuePair<string, PlayerInfo>> removeRobotList = new List<KeyValuePair<string, PlayerInfo>>();
             foreach (var player in mWaitPlayers)
             {
-                mPlayers.Add(player.Key, player.Value);
-                if (--needRemove > 0)
+                if (--needRemove >= 0)
                 {
                     removeRobotList.AddRange(mPlayers.Where(p => (p.Value.HueValue == player.Value.HueValue)).ToList());
                 }
+                mPlayers.Add(player.Key, player.Value);
             }
 
             for (int i = 0; i < removeRobotList.Count; ++i)
