@@ -56,6 +56,7 @@ namespace FenteDor.Net
         /// </summary>
         public void update(float deltaTime)
         {
+            mClockDeltaTime += deltaTime;
             if (mClockDeltaTime - 10f >= 0)
             {
                 mClockDeltaTime = 0f;
