@@ -92,7 +92,12 @@ namespace FenteDor
                 {
                     GameObject.Destroy(mPropsRoot.gameObject);
                 }
+                foreach (string id in mPropsList.Keys)
+                {
+                    PropsInSceneDatabase.Instance.remove(id);
+                }
                 mPropsList.Clear();
+                StopAllCoroutines();
             }
             mLevelData = FindObjectOfType<LevelPersistenceData>();
             if (mLevelData == null)
@@ -138,6 +143,7 @@ namespace FenteDor
         public void clearBoom()
         {
             mSpawning = false;
+            StopAllCoroutines();
             if (mPropsRoot != null)
             {
                 GameObject.Destroy(mPropsRoot.gameObject);
@@ -348,6 +354,7 @@ namespace FenteDor
         private void onBoomClear(EventBase eb)
         {
             mSpawning = false;
+            StopAllCoroutines();
             if (mPropsRoot != null)
             {
                 GameObject.Destroy(mPropsRoot.gameObject);
