@@ -209,7 +209,7 @@ namespace FenteDor.UI
                         mData.three = voiceNum.ToString();
                     }
 
-                    return int.Parse(mData.two);
+                    return int.Parse(mData.three);
             }
             return 0;
         }
