@@ -33,14 +33,16 @@ namespace FenteDor.UI
         public void StartEffect(string text, float duration, int exceptCount = 0)
         {
             timer = 0;
+            currentPos = 0;
             isActive = true;
             // duration becomes the delay between letters, unless it is smaller than the current
             // interval.
             charsPerSecond = Mathf.Max(duration, charsPerSecond);
             myText = GetComponent<Text>();
             words = Singleton<Localization>.Instance.translate(text);
-            // The count comes from the untranslated key's length, less exceptCount.
-            mCharCount = text.Length - exceptCount;
+            // The count comes from the untranslated key's length, capped at the translated
+            // text's length, less exceptCount.
+            mCharCount = Mathf.Min(text.Length, words.Length) - exceptCount;
             myText.text = string.Empty;
         }
 
