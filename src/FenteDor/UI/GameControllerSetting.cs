@@ -317,9 +317,9 @@ namespace FenteDor.UI
         private void DataChange(int left)
         {
             // Only the player selector cycles; on key rows, left and right do nothing here. The
-            // current selection must be one of the seven rows, because this lookup has no
-            // fallback.
-            if (mType[GetCurSelectedObj()] == KeyType.Selected)
+            // selection outside the seven rows, or no selection at all, is ignored.
+            GameObject cur = GetCurSelectedObj();
+            if (cur != null && mType.ContainsKey(cur) && mType[cur] == KeyType.Selected)
             {
                 int index = GetStringIndex(GetContenText(GetCurSelectedObj()), mPlayer);
                 int count = mPlayer.Count;
