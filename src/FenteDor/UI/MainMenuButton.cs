@@ -110,6 +110,7 @@ namespace FenteDor.UI
         void onDeSelected(GameObject go)
         {
             mRT.DOScale(new Vector3(mDefaultScale,mDefaultScale,1),mScaleDuration);
+            mIsSelected = false;
         }
 
         public void onComplete()
