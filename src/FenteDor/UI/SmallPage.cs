@@ -51,7 +51,6 @@ namespace FenteDor.UI
                 mTimeNumber--;
                 if (mTimeNumber == 0)
                 {
-                    mPage.GetData(mKEY);
                     break;
                 }
                 else
