@@ -143,6 +143,7 @@ namespace FenteDor.UI
                 mOkButton.GetComponent<LocalizationText>().text = okName;
                 mOkButton.gameObject.SetActive(true);
                 mOnClickBtyOk = okCallback;
+                mOnClickBtyCancle = null;
                 EventSystem.current.SetSelectedGameObject(mOkButton.gameObject);
             }
             else
