@@ -167,6 +167,8 @@ namespace FenteDor.UI
             if (LogicManager.Instance.getCurrent() is LogicLogin)
             {
                 mCreator.gameObject.SetActive(true);
+                mCreator.onClick.RemoveListener(CreatorClick);
+                mCreator.onClick.RemoveListener(OnClickMoveLeft);
                 mCreator.onClick.AddListener(CreatorClick);
                 mCreator.onClick.AddListener(OnClickMoveLeft);
             }
@@ -184,6 +186,8 @@ namespace FenteDor.UI
         /// </summary>
         private void SettingButton()
         {
+            mBack.onClick.RemoveListener(OnClickExit);
+            mBack.onClick.RemoveListener(OnClickBack);
             if (mGame is LogicLogin)
             {
                 mBack.GetComponent<LocalizationText>().text = "退出游戏";
@@ -269,6 +273,7 @@ namespace FenteDor.UI
             mDataChange = false;
             mIsJoystick = false;
             EventDispatcher.Instance.UnregistEventListener(EventNames.JoystickSetting, GetWhichJoystick);
+            EventDispatcher.Instance.UnregistEventListener(EventNames.CustomSettingKey, CustomKey);
             mKeyBoardNotice.SetActive(true);
             mJoystickNotice.SetActive(false);
             mLeftBG.transform.localPosition = new Vector3(-1265, 56);
