@@ -55,7 +55,7 @@ namespace FenteDor.UI
 
         /// <summary>
         /// Seconds a message stays up. For each message, processNewContent adds one second per text
-        /// line on top of the current value.
+        /// line on top of a 2-second base.
         /// </summary>
         private float mShowTime = 2f;
 
@@ -182,7 +182,7 @@ namespace FenteDor.UI
             {
                 mContentParent.SetActive(true);
             }
-            // Restarts the hide timer using the mShowTime that processNewContent just increased.
+            // Restarts the hide timer using the mShowTime that processNewContent just set.
             mCoroutine = StartCoroutine(autoClose());
         }
 
@@ -200,6 +200,7 @@ namespace FenteDor.UI
             float width = 0;
             float weightSingle = 0;//计算出字符宽度，用到单行计算宽度时
             string result = string.Empty;
+            mShowTime = 2f;
 
             // Messages of up to 4 characters skip measuring and get the fixed size set in the else
             // branch.
@@ -302,9 +303,9 @@ namespace FenteDor.UI
                     }
                     else
                     {
-                        // height starts at 0 here, so this gives (lines + 1) × mLineHeight / 2.
-                        // With the default 27, two lines give 40.5 and three give 54.
-                        height += lineIndex * mLineHeight - (lineIndex - 1) * mLineHeight * 0.5f;
+                        // Each line after the first adds mLineHeight to the default height.
+                        // With the default 27, two lines give 99 and three give 126.
+                        height = mDefaultHeight + (lineIndex - 1) * mLineHeight;
 
                         //特色需求停留时间会根据字符长度增加停留时间。
                         mShowTime += lineIndex;
