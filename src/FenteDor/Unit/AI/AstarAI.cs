@@ -196,6 +196,7 @@ namespace FenteDor.Unit.AI
             {
                 if (mDectector.checkDangerous(p, mInDangerousWhenFinding))
                 {
+                    p.Release(this);
                     findNext();
                     return;
                 }
