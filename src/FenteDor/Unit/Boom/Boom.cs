@@ -284,7 +284,7 @@ namespace FenteDor.Unit.Boom
         public bool containTarget(Vector3 target)
         {
             Vector3 v = transform.Find("Render").localPosition;
-            Vector3 center = transform.position + v * transform.localScale.x + mExplodeOffset;
+            Vector3 center = transform.position + v * transform.localScale.x + mExplodeOffset * transform.localScale.x;
             switch (mBoomDamageArea)
             {
                 case BoomDamageArea.BDA_Cricle:
