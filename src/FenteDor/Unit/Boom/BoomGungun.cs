@@ -137,7 +137,7 @@ namespace FenteDor.Unit.Boom
                 mBoomGunnUnitMove.setCollider2DDir(1, 1);
                 mDirection = Direction.Right;
                 transform.GetChild(0).localEulerAngles = new Vector3(0, 0, 0);
-                transform.GetChild(1).eulerAngles = new Vector3(0, 0, 0);
+                transform.GetChild(1).localEulerAngles = new Vector3(0, 0, 0);
             }
             else
             {
