@@ -67,14 +67,13 @@ namespace FenteDor.Unit.Boom
                     continue;
                 float length2 = 0;
 
-                // The character half width is always taken from the first player in the list,
-                // whichever player is being checked.
-                if (mCharArr[0] != null)
+                // The character half width is taken from the player being checked.
+                if (mCharArr[i] != null)
                 {
-                    Bounds bounds = mCharArr[0].GetSpriteIconRenderer().sprite.bounds;
+                    Bounds bounds = mCharArr[i].GetSpriteIconRenderer().sprite.bounds;
                     Vector3 wz = bounds.size;
                     length2 =
-                        wz.x * mCharArr[0].transform.localScale.x *
+                        wz.x * mCharArr[i].transform.localScale.x *
                         0.5f;
                 }
 
