@@ -48,7 +48,7 @@ namespace FenteDor.Unit.Boom
         private float mTime = 0;
         private BoomMissile mMissile;
         /// <summary>
-        /// The last boost added by ChangeBeThrowSpeed, which BeThrow subtracts again.
+        /// The total boost added by ChangeBeThrowSpeed, which BeThrow subtracts again.
         /// </summary>
         private float mAddSpeed = 0;
         #endregion
@@ -111,7 +111,7 @@ namespace FenteDor.Unit.Boom
             mMissile.SetBeThrowEffect();
             mMissile.BeThrowAnimation();
             // Example: base 3 raised to 13 by ChangeBeThrowSpeed() returns to 3 here; two boosts
-            // of 10 before a throw leave 13, since only the last is remembered.
+            // of 10 before a throw also return to 3, since their sum is remembered.
             mBeThrowSpeed = mBeThrowSpeed - mAddSpeed;
             mAddSpeed = 0;
         }
@@ -223,12 +223,12 @@ namespace FenteDor.Unit.Boom
             // uses mAdd instead.
             if (changNum != 0)
             {
-                mAddSpeed = changNum;
+                mAddSpeed += changNum;
                 mBeThrowSpeed = mBeThrowSpeed + changNum;
             }
             else
             {
-                mAddSpeed = mAdd;
+                mAddSpeed += mAdd;
                 mBeThrowSpeed = mBeThrowSpeed + mAdd;
             }
         }
