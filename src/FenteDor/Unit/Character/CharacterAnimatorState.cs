@@ -46,6 +46,7 @@ namespace FenteDor.Unit.Character
                 return;
             }
             anim.SetInteger("animIndex", id);
+            mType = (CharacterAnimType)id;
             Debug.Log("animator change : " + id);
         }
         private void OnDestroy()
