@@ -294,9 +294,12 @@ namespace FenteDor.Unit.Character
                 pickUp |= mCurPlayerForInput.GetupPick();
             }
 
-            // In no-sync mode, jump and pick are applied straight away and nothing is uploaded.
+            // In no-sync mode, direction, jump and pick are applied straight away and nothing is
+            // uploaded.
             if (mWithNoSync)
             {
+                mUnitCont.mUnitMovebase.SetInputPlayerHorizontalSpeed(dir);
+
                 if (jump)
                     mUnitCont.mUnitMovebase.Jump(pickUpDir < 0);
 
