@@ -71,6 +71,10 @@ namespace FenteDor.Unit.Character
         /// </summary>
         float mPosY;
         float AA;
+        /// <summary>
+        /// Extra display seconds for the current message, set by processNewContent.
+        /// </summary>
+        float mExtraShowTime;
 
         /// <summary>
         /// Anchor whose local position is the base point the bubble is raised from.
@@ -113,6 +117,10 @@ namespace FenteDor.Unit.Character
         void OnEnable()
         {
             registerEvent();
+            if (mContentParent != null && mContentParent.activeSelf)
+            {
+                mCoroutine = StartCoroutine(autoClose());
+            }
         }
 
         void OnDisable()
@@ -248,9 +256,10 @@ namespace FenteDor.Unit.Character
             float fristLineNum = 0;
             string final = string.Empty;
             float addHight = 0;
+            mExtraShowTime = 0;
             // For messages longer than 4 characters, a running weight decides the wrapping. Most
             // characters add 0.9, including every code above 255. Codes in mLowercaseLetters add
-            // 0.5, and the two singled-out lowercase codes add 0.8. One singled-out capital code
+            // 0.5, and the two singled-out lowercase codes add 0.3. One singled-out capital code
             // adds 0.5, and mSpecialLetters add 0.3. When the weight reaches 8, a break follows
             // and the weight restarts at 0.
             if (msg.Length > 4)
@@ -280,7 +289,10 @@ namespace FenteDor.Unit.Character
                             {
                                 limit += 0.3f;
                             }
-                            limit += 0.5f;
+                            else
+                            {
+                                limit += 0.5f;
+                            }
                         }
                         else if (mSpecialLetters.Contains(s))
                         {
@@ -306,14 +318,14 @@ namespace FenteDor.Unit.Character
                     final += c;
                     if (limit >= 8)
                     {
-                        // No break is appended after the final character, but line is still
-                        // incremented.
+                        // No break is appended after the final character, and line is then
+                        // not incremented.
                         if (i < msg.Length - 1)
                         {
                             final += "\n";
+                            line += 1;
                         }
 
-                        line += 1;
                         limit = 0;
                     }
                 }
@@ -323,8 +335,8 @@ namespace FenteDor.Unit.Character
                     {
                         BGNewHeight = mLineHeight;
                         // Display time grows by one second per line. The increase is kept in
-                        // mShowTime, which autoClose waits on.
-                        mShowTime += line;
+                        // mExtraShowTime, which autoClose adds to mShowTime.
+                        mExtraShowTime = line;
                     }
                     else
                     {
@@ -332,7 +344,7 @@ namespace FenteDor.Unit.Character
                         // first adds half a line height.
                         BGNewHeight += line * mLineHeight - (line - 1) * mLineHeight * 0.5f;
                         addHight = (line - 1) * mLineHeight * 0.5f;
-                        mShowTime += line;
+                        mExtraShowTime = line;
                     }
                 }
                 // Example: ten characters of weight 0.9 break after the ninth (8.1), giving 2
@@ -443,12 +455,12 @@ namespace FenteDor.Unit.Character
         }
 
         /// <summary>
-        /// Waits mShowTime seconds, read when the wait starts, then hides the whole bubble. show
+        /// Waits mShowTime plus mExtraShowTime seconds, read when the wait starts, then hides the whole bubble. show
         /// stops and restarts this for every new message.
         /// </summary>
         IEnumerator autoClose()
         {
-            yield return new WaitForSeconds(mShowTime);
+            yield return new WaitForSeconds(mShowTime + mExtraShowTime);
             mContentParent.SetActive(false);
         }
     }
