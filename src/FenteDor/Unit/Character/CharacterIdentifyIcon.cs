@@ -26,7 +26,7 @@ namespace FenteDor.Unit.Character
                 mRenderList[i].material.SetInt("_Hue", c.hue);
                 mRenderList[i].material.SetFloat("_Saturation", c.staturation);
                 mRenderList[i].material.SetFloat("_Value", c.value);
-                mRenderList[i].material.SetFloat("_Alpha", c.value);
+                mRenderList[i].material.SetFloat("_Alpha", 1f);
             }
         }
 
