@@ -72,8 +72,8 @@ namespace FenteDor.Unit.Props
         /// </summary>
         public void AddCommon(PropsMagnetDetector.MagnetDectorType type, UnitMoveCommon common)
         {
-            // A Magnet-type report removes one copy of the item. Any other type appends with no
-            // duplicate check, so an item reported twice appears twice.
+            // A Magnet-type report removes the item. Any other type appends it only if it is
+            // not already listed, so an item reported twice appears once.
             if (type == PropsMagnetDetector.MagnetDectorType.Magnet)
             {
                 if (mColliderList.Contains(common))
@@ -81,7 +81,7 @@ namespace FenteDor.Unit.Props
                     mColliderList.Remove(common);
                 }
             }
-            else
+            else if (!mColliderList.Contains(common))
             {
                 mColliderList.Add(common);
             }
