@@ -43,11 +43,11 @@ namespace FenteDor.Unit.Props
             mMushRoom.ColliderObj(other.gameObject, other.gameObject.layer);
         }
 
-        private void OnTriggerStay(Collider other)
+        private void OnTriggerStay2D(Collider2D other)
         {
             // The same checks run for objects staying in the trigger, but are skipped while this
             // object's UnitControl is carried.
-            if (transform.GetComponent<UnitControl>().IsBeCatch)
+            if (transform.GetComponentInParent<UnitControl>().IsBeCatch)
                 return;
             LayerMask _curlayer = 1 << other.gameObject.layer;
             if ((_curlayer & mLayerMask) == 0)
