@@ -129,6 +129,7 @@ namespace FenteDor.Unit.Props
             if (mIsPlayFlashAnimation)
             {
                 mDelayTime += Time.deltaTime;
+                mFlashPlayed = false;
                 // Until more than mBeThrowDelayTime (0.1 s by default) has passed since the throw,
                 // Update returns with nothing shown; the empty block is the path that continues.
                 if (mDelayTime - mBeThrowDelayTime > 0)
