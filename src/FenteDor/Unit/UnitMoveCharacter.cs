@@ -708,10 +708,10 @@ namespace FenteDor.Unit
                     int layer = 1 << go.layer;
 
                     // A down jump from a one-way platform keeps falling at fallSpeed.y times the
-                    // uncapped Time.deltaTime, rounded the same way.
+                    // capped mFrameTime, rounded the same way.
                     if (isDownJump && layer == _onewayPlatformsMask.value && _lastFramIsGround)
                     {
-                        delta.y = fallSpeed.y * Time.deltaTime;
+                        delta.y = fallSpeed.y * mFrameTime;
 
                         int deltca = (int)(delta.y * 1000);
                         delta.y = deltca * 0.001f;

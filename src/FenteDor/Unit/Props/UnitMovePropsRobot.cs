@@ -387,7 +387,7 @@ namespace FenteDor.Unit.Props
                     if (isDownJump && layer == this._onewayPlatformsMask.value && _lastFramIsGround)
                     {
                         // 下跳
-                        delta.y = fallSpeed.y * Time.deltaTime;
+                        delta.y = fallSpeed.y * mFrameTime;
                         int deltaSpeedInt = (int)(delta.y * GlobalConst.Scale1000);
                         delta.y = deltaSpeedInt * GlobalConst.Scale0001;
                         _collider.offset = oldOffset;
