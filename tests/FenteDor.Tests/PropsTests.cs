@@ -224,18 +224,20 @@ namespace FenteDor.Tests
             Assert.True(bomb == null);
         }
 
-        // A level's big light over the level's bomb grows it while it stands in the light, until
-        // it is past the light's limit of six times its size.
+        // A level's big light over the level's bomb, grown to five times its size, grows it by
+        // the light's step while it stands in the light, until it is past the light's limit of
+        // six times its size.
         [Fact]
         public void ABigLightGrowsABombInItsLightUpToItsLimit()
         {
             StartARound();
             BoomTime bomb = Object.FindObjectOfType<BoomTime>();
+            bomb.transform.localScale = new Vector3(5, 5, 1);
             Round.PlaceInLevel("Prefab/Props/BigLight", bomb.transform.position.x, 1);
             Steps(20);
-            Assert.True(bomb.transform.localScale.x > 1.2f);
+            Assert.InRange(bomb.transform.localScale.x, 5.15f, 5.3f);
             Steps(100);
-            Assert.InRange(bomb.transform.localScale.x, 6f, 6.5f);
+            Assert.InRange(bomb.transform.localScale.x, 6f, 6.05f);
         }
 
         // A level's excavator the host carries and throws opens when it lands, drives on along

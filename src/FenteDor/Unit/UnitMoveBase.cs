@@ -70,7 +70,7 @@ namespace FenteDor.Unit
         protected Vector2 mColliderOffsetDir = Vector2.one;
 
         /// <summary>
-        /// Width growth queued by piexl, in world units, which is spent 0.01 per call.
+        /// Width growth queued by piexl, in world units, which is spent whole once it reaches 0.01.
         /// </summary>
         protected float mTotalPiexl = 0f;
 
@@ -226,9 +226,8 @@ namespace FenteDor.Unit
             float newScale = (width + mTotalPiexl) / width * oldScale;
             float ff = newScale - oldScale;
             scale(ff, ff);
-            // Only 0.01 is taken off the queue, so in that example 0.01 stays queued for the next
-            // call.
-            mTotalPiexl -= 0.01f;
+            // The whole queue has been applied, so it is emptied.
+            mTotalPiexl = 0;
         }
 
         /// <summary> 设置坐标  </summary>
