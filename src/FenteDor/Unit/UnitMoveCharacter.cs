@@ -277,6 +277,8 @@ namespace FenteDor.Unit
 								if (x - horizontalSpeed * mFrameTime <= mTargetX) 
 								{
 									delta.x = (mTargetX - x)/mFrameTime;
+
+									mTargetX = 0f;
 								}
 								else 
 								{
