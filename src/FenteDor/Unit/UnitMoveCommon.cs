@@ -672,11 +672,11 @@ namespace FenteDor.Unit
 
 					// 角色角度
 					float angle = Vector3.Angle(delta, Vector3.right);
-					// Vector3.Angle gives 0 to 180 degrees; leftward moves clamp to 90, so their
-					// back-off step is purely vertical.
+					// Vector3.Angle gives 0 to 180 degrees; leftward moves are mirrored into 0 to
+					// 90, and the step signs come from the direction flags.
 					if (angle > 90)
 					{
-						angle = 90;
+						angle = 180 - angle;
 					}
 					// At 45 degrees each step is about 0.00707 on both axes, signed against the
 					// motion.
