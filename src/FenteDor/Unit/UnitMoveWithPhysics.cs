@@ -157,6 +157,8 @@ namespace FenteDor.Unit
                 {
                     mStuckJump = true;
                     mInputJump = false;
+                    mRigidbody2D.simulated = true;
+                    mUnitColliderState2D.Stuck = false;
                     mRigidbody2D.AddForce(new Vector2(0, stuckJumpForce));
 
                 }
