@@ -219,7 +219,7 @@ namespace FenteDor.Unit
         bool detectStuck()
         {
             Vector2 bornPos;
-            bornPos = new Vector2(mCollider2D.offset.x + transform.position.x, mCollider2D.offset.y + transform.position.y);
+            bornPos = new Vector2(mCollider2D.offset.x * transform.localScale.x + transform.position.x, mCollider2D.offset.y * transform.localScale.y + transform.position.y);
             {
                 Vector2 scale;
                 scale = new Vector2(mCollider2D.size.x * transform.localScale.x, mCollider2D.size.y * transform.localScale.y);

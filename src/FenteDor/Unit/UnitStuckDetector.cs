@@ -29,7 +29,7 @@ namespace FenteDor.Unit
         public override bool detectStuck()
         {
             Vector2 bornPos;
-            bornPos = new Vector2(mCollider.offset.x + transform.position.x, mCollider.offset.y + transform.position.y);
+            bornPos = new Vector2(mCollider.offset.x * transform.localScale.x + transform.position.x, mCollider.offset.y * transform.localScale.y + transform.position.y);
             {
                 Vector2 scale;
                 scale = new Vector2(mCollider.size.x * transform.localScale.x, mCollider.size.y * transform.localScale.y);
@@ -66,7 +66,7 @@ namespace FenteDor.Unit
         public override bool detectStuck()
         {
             Vector2 bornPos;
-            bornPos = new Vector2(mCollider.offset.x + transform.position.x, mCollider.offset.y + transform.position.y);
+            bornPos = new Vector2(mCollider.offset.x * transform.localScale.x + transform.position.x, mCollider.offset.y * transform.localScale.y + transform.position.y);
             {
                 // Only the x scale sizes the radius, so a non-uniform scale is not reflected.
                 var scale = mCollider.radius * transform.localScale.x;
