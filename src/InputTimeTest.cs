@@ -1,7 +1,7 @@
 /*
  * Shows elapsed milliseconds on a Text. resetTimer zeroes the count and turns the display on, and
- * pressing T freezes it. Time accumulates every frame regardless, with each frame truncated to
- * whole ms.
+ * pressing T freezes it. Time accumulates every frame regardless, with fractional ms carried
+ * over between frames.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,6 +10,7 @@ public class InputTimeTest : MonoSingleton<InputTimeTest>
 {
     private Text mText;
     private int mDeltaTime;
+    private float mRemainder;
     private bool mUpdate = false;
 
     void Start()
@@ -20,12 +21,16 @@ public class InputTimeTest : MonoSingleton<InputTimeTest>
     public void resetTimer()
     {
         mDeltaTime = 0;
+        mRemainder = 0f;
         mUpdate = true;
     }
 
     void Update()
     {
-        mDeltaTime += (int)(Time.deltaTime * 1000);
+        float ms = Time.deltaTime * 1000 + mRemainder;
+        int whole = (int)ms;
+        mRemainder = ms - whole;
+        mDeltaTime += whole;
         if (Input.GetKeyDown(KeyCode.T))
         {
             mUpdate = false;
