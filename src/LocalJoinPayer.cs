@@ -128,8 +128,10 @@ public class LocalJoinPayer : MonoBehaviour
         {
             if (Input.GetKeyDown(mHandleKey[i]))
             {              
-                this.whichJoystick(mHandleKey[i]);
-                mHandleKey.RemoveAt(i);
+                if (this.whichJoystick(mHandleKey[i]) != 0)
+                {
+                    mHandleKey.RemoveAt(i);
+                }
                 break;
             }
         }
