@@ -110,6 +110,7 @@ public class Localization : Singleton<Localization> {
                 var itemArray = rows[i].ItemArray;
                 // Column 1 of each later row holds the key.
                 string key = itemArray[1] as string;
+                if (key == null) continue;
                 //添加语言
                 for (int j = 2; j < itemArray.Length - 1; j++)
                 {
@@ -131,6 +132,7 @@ public class Localization : Singleton<Localization> {
         {
             using (MemoryStream stream = new MemoryStream(www.bytes))
             {
+                www.Dispose();
                 IExcelDataReader excelReader = ExcelReaderFactory.CreateOpenXmlReader(stream);
                 DataSet ds = excelReader.AsDataSet();
 
@@ -150,6 +152,7 @@ public class Localization : Singleton<Localization> {
                 {
                     var itemArray = rows[i].ItemArray;
                     string key = itemArray[1] as string;
+                    if (key == null) continue;
                     //添加语言
                     for (int j = 2; j < itemArray.Length - 1; j++)
                     {
