@@ -189,7 +189,11 @@ public class LogicHall : ILogic
     /// </summary>
     public void end()
     {
-        // end does not tear down MissionHall; only destroy does that, and only outside Steam mode.
+        // end and destroy both tear down MissionHall, only outside Steam mode.
+        if (!ClientConfig.UseSteam)
+        {
+            mMission.destroy();
+        }
         unRegisterEvent();
         MonoSingleton<UIManager>.Instance.CloseAllUIPanel();
     }
