@@ -120,7 +120,6 @@ public class MissionLogin : SocketMission
             return;
         }
         string token = PlayerPrefs.GetString(ClientConfig.DeviceID);
-        token = string.Empty;
         login(token);
         Debug.Log("active: id=" + rep.Cid);
     }
