@@ -28,7 +28,7 @@ public class MonoSingleton<T> : MonoBehaviour where T : Component
         {
             _instance = this as T;
         }
-        else
+        else if (_instance != this)
         {
             // Destroys the whole GameObject, so other components on a duplicate go with it.
             Destroy(gameObject);
