@@ -27,7 +27,7 @@ public class PropsExcavaDecetor: MonoBehaviour
         }
         UnitMoveCommon otherMove = collision.GetComponentInParent<UnitMoveCommon>();
         //过滤掉排好的炸药，免得误判
-        if (otherMove.IsBeCatch)
+        if (otherMove == null || otherMove.IsBeCatch)
         {
             return;
         }

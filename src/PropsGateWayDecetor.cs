@@ -30,7 +30,7 @@ public class PropsGateWayDecetor : MonoBehaviour
 
         UnitMoveCommon unitMoveCommon = collision.GetComponentInParent<UnitMoveCommon>();
         // A unit being carried is not teleported on its own.
-        if (unitMoveCommon.IsBeCatch) return;
+        if (unitMoveCommon == null || unitMoveCommon.IsBeCatch) return;
         if (mPropsGateWay.propsGateWatList.Count == 0)
         {
             return;
@@ -71,6 +71,7 @@ public class PropsGateWayDecetor : MonoBehaviour
         }
         UnitMoveCommon         unitMoveCommon = collision.GetComponentInParent<UnitMoveCommon>();
         UnitControl            unitControl    = collision.GetComponentInParent<UnitControl>();
+        if (unitMoveCommon == null) return;
 
         if (mPropsGateWay.mMoveInList.Contains(unitMoveCommon.gameObject))
         {

@@ -29,7 +29,7 @@ public class PropsGungunDecetor : MonoBehaviour
         }
 
         UnitMoveCommon unitMoveCommon = collision.GetComponentInParent<UnitMoveCommon>();
-        if (unitMoveCommon.IsBeCatch) return;
+        if (unitMoveCommon == null || unitMoveCommon.IsBeCatch) return;
         Vector3 direction = collision.transform.position - mCenter.position;
         Vector3 recordDirection = new Vector3(Mathf.Abs(direction.x), Mathf.Abs(direction.y), 0);
         int dir = direction.x > 0 ? 1 : -1;
