@@ -23,6 +23,7 @@ public class PropsFrogChatMessage: MonoBehaviour
     private float mLineHeight = 0.75f;
     [SerializeField, Tooltip("显示时间")]
     private float mShowTime = 2;
+    private float mBaseShowTime;
 
     [SerializeField, Tooltip("背景列表, 列表中的下標與ColorGenerator中的對應")]
     private List<Sprite> mBGList = new List<Sprite>();
@@ -57,6 +58,7 @@ public class PropsFrogChatMessage: MonoBehaviour
         mContent = transform.Find("Content/MsgContent").GetComponent<TextMesh>();
         mContentBG = transform.Find("Content/ChatMsgBG").GetComponent<SpriteRenderer>();
         mDefaultPosY = mContentBG.transform.localPosition.y;
+        mBaseShowTime = mShowTime;
 
         // These fill the character code ranges used by the width table in processNewContent.
         for (int i = 65; i <= 90; i++)
@@ -169,6 +171,7 @@ public class PropsFrogChatMessage: MonoBehaviour
         float msgWidth = 0;
         string newContent = string.Empty;
         float defaultOffsetY = 0;
+        mShowTime = mBaseShowTime;
 
         int len = msg.Length;
         if (len > 4)
@@ -202,7 +205,10 @@ public class PropsFrogChatMessage: MonoBehaviour
                         {
                             unitAddNum += 0.3f;
                         }
-                        unitAddNum += 0.5f;
+                        else
+                        {
+                            unitAddNum += 0.5f;
+                        }
                     }
                     else if (mSpecialLetters.Contains(asciiCode))
                     {
@@ -232,9 +238,9 @@ public class PropsFrogChatMessage: MonoBehaviour
                     if (i < len - 1)
                     {
                         newContent += "\n";
+                        line++;
                     }
 
-                    line++;
                     unitAddNum = 0;
                 }
             }
