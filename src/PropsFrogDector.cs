@@ -119,6 +119,7 @@ public class PropsFrogDector : MonoBehaviour
                     }
                     isDecetor = false;
                     handleEat();
+                    eatList.Clear();
                     return;
                 }
 
@@ -246,7 +247,7 @@ public class PropsFrogDector : MonoBehaviour
             {
                 if (unitControlList[i].IsBeCatch)
                 {
-                    UnitControl catchUnitControl = unitControlList[i].transform.GetComponentInParent<UnitControl>();
+                    UnitControl catchUnitControl = unitControlList[i].transform.parent.GetComponentInParent<UnitControl>();
                     if (catchUnitControl == null)
                         continue;
                     if (!unitControlList.Contains(catchUnitControl))
@@ -254,7 +255,11 @@ public class PropsFrogDector : MonoBehaviour
                         if (CustomSteamClient.Instance.isHost())
                         {
                             CustomSteamClient.Instance.cancelCatch(unitControlList[i].identify);
-                            catchUnitControl.transform.GetComponent<CharacterCatch>().cancelCatch();
+                            CharacterCatch characterCatch = catchUnitControl.transform.GetComponent<CharacterCatch>();
+                            if (characterCatch != null)
+                            {
+                                characterCatch.cancelCatch();
+                            }
                         }
                     }
                 }
