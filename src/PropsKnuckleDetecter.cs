@@ -81,7 +81,7 @@ public class PropsKnuckleDetecter : MonoBehaviour
             speed.x = 0;
             // The fist recoils horizontally at 2 against its direction of travel and keeps its
             // vertical speed.
-            mUnitMoveCommon.SetBoomEffectSpeed(new Vector2(-2F*normalizeSpeed.x,speed.y));
+            mUnitMoveCommon.SetBoomEffectSpeed(new Vector2(-2F*Mathf.Sign(normalizeSpeed.x),speed.y));
             MonoSingleton<ScreenVibration>.Instance.SharkScreen(PropsType.PT_Knuckles, 0.3f);
             mPropsKnuckles.PlayEffectAnimation();
         }
