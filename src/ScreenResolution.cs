@@ -90,7 +90,7 @@ public class ScreenResolution : MonoSingleton<ScreenResolution>
         yield return new WaitForSeconds(0.1f);
         //设置窗口的位置
         int x = GetSystemMetrics(0) / 2 - 480;
-        int y = GetSystemMetrics(1) / 2 - 220;
+        int y = GetSystemMetrics(1) / 2 - 270;
         // Flag 1 is SWP_NOSIZE, so the zero width and height are ignored and only the position,
         // plus the HWND_TOP (0) ordering, is applied.
         SetWindowPos(GetActiveWindow(), 0, x, y, 0, 0, 1);
