@@ -53,6 +53,7 @@ public class ScrollViewDown : ScrollRect, IPointerEnterHandler ,IPointerExitHand
         mStartConten = mContent.transform.localPosition;
         mLastIndex = 1;
         mViewList.Clear();
+        mChildList.Clear();
         Vector3 startPos = mContent.transform.localPosition;
 
         // Rows are appended to mChildList in child order and each gets the OnSelected handler;
@@ -60,6 +61,7 @@ public class ScrollViewDown : ScrollRect, IPointerEnterHandler ,IPointerExitHand
         for (int i = 0; i < mParent.transform.childCount; i++)
         {
             mChildList.Add(mParent.transform.GetChild(i).gameObject);
+            EventTriggerListener.Get(mChildList[i]).OnSelected -= OnSelected;
             EventTriggerListener.Get(mChildList[i]).OnSelected += OnSelected;
             if (i <= 3)
                 mViewList.Add(mChildList[i]);
