@@ -733,8 +733,11 @@ public class UnitMoveWithCollider : MonoBehaviour
                 //否则从物体的右方发射一个射线
                 Vector2 directionToRight = (new Vector2(originPosition.x + radius, originPosition.y) - originPosition);
                 rayCount = Physics2D.Raycast(originPosition, directionToRight, conFilter, raycastArray, radius);
-                Vector2 changedPosition2 = new Vector2(raycastArray[0].point.x - radius - 0.02f, transform.position.y);
-                transform.position = changedPosition2;
+                if (rayCount > 0)
+                {
+                    Vector2 changedPosition2 = new Vector2(raycastArray[0].point.x - radius - 0.02f, transform.position.y);
+                    transform.position = changedPosition2;
+                }
                 return false;
 
 
