@@ -121,13 +121,13 @@ namespace UnityEngine.EventSystems
 
         private Vector2 GetRawMoveVector()
         {
-            // Reads the raw axes; on the frame the vertical button goes down, each nonzero
+            // Reads the raw axes; on the frame an axis's button goes down, that axis's nonzero
             // component is snapped to -1 or 1.
             Vector2 move = Vector2.zero;
             move.x = input.GetAxisRaw(horizontalAxis);
             move.y = input.GetAxisRaw(verticalAxis);
             
-            if (input.GetButtonDown(verticalAxis))
+            if (input.GetButtonDown(horizontalAxis))
             {
                 if (move.x < 0)
                     move.x = -1f;
