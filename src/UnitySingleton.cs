@@ -23,10 +23,10 @@ public class UnitySingleton<T> : MonoBehaviour where T : Component
                 _Instance = FindObjectOfType(typeof(T)) as T;
                 if (_Instance == null)
                 {
-                    GameObject go = new GameObject();
+                    GameObject go = new GameObject(typeof(T).ToString());
                     go.hideFlags = HideFlags.HideAndDontSave;
                     // This returned component is not stored in _Instance here.
-                    return (new GameObject(typeof(T).ToString())).AddComponent<T>();
+                    return go.AddComponent<T>();
                 }
             }
 
@@ -41,7 +41,7 @@ public class UnitySingleton<T> : MonoBehaviour where T : Component
 
         if (_Instance == null)
             _Instance = this as T;
-        else
+        else if (_Instance != this)
             Destroy(gameObject);
     }
 }
