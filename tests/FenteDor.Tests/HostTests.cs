@@ -18,7 +18,8 @@ namespace FenteDor.Tests
         // registers it. The test plays a client that finds it through the master server, joins
         // with a JoinRequest and gets the host's JoinResp; its player walks by the input it syncs,
         // a second player on its machine is added; a second client joins and leaves alone, and
-        // the first client's players leave when it disconnects.
+        // the first client's players leave when it disconnects. Alone again, the host takes a
+        // client with two players, and their places and icons come back when they leave.
         [Fact]
         public void APlayerInThePublicGateHostsAGameThatAClientJoinsOverLidgren()
         {
@@ -97,6 +98,23 @@ namespace FenteDor.Tests
                 Game.StepUntil(() => Lobby.LevelChoiceRule.Instance.getPlayerControlByID("77") == null);
                 Assert.Null(Lobby.LevelChoiceRule.Instance.getPlayerControlByID("77"));
                 Assert.Single(CustomSteamClient.Instance.getCurrentMembers());
+
+                // Alone again, the host takes a client with two players on its machine, who stand
+                // in the first free places; a client after them takes the last, and when the two
+                // leave, the robots' icons come back on their places alone.
+                Join(second, hostEndPoint.Port, 99, 2);
+                resp = JoinResp.Parser.ParseFrom(Receive(second, OPCode.OPCode_JoinResp).Value);
+                Assert.Equal(0, resp.Result);
+                Assert.Equal(2, resp.JoinPlayerList.Count);
+                Join(client, hostEndPoint.Port, 77);
+                Game.StepUntil(() => Lobby.LevelChoiceRule.Instance.getPlayerControlByID("77") != null);
+                Assert.Equal(-5f, Lobby.LevelChoiceRule.Instance.getPlayerControlByID("77").transform.position.x, 0);
+                Send(second, Utility.pack(OPCode.OPCode_PingToHost, new PingToHost { Uid = 99 }));
+                Receive(second, OPCode.OPCode_PingToHost);
+                second.Disconnect("bye");
+                Game.StepUntil(() => Lobby.LevelChoiceRule.Instance.getPlayerControlByID("99") == null);
+                string[] icons = Object.FindObjectsOfType<CharacterBase>().Where(c => Utility.isRobot(c.mPlayerID)).Select(c => Utility.getLocalID(c.mPlayerID)).OrderBy(id => id).ToArray();
+                Assert.Equal(new[] { "12", "13" }, icons);
             }
             finally
             {
@@ -187,15 +205,15 @@ namespace FenteDor.Tests
 
         static void Send(NetClient client, Pw.Any any) => Send(client, client.ServerConnection, any);
 
-        // Connects the client to the host on the loopback port with the password, and asks to join with its one player.
-        static void Join(NetClient client, int port, ulong uid)
+        // Connects the client to the host on the loopback port with the password, and asks to join with its players.
+        static void Join(NetClient client, int port, ulong uid, int players = 1)
         {
             NetOutgoingMessage hail = client.CreateMessage();
             hail.Write("Secret");
             client.Connect(new IPEndPoint(IPAddress.Loopback, port), hail);
             Game.StepUntil(() => { client.ReadMessage(); return client.ConnectionStatus == NetConnectionStatus.Connected; });
             Assert.Equal(NetConnectionStatus.Connected, client.ConnectionStatus);
-            Send(client, Utility.pack(OPCode.OPCode_JoinRequest, new JoinRequest { SessionID = uid, PlayerList = { new PlayerInfo { Uid = uid } } }));
+            Send(client, Utility.pack(OPCode.OPCode_JoinRequest, new JoinRequest { SessionID = uid, PlayerList = { Enumerable.Range(0, players).Select(i => new PlayerInfo { Uid = uid, LocalID = i }) } }));
         }
 
         // Steps until the host's SyncMsg (its messages of a frame) brings the client a message of this code.
