@@ -69,7 +69,7 @@ namespace FenteDor.Tests
         }
 
         // A bomb's countdown shows its digits from the number sprites ResourcesManager loads by
-        // path, and the question mark in place of a number.
+        // path, once a second, and the question mark in place of a number.
         [Fact]
         public void ABombCountdownShowsItsDigitsFromTheLoadedNumberSprites()
         {
@@ -85,6 +85,10 @@ namespace FenteDor.Tests
             countdown.ShowNumber(47.2f);
             Assert.StartsWith("4", tens.sprite.name);
             Assert.StartsWith("8", ones.sprite.name);
+            // The next frame's call within the same second keeps the digits it shows.
+            Sprite shown = tens.sprite;
+            countdown.ShowNumber(47.1f);
+            Assert.Same(shown, tens.sprite);
             countdown.ShowQuestion();
             Assert.StartsWith("question", tens.sprite.name);
             Assert.False(ones.gameObject.activeSelf);
