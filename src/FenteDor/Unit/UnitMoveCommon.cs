@@ -476,11 +476,11 @@ namespace FenteDor.Unit
 		/// </summary>
 		protected virtual void MoveVertical(ref Vector3 delta)
 		{
-			bool verySix = delta.y < 0;
+			bool isGoingDown = delta.y < 0;
 			ContactFilter2D contactFilter;
 			contactFilter = new ContactFilter2D();
 			LayerMask finalMask = _obstacleMask;
-			if (verySix)
+			if (isGoingDown)
 			{
 				finalMask = finalMask | _onewayPlatformsMask;
 			}
@@ -519,15 +519,15 @@ namespace FenteDor.Unit
 			{
 				// Hits are trimmed to the real count and then filtered against the recorded
 				// platforms, in the same way on every retry below.
-				Collider2D[] m2 = output.Take(colliderCount).ToArray();
-				Collider2D[] m3 = m2.Where(c => ignoreList.FindIndex(g => g == c.gameObject.GetInstanceID()) == -1).ToArray();
-				colliderCount = m3.Length;
+				Collider2D[] hits = output.Take(colliderCount).ToArray();
+				Collider2D[] blockingHits = hits.Where(c => ignoreList.FindIndex(g => g == c.gameObject.GetInstanceID()) == -1).ToArray();
+				colliderCount = blockingHits.Length;
 				if (colliderCount > 0)
 				{
-					int temp = 1 << m3[0].gameObject.layer;
+					int temp = 1 << blockingHits[0].gameObject.layer;
 					// If the first remaining hit while rising is a one-way platform, the move is
 					// left unchanged.
-					if (!verySix && temp == _onewayPlatformsMask.value)
+					if (!isGoingDown && temp == _onewayPlatformsMask.value)
 					{
 						_raycastCollider2d.offset = _colliderOriginalOffset;
 						return;
@@ -539,7 +539,7 @@ namespace FenteDor.Unit
 
 					// Stepping is upward when falling and downward when rising, in steps of 0.01
 					// divided by the scale product.
-					float yOffset = verySix ? (0.01f / xObjectScale) * mColliderOffsetDir.y : -(0.01f / xObjectScale) * mColliderOffsetDir.y;
+					float yOffset = isGoingDown ? (0.01f / xObjectScale) * mColliderOffsetDir.y : -(0.01f / xObjectScale) * mColliderOffsetDir.y;
 
 					float exBackLocal = 0;
 					while (colliderCount > 0)
@@ -549,12 +549,12 @@ namespace FenteDor.Unit
 						_raycastCollider2d.offset = offset;
 						var results2 = new Collider2D[5];
 						colliderCount = _raycastCollider2d.OverlapCollider(contactFilter, results2);
-						Collider2D[] m = results2.Take(colliderCount).ToArray();
-						Collider2D[] m1 = m.Where(c => ignoreList.FindIndex(g => g == c.gameObject.GetInstanceID()) == -1).ToArray();
-						colliderCount = m1.Length;
+						Collider2D[] retryHits = results2.Take(colliderCount).ToArray();
+						Collider2D[] retryBlockingHits = retryHits.Where(c => ignoreList.FindIndex(g => g == c.gameObject.GetInstanceID()) == -1).ToArray();
+						colliderCount = retryBlockingHits.Length;
 					}
 					exBackLocal *= xObjectScale;
-					if (verySix)
+					if (isGoingDown)
 					{
 
 						// Landing: if the object was grounded last frame the drop is discarded,
@@ -600,7 +600,7 @@ namespace FenteDor.Unit
 		/// </summary>
 		protected virtual void MoveHAndV(ref Vector3 delta)
 		{
-			bool verySix = delta.y < 0;
+			bool isGoingDown = delta.y < 0;
 			bool isGoingRight = delta.x > 0;
 			ContactFilter2D contactFilter;
 			contactFilter = new ContactFilter2D();
@@ -609,7 +609,7 @@ namespace FenteDor.Unit
 			LayerMask finalMask = _obstacleMask;
 
 			// 这个物体是在 什么什么东西上的 找到上面的物理命中物体不包含单项平台
-			if (verySix)
+			if (isGoingDown)
 			{
 				// 因为解问题必须 是向上 是排除 单项
 				// 当向下时候  百分比偏移检测的时候 应该还是要排除单项
@@ -628,7 +628,7 @@ namespace FenteDor.Unit
 			List<int> ignoreList = new List<int>();
 			// Already-overlapped one-way platforms are only ignored when moving down, since upward
 			// checks exclude that layer from the mask.
-			if (verySix)
+			if (isGoingDown)
 			{
 				int inCount = _raycastCollider2d.OverlapCollider(contactFilter, results);
 				if (inCount > 0)
@@ -659,12 +659,12 @@ namespace FenteDor.Unit
 			int colliderCount = _raycastCollider2d.OverlapCollider(contactFilter, output);
 			if (colliderCount > 0)
 			{
-				Collider2D[] m2 = output.Take(colliderCount).ToArray();
-				Collider2D[] m3 = m2.Where(c => ignoreList.FindIndex(g => g == c.gameObject.GetInstanceID()) == -1).ToArray();
-				colliderCount = m3.Length;
+				Collider2D[] hits = output.Take(colliderCount).ToArray();
+				Collider2D[] blockingHits = hits.Where(c => ignoreList.FindIndex(g => g == c.gameObject.GetInstanceID()) == -1).ToArray();
+				colliderCount = blockingHits.Length;
 				if (colliderCount > 0)
 				{
-					if ((1 << m3[0].gameObject.layer) == (int)_onewayPlatformsMask)
+					if ((1 << blockingHits[0].gameObject.layer) == (int)_onewayPlatformsMask)
 					{
 						_raycastCollider2d.offset = _colliderOriginalOffset;
 						return;
@@ -686,7 +686,7 @@ namespace FenteDor.Unit
 
 					// Each step is applied to the offset in local units, but exBackLocal
 					// accumulates it unscaled, in world units.
-					Vector3 singleOffset = new Vector3(isGoingRight ? -offX : offX, verySix ? offY : -offY, 0);
+					Vector3 singleOffset = new Vector3(isGoingRight ? -offX : offX, isGoingDown ? offY : -offY, 0);
 					// 修正偏移量
 					Vector3 exBackLocal = Vector3.zero;
 					while (colliderCount > 0)
@@ -697,13 +697,13 @@ namespace FenteDor.Unit
 						_raycastCollider2d.offset = offset;
 						var results2 = new Collider2D[5];
 						colliderCount = _raycastCollider2d.OverlapCollider(contactFilter, results2);
-						Collider2D[] m = results2.Take(colliderCount).ToArray();
-						Collider2D[] m1 = m.Where(c => ignoreList.FindIndex(g => g == c.gameObject.GetInstanceID()) == -1).ToArray();
-						colliderCount = m1.Length;
+						Collider2D[] retryHits = results2.Take(colliderCount).ToArray();
+						Collider2D[] retryBlockingHits = retryHits.Where(c => ignoreList.FindIndex(g => g == c.gameObject.GetInstanceID()) == -1).ToArray();
+						colliderCount = retryBlockingHits.Length;
 					}
 					// The vertical pushback is applied before the vertical contact flags are set.
 					delta.y = delta.y + exBackLocal.y * mColliderOffsetDir.y;
-					if (verySix)
+					if (isGoingDown)
 					{
 						_colState2D.Bottom = true;
 						// 物体是被扔出去的
