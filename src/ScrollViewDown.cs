@@ -282,8 +282,8 @@ public class ScrollViewDown : ScrollRect, IPointerEnterHandler ,IPointerExitHand
             // such as 0.2 give 2; OnScrollWheel ignores both.
             if (Input.GetAxis("Mouse ScrollWheel") != 0)
             { 
-                float aa= Input.GetAxis("Mouse ScrollWheel"); 
-                int tmp = (int)(aa *10);
+                float wheel= Input.GetAxis("Mouse ScrollWheel"); 
+                int tmp = (int)(wheel *10);
                 OnScrollWheel(tmp);
             }
         }

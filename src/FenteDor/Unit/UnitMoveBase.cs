@@ -224,8 +224,8 @@ namespace FenteDor.Unit
             // ratio. For example, width 1, queued 0.02 and scale 1 give newScale 1.02, so 0.02 is
             // added on both axes.
             float newScale = (width + mTotalPiexl) / width * oldScale;
-            float ff = newScale - oldScale;
-            scale(ff, ff);
+            float growth = newScale - oldScale;
+            scale(growth, growth);
             // The whole queue has been applied, so it is emptied.
             mTotalPiexl = 0;
         }
