@@ -236,7 +236,7 @@ namespace FenteDor.Unit.Boom
         }
         public void ChangeExpoledLayer()
         {
-            mExplodeMask = (LayerMask)LayerMask.GetMask("Character");
+            mExplodeMask = LayerMask.GetMask("Character");
         }
     }
 }
