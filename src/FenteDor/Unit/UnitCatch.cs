@@ -20,9 +20,9 @@ namespace FenteDor.Unit
     public class UnitCatch : MonoBehaviour
     {
         [SerializeField, Tooltip("玩家的碰撞层")]
-        protected LayerMask maskTarget_Char = (1 << 10);//玩家的碰撞层
+        protected LayerMask maskTarget_Char = (1 << GameDefine.layer_character);//玩家的碰撞层
         [SerializeField, Tooltip("炸弹的碰撞层")]
-        protected LayerMask maskTarget_Boom = ((1 << 11) | (1 << 16));//炸弹的碰撞层
+        protected LayerMask maskTarget_Boom = ((1 << GameDefine.layer_boom) | (1 << GameDefine.layer_boomKing));//炸弹的碰撞层
         [Tooltip("放置 抓取对像的位置")]
         protected Transform mCatchPos;
         /// <summary>

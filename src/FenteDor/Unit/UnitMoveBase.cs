@@ -23,13 +23,13 @@ namespace FenteDor.Unit
     {
         [SerializeField]
         [Tooltip("整砖墙的碰撞层")]
-        protected LayerMask _obstacleMask = 1 << 8;
+        protected LayerMask _obstacleMask = 1 << GameDefine.layer_obstacle;
         [SerializeField]
         [Tooltip("半砖墙的碰撞层")]
-        protected LayerMask _onewayPlatformsMask = 1 << 9;
+        protected LayerMask _onewayPlatformsMask = 1 << GameDefine.layer_oneWay;
         [SerializeField]
         [Tooltip("空气墙碰撞层")]
-        protected LayerMask _blockEmptyMask = 1 << 12;
+        protected LayerMask _blockEmptyMask = 1 << GameDefine.layer_blockEmpty;
         [SerializeField]
         [Tooltip("宿主死亡是否扔出去")]
         protected bool mBeThrowWhenPlayerDie = false;

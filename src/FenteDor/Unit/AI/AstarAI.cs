@@ -695,7 +695,7 @@ namespace FenteDor.Unit.AI
         void OnTriggerEnter2D(Collider2D collision)
         {
             GameObject obj = collision.gameObject;
-            if (obj.layer == 18)
+            if (obj.layer == GameDefine.layer_canPickUp)
             {
                 UnitControl uc = obj.GetComponentInParent<UnitControl>();
                 if (!uc.mUnitMovebase.Velocity.Equals(Vector3.zero))

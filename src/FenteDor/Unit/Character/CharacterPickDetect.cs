@@ -18,7 +18,7 @@ namespace FenteDor.Unit.Character
         {
             // Bitmask for layer 18. It is only tested against zero, so the checks below just drop
             // calls that arrive before OnEnable.
-            _mesk = 1 << 18;
+            _mesk = 1 << GameDefine.layer_canPickUp;
 
             mCatch = GetComponentInParent<UnitCatch>();
         }
@@ -32,7 +32,7 @@ namespace FenteDor.Unit.Character
             if (_mesk == 0)
                 return;
             var targetObj = collision.gameObject;
-            if (targetObj.layer == 18)
+            if (targetObj.layer == GameDefine.layer_canPickUp)
             {
                 UnitControl targetControl = targetObj.GetComponentInParent<UnitControl>();
                 mCatch.characterPickDetectIn(targetControl);
@@ -49,7 +49,7 @@ namespace FenteDor.Unit.Character
             if (_mesk == 0)
                 return;
             var targetObj = collision.gameObject;
-            if (targetObj.layer == 18)
+            if (targetObj.layer == GameDefine.layer_canPickUp)
             {
                 UnitControl targetControl = targetObj.GetComponentInParent<UnitControl>();
                 // Exit is reported only when a UnitControl is found, while entry passes on

@@ -72,7 +72,7 @@ namespace FenteDor.Unit.Props
             float yEnergy = centerPos.y < 0 ? -(-centerPos.y * mLeftEffect + mBaseYEffect + mSpeedYEffect * Mathf.Abs(mSpeed.y)) : centerPos.y * mLeftEffect + mBaseYEffect + mSpeedYEffect * Mathf.Abs(mSpeed.y);
             Vector2 energy = new Vector2(xEnergy, yEnergy);
 
-            if (layer == 10)
+            if (layer == GameDefine.layer_character)
             {
                 mushRoom.GetComponentInParent<UnitMoveCharacter>().BeThrow(true);
                 mushRoom.GetComponentInParent<UnitMoveCharacter>().SetBoomEffectSpeed(energy);

@@ -23,7 +23,7 @@ namespace FenteDor.Unit.Props
         private PropsUFOMove mUnitMoveCommon;
         //匹配起始点
         public Transform mFixPos;
-        private LayerMask mFireLayerMask = (1 << 8) | (1 << 9) | (1 << 13);
+        private LayerMask mFireLayerMask = (1 << GameDefine.layer_obstacle) | (1 << GameDefine.layer_oneWay) | (1 << 13);
         public float mGrivity = 20.0f;
         /// <summary>
         /// This is set only while the UFO is caught or stuck, and it is the only thing that lets
