@@ -94,9 +94,9 @@ namespace DG.Tweening
 
         internal static int Kill(object target, bool complete)
         {
-            Tween[] found = sTweens.FindAll(tw => tw.active && tw.mTarget == target).ToArray();
+            List<Tween> found = sTweens.FindAll(tw => tw.active && tw.mTarget == target);
             foreach (Tween tw in found) tw.Kill(complete);
-            return found.Length;
+            return found.Count;
         }
     }
 
