@@ -316,12 +316,12 @@ namespace FenteDor.UI
         /// </summary>
         private void DataChange(int left)
         {
-            // Only the player selector cycles; on key rows, left and right do nothing here. The
+            // Only the player selector cycles; on key rows, left and right do nothing here. A
             // selection outside the seven rows, or no selection at all, is ignored.
             GameObject cur = GetCurSelectedObj();
             if (cur != null && mType.ContainsKey(cur) && mType[cur] == KeyType.Selected)
             {
-                int index = GetStringIndex(GetContenText(GetCurSelectedObj()), mPlayer);
+                int index = GetStringIndex(GetContenText(cur), mPlayer);
                 int count = mPlayer.Count;
                 MonoSingleton<AudioManager>.Instance.uiAudio(UIAudioType.snd_ok);
                 // Wraps around the four labels. From P4, +1 gives index 4, which becomes 0 (P1);
@@ -336,7 +336,7 @@ namespace FenteDor.UI
                 {
                     index = 0;
                 }
-                GetCurSelectedObj().transform.Find("ContenText").GetComponent<LocalizationText>().text = mPlayer[index];
+                cur.transform.Find("ContenText").GetComponent<LocalizationText>().text = mPlayer[index];
                 // curPlayer must change before any later GetData, because GetData writes into
                 // mString[curPlayer]. RefreshData then shows the new player's six keys.
                 curPlayer = mPlayer[index];
