@@ -1,8 +1,9 @@
 /*
  * Runs the match phase. start connects MissionRoom to the room server named in GameParam and
  * enters the room. The enter-room reply sets the host. A host adds itself to both player lists and
- * loads level choice, and other players send a join request. Scores, the round winner and the host
- * id are kept here. Host-only calls send prop creation and game start. afterSettlement either ends
+ * loads level choice, and other players send a join request. Scores, the round winner, the round
+ * number (1 at game start, counted up at each restart) and the host id are kept here. Host-only
+ * calls send prop creation and game start. afterSettlement either ends
  * the match after three wins or restarts the round. start must run before getRoomID, which reads
  * mGameParam.
  */
@@ -42,6 +43,7 @@ public class LogicGame : ILogic
     LoadingStatus mLoadingStatus;
     FrameUpdate mFrameUpdate = null;
     string mRoundWinner = string.Empty;
+    int mRoundNumber = 0;
     Dictionary<string, int> mScores = new Dictionary<string, int>();
     string mHostID = string.Empty;
     
@@ -98,6 +100,11 @@ public class LogicGame : ILogic
     public string getRoundWinner()
     {
         return mRoundWinner;
+    }
+
+    public int getRoundNumber()
+    {
+        return mRoundNumber;
     }
 
     public List<string> getAllPlayers()
@@ -258,10 +265,12 @@ public class LogicGame : ILogic
 
     public void handleGameStart(GameStart data)
     {
+        mRoundNumber = 1;
     }
 
     public void handleRoundRestart(RoundRestart data)
     {
+        ++mRoundNumber;
     }
 
     public void handleEnterLevelChoice(EnterLevelChoice data)

@@ -4,6 +4,7 @@ using System.IO;
 using System.Net;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
+using System.Threading.Tasks;
 
 using System;
 using UnityEngine.UI;
@@ -125,7 +126,18 @@ public class UILoading : MonoBehaviour
 
         webRequest.KeepAlive = true;
         webRequest.Timeout = 5000;
-        WebResponse res = webRequest.GetResponse();           //获取现在的流
+        // The request and each read run off the main thread; the coroutine waits a frame at a time.
+        Task<WebResponse> request = webRequest.GetResponseAsync();
+        while (!request.IsCompleted) yield return null;
+        if (request.IsFaulted)
+        {
+            // A timeout or an error answer: the partial file stays for a later resume and login opens.
+            Debug.LogWarning("更新包下载失败！");
+            fs.Close();
+            Singleton<LogicManager>.Instance.enterLogic(LogicManager.LogicType.LT_LOGIN, null);
+            yield break;
+        }
+        WebResponse res = request.Result;           //获取现在的流
 
 
         Stream ns = res.GetResponseStream();   //远程链接返回的文件流
@@ -138,7 +150,9 @@ public class UILoading : MonoBehaviour
 
         int nReadSize = 0;
 
-        nReadSize = ns.Read(nbytes, 0, len);  //读取流中的数据
+        Task<int> read = ns.ReadAsync(nbytes, 0, len);  //读取流中的数据
+        while (!read.IsCompleted) yield return null;
+        nReadSize = read.IsFaulted ? 0 : read.Result;
 
 
         DateTime now = System.DateTime.Now;
@@ -150,7 +164,9 @@ public class UILoading : MonoBehaviour
         {
             if (nReadSize == 0) break;   //下载结束或下载失败
             fs.Write(nbytes, 0, nReadSize); //将数据写入硬盘
-            nReadSize = ns.Read(nbytes, 0, len);  //继续读取流
+            read = ns.ReadAsync(nbytes, 0, len);  //继续读取流
+            while (!read.IsCompleted) yield return null;
+            nReadSize = read.IsFaulted ? 0 : read.Result;
 
 
             double downloadLength = fs.Length * 1.0 / 1048576.0f;
@@ -176,7 +192,15 @@ public class UILoading : MonoBehaviour
 
 
         ns.Close();
+        bool finished = fs.Length >= mTotalLength;
         fs.Close();
+        if (!finished)
+        {
+            // The connection broke off: the partial file stays for a later resume and login opens.
+            Debug.LogWarning("更新包下载中断！");
+            Singleton<LogicManager>.Instance.enterLogic(LogicManager.LogicType.LT_LOGIN, null);
+            yield break;
+        }
 
         //下载完成更名
         FileInfo MyFileInfo = new FileInfo(mTempFileName);
@@ -211,7 +235,7 @@ public class UILoading : MonoBehaviour
                     chain.ChainPolicy.RevocationFlag = X509RevocationFlag.EntireChain;
                     chain.ChainPolicy.RevocationMode = X509RevocationMode.Online;
                     chain.ChainPolicy.UrlRetrievalTimeout = new TimeSpan(0, 1, 0);
-                    chain.ChainPolicy.VerificationFlags = X509VerificationFlags.AllFlags;
+                    chain.ChainPolicy.VerificationFlags = X509VerificationFlags.NoFlag;
 
                     bool ok = chain.Build((X509Certificate2)certificate);
                     if (!ok)

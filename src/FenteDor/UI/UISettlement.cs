@@ -115,6 +115,7 @@ namespace FenteDor.UI
                 winner = gameLogic.getRoundWinner();
                 winnerNick = winner;
                 winnerScore = gameLogic.getScore(winnerNick);
+                roundNumber = gameLogic.getRoundNumber();
                 var currentMembers = gameLogic.getCurrentPlayers();
                 for(int i = 0;i < currentMembers.Count;++ i)
                 {
